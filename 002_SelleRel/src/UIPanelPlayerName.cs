@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class UIPanelPlayerName : UIPanel
+{
+	public UITextField	nameInput;
+	
+	public void OnNext()
+	{
+		GameManager.instance.RegisterPlayerName(nameInput.text);
+	}
+	
+	public void OnBack()
+	{
+	
+	}	
+}
