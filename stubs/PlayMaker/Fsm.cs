@@ -1,0 +1,59 @@
+// Stand-in for PlayMaker's Fsm: the state machine of a PlayMakerFSM. The state graph was a scene asset; here an event looks
+// up the owner's tables (see PlayMakerFSM): it enters the state EventStates names and queues the messages EventMessages lists.
+using System.Collections.Generic;
+
+namespace HutongGames.PlayMaker
+{
+	public class Fsm
+	{
+		public readonly PlayMakerFSM Owner;
+		public readonly FsmVariables Variables = new FsmVariables();
+		public readonly List<FsmState> States = new List<FsmState>();
+
+		// No state (an empty name) until one is entered.
+		public FsmState ActiveState = new FsmState();
+
+		public Fsm(PlayMakerFSM owner)
+		{
+			Owner = owner;
+		}
+
+		public void Event(string name)
+		{
+			Owner.LastEvent = name;
+
+			string state;
+			if (Owner.EventStates.TryGetValue(name, out state))
+				EnterState(state);
+
+			List<string> messages;
+			if (Owner.EventMessages.TryGetValue(name, out messages))
+				Owner.pending.AddRange(messages);
+		}
+
+		// Enters the named state (made if the FSM has none of that name) and runs OnEnter of its actions; when they have
+		// all finished, the FSM gets "FINISHED".
+		public void EnterState(string name)
+		{
+			FsmState state = States.Find(s => s.Name == name);
+			if (null == state)
+			{
+				state = new FsmState();
+				state.Name = name;
+				States.Add(state);
+			}
+			ActiveState = state;
+
+			if (0 == state.Actions.Count)
+				return;
+			foreach (FsmStateAction action in state.Actions.ToArray())
+			{
+				action.Fsm = this;
+				action.Finished = false;
+				action.OnEnter();
+			}
+			if (ActiveState == state && state.Actions.TrueForAll(a => a.Finished))
+				Event("FINISHED");
+		}
+	}
+}

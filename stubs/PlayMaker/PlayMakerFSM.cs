@@ -1,0 +1,73 @@
+// Stand-in for PlayMaker's PlayMakerFSM component: an FSM with named variables. Its graph (a scene asset) is two tables
+// the start fills:
+//   EventMessages[event] = messages, in order, sent to the FSM's GameObject with SendMessage (DontRequireReceiver),
+//                          one a frame from the next Update on; "Path/Method" sends to the active GameObject at that
+//                          path (GameObject.Find) instead; "[Path/]=event" raises that event on the FSM there, and
+//                          "[Path/]=var?eventIfTrue:eventIfFalse" raises one of two by that FSM's FsmBool var;
+//   EventStates[event]   = the state the event leads to (ActiveStateName), entered at once.
+// Fsm.Event(name) and ChangeState(name) send an event; LastEvent keeps the last one's name.
+// EnterState(name) enters a state (its actions' OnEnter run).
+using System.Collections.Generic;
+using HutongGames.PlayMaker;
+using UnityEngine;
+
+public class PlayMakerFSM : MonoBehaviour
+{
+	public Dictionary<string, List<string>> EventMessages = new Dictionary<string, List<string>>();
+	public Dictionary<string, string> EventStates = new Dictionary<string, string>();
+	public string LastEvent = "";
+
+	public readonly Fsm Fsm;
+
+	internal readonly List<string> pending = new List<string>();
+
+	public PlayMakerFSM()
+	{
+		Fsm = new Fsm(this);
+	}
+
+	public FsmVariables FsmVariables
+	{
+		get { return Fsm.Variables; }
+	}
+
+	public string ActiveStateName
+	{
+		get { return Fsm.ActiveState.Name; }
+	}
+
+	public void ChangeState(string eventName)
+	{
+		Fsm.Event(eventName);
+	}
+
+	public void EnterState(string stateName)
+	{
+		Fsm.EnterState(stateName);
+	}
+
+	void Update()
+	{
+		if (0 == pending.Count)
+			return;
+		string message = pending[0];
+		pending.RemoveAt(0);
+
+		int slash = message.LastIndexOf('/');
+		GameObject target = (slash < 0) ? gameObject : GameObject.Find(message.Substring(0, slash));
+		if (null == target)
+			return;
+		string name = message.Substring(slash + 1);
+		if (!name.StartsWith("="))
+		{
+			target.SendMessage(name, SendMessageOptions.DontRequireReceiver);
+			return;
+		}
+		PlayMakerFSM fsm = target.GetComponent<PlayMakerFSM>();
+		string[] test = name.Substring(1).Split('?');
+		if (1 == test.Length)
+			fsm.Fsm.Event(test[0]);
+		else
+			fsm.Fsm.Event(test[1].Split(':')[fsm.FsmVariables.GetFsmBool(test[0]).Value ? 0 : 1]);
+	}
+}
