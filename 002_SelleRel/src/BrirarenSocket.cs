@@ -13,6 +13,7 @@ using SelleRel;
 using BiscuitPacket;
 
 using UnityEngine;
+using Debug = UnityEngine.Debug;
 
 public class BrirarenSocket : GameSocket
 {
@@ -84,7 +85,6 @@ public class BrirarenSocket : GameSocket
 	
 	protected override void onConnected( Exception e )
 	{
-		_connect_thread.Abort();
 		_forceDisconnect = false;
 		
 		if( e == null ) {

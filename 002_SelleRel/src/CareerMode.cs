@@ -8,10 +8,10 @@ public class CareerMode : GameMode
     /// <summary>
     /// One entry per reward type; the booster array is sized MAX + 1 and indexed by booster type.
     /// </summary>
-    protected int[] _rewardMoney = new int[(int)eRewardType.MAX];
-    protected int[] _rewardGrade = new int[(int)eRewardType.MAX];
-    protected int[] _boostedMoney = new int[(int)eRewardType.MAX];
-    protected bool[] _boosted = new bool[(int)eBoosterType.MAX + 1];
+    protected int[] _rewardMoney = new int[(int)eRewardType.RewardTypeCount];
+    protected int[] _rewardGrade = new int[(int)eRewardType.RewardTypeCount];
+    protected int[] _boostedMoney = new int[(int)eRewardType.RewardTypeCount];
+    protected bool[] _boosted = new bool[(int)eBoosterType.BoostTypeCount + 1];
 
     public CareerMode()
     {
@@ -74,7 +74,7 @@ public class CareerMode : GameMode
         if (null != mission)
         {
             string name = string.Empty;
-            if (mission.nameID != StringTable.StringId.INVALID)
+            if (mission.nameID != StringTable.StringId.Null)
             {
                 name = StringTable.instance.GetItem(mission.nameID);
             }
@@ -221,7 +221,7 @@ public class CareerMode : GameMode
         GameManager gameManager = GameManager.instance;
         Athlete player = gameManager.player;
 
-        int rewardNum = (int)eRewardType.MAX;
+        int rewardNum = (int)eRewardType.RewardTypeCount;
         int totalMoney = 0;
         int totalBoostedMoney = 0;
         eBoosterType boosterType = eBoosterType.COIN;

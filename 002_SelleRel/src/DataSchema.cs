@@ -177,8 +177,8 @@ public class MatchRecord
 
         // Only STRONG_HIT and SPECIAL_HIT count toward the total; other results are ignored.
         int comboCount = 0;
-        int strongHit = (int)NewAttackResult.eResult.STRONG_HIT;
-        int specialHit = (int)NewAttackResult.eResult.SPECIAL_HIT;
+        int strongHit = (int)NewAttackResult.eResult.HIT;
+        int specialHit = (int)NewAttackResult.eResult.COUNTER;
         comboCount += _hits[category, strongHit];
         comboCount += _hits[category, specialHit];
 

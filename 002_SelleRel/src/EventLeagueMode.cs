@@ -310,7 +310,7 @@ public class EventLeagueMode : GameMode {
 	public override void TryToHit (Athlete hitter) {
 		GameManager.instance.TryToHit(hitter);
 	}
-	public override void OnAttackBegin (Maldives.Athlete hitter) {
+	public override void OnAttackBegin (Athlete hitter) {
 		hitter.OnAttack();
 		
 		Athlete target = GameManager.instance.GetOpponent(hitter) as Athlete;
@@ -321,11 +321,11 @@ public class EventLeagueMode : GameMode {
 		GameManager.eventHandler.OnTryHit( hitter );
 	}
 	
-	public override void OnHit (Maldives.Athlete hitter, Maldives.Athlete target, NewAttackResult result) {
+	public override void OnHit (Athlete hitter, Athlete target, NewAttackResult result) {
 		GameManager.eventHandler.OnHit( hitter, target, result );
 		Cheer(hitter, target, result);
 	}
-	public override void OnMiss (Maldives.Athlete hitter, Maldives.Athlete target) {
+	public override void OnMiss (Athlete hitter, Athlete target) {
 		base.OnMiss (hitter, target);
 		Cheer(hitter, target);
 	}

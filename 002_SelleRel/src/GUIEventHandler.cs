@@ -2765,7 +2765,7 @@ public class GUIEventHandler : MonoBehaviour
 					}
 					// "B" selects the coin booster and "X" selects the XP booster.
 					eBoosterType boosterType = ((!(rewardType == "B")) ? eBoosterType.XP : eBoosterType.COIN);
-					rewardName = StringTable.instance.GetItem((boosterType == eBoosterType.COIN) ? StringTable.StringId.Shop_CoinBoostName : StringTable.StringId.Shop_XpBoostName);
+					rewardName = StringTable.instance.GetItem((boosterType == eBoosterType.COIN) ? StringTable.StringId.Item_BoostTypeName_COIN : StringTable.StringId.Item_BoostTypeName_XP);
 					num = rewardValue;
 					rewardMessage = string.Format(StringTable.instance.GetItem(StringTable.StringId.EventService_EventAttend_GetItem_Message), rewardName, num);
 					SaveData.SetBoostCount(boosterType, SaveData.GetBoostCount(boosterType) + num);

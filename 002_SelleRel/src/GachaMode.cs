@@ -250,7 +250,7 @@ public class GachaMode : MenuMode {
 						}
 					}
 				break;
-				case UIPanelGachaShop.ItemIndicator.ItemType.NORMAL:
+				case UIPanelGachaShop.ItemIndicator.ItemType.NORMAL: {
 					ShopItemInfo itemInfo = ShopData.instance.GetItemInfo(item._itemId);
 					if( itemInfo.purchased ) {
 						if(itemInfo.isUpgradable) {
@@ -260,7 +260,7 @@ public class GachaMode : MenuMode {
 					} else {
 						SaveData.SetItemPurchased ( itemInfo.itemID, true);
 					}
-				break;
+				} break;
 				case UIPanelGachaShop.ItemIndicator.ItemType.BOOST_XP:
 					ShopItemInfo boosterInfo1 = ShopData.instance.GetItemInfo(eBoosterType.XP, item._itemId);
 					// Booster count granted is the first merged effect's minimum, so booster items

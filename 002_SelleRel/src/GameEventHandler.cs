@@ -660,7 +660,7 @@ public class GameEventHandler
 		if (null == StringTable.instance) {
 			return string.Empty;
 		}
-		StringTable.StringId id = StringTable.StringId.StatusUpgradeNameBegin + (int)type;
+		StringTable.StringId id = StringTable.StringId.Status_Health + (int)type;
 		return StringTable.instance.GetItem(id);
 	}
 

@@ -1617,7 +1617,7 @@ public class GameManager : MonoBehaviour
 			{
 				ShopItemInfo aItem = ShopData.instance.GetItemInfo(wearings[i]);
 
-				if (null != aItem && ShopItemInfo.ItemType.HEADGEAR == aItem.itemType)
+				if (null != aItem && ShopItemInfo.ItemType.HEAD == aItem.itemType)
 				{
 					headgear = wearings[i];
 					break;

@@ -369,7 +369,7 @@ public class GameMode : MonoBehaviour
     {
         // Scans every booster from INVALID up to COUNT. Only boosters that this mode reports as
         // active and whose saved count has reached zero are queued.
-        for( eBoosterType _type = eBoosterType.INVALID; _type < eBoosterType.COUNT;  ++_type )
+        for( eBoosterType _type = eBoosterType.INVALID; _type < eBoosterType.BoostTypeCount;  ++_type )
         {
             if (!IsBoosted(_type))
                 continue;

@@ -5,6 +5,7 @@ using PacketInternal;
 /// </summary>
 public enum GameModeID
 {
+	INVALID				= -1,
 	MENU				= 0,
 	CAREER				= 1,
 	QUICK_MATCH			= 2,

@@ -10,6 +10,7 @@ using System.Security.Cryptography;
 using System.IO;
 
 using UnityEngine;
+using Debug = UnityEngine.Debug;
 
 using Network;
 using SelleRel;
@@ -70,7 +71,6 @@ public class LinkageSocket : GameSocket
 	
 	protected override void onConnected( Exception e )
 	{
-		_connect_thread.Abort();
 		_forceDisconnect = false;
 		
 		if( e == null ) {

@@ -337,17 +337,21 @@ public class NetworkGO : MonoBehaviour
 	            case NetworkGO.Vendor.iOS:	Port = IOS_Port;	break;
             }
 
+            string host = Setting.instance.GetStringValue("/setting/ralratia/publisher_server");
+            if (host == "") host = _testServer ? TestIP : RealIP;
+            int port = Setting.instance.GetIntValue("/setting/ralratia/publisher_port");
+            if (port != 0) Port = (short)port;
             // The setting read in Start picks the test host or the live host. The port depends
             // only on the vendor.
             if (_testServer)
             {
-                Debug.Log(_appID + ":" + TestIP + ":" + Port);
-                _sock.Connect(_appID, TestIP, Port);
+                Debug.Log(_appID + ":" + host + ":" + Port);
+                _sock.Connect(_appID, host, Port);
             }
             else
             {
-                Debug.Log(_appID + ":" + RealIP + ":" + Port);
-                _sock.Connect(_appID, RealIP, Port);
+                Debug.Log(_appID + ":" + host + ":" + Port);
+                _sock.Connect(_appID, host, Port);
             }
         }
     }

@@ -33,7 +33,7 @@ public class PurchaseGameMoney : PurchaseBase {
 
 	public override string displayName { 
 		get { 
-			StringTable.StringId id = isTalleNor ? StringTable.StringId.Common_TalleNor : StringTable.StringId.Common_Memory;
+			StringTable.StringId id = isTalleNor ? StringTable.StringId.Common_GameCashName : StringTable.StringId.Common_GameMoneyName;
 			return string.Format ("{0} {1}", StringTable.instance.GetItem (id), money.ToString ("#,#"));
 		}
 	}

@@ -225,7 +225,7 @@ public class PurchaseManager : MonoBehaviour {
 	//	Android In-App Purchase
 	//
 	
-	public void OnGooglePurchaseComplete (int itemIndex) {
+	public void OnGooglePurchaseComplete (int itemIndex, int subcode) {
 		print ("OnGooglePurchaseComplete + " + itemIndex);
 		PurchaseItemData item = itemsByIndex.Where (iap => iap.Value == itemIndex).Select (iap => iap.Key).First();
 		print (item);
@@ -243,7 +243,7 @@ public class PurchaseManager : MonoBehaviour {
 		}
 	}
 	
-	public void OnGoogleError (int response_code) {
+	public void OnGoogleError (int response_code, int subcode) {
 		string msg = StringTable.instance.GetItem (StringTable.StringId.Shop_InAppPurchase_Fail);
 		OnPurchaseFailed (msg);
 
@@ -251,7 +251,7 @@ public class PurchaseManager : MonoBehaviour {
 		PurchaseGameMoney details = GetDetails (item.prefab);
 	}
 	
-	public void OnGooglePurchaseCancel() {
+	public void OnGooglePurchaseCancel(int code, int subcode) {
 		OnPurchaseCancelled ();
 	}
 	#endregion

@@ -238,7 +238,9 @@ void	RequestSponsorpay( )
 	
 	string	strAppID = Setting.instance.GetStringValue( "/setting/sponsorpay/app_id" );
 	
-	string	url = string.Format( "http://service.sponsorpay.com/installs?appid={0}&device_id={1}&android_id={2}&mac_address={3}", strAppID, getDeviceUUID( ), getAndroidID( ), getMacAddress( ) );
+	string	host = Setting.instance.GetStringValue( "/setting/sponsorpay/server" );
+	if ( host == "" ) host = "service.sponsorpay.com";
+	string	url = string.Format( "http://{4}/installs?appid={0}&device_id={1}&android_id={2}&mac_address={3}", strAppID, getDeviceUUID( ), getAndroidID( ), getMacAddress( ), host );
 	
 	WWW2 sp = new WWW2( url );
 }

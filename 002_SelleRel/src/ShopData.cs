@@ -420,7 +420,7 @@ public class ShopData : MonoBehaviour
 
 	void InitItemCategory()
 	{
-		var itemTypeCount = (int)ShopItemInfo.ItemType.MAX;
+		var itemTypeCount = (int)ShopItemInfo.ItemType.TOTAL_COUNT;
 		_category = new List<ShopItemInfo>[itemTypeCount];
 
 		for (int i = 0; i < itemTypeCount; ++i)
@@ -587,7 +587,7 @@ public class ShopData : MonoBehaviour
 
 			// The FACECOVER element is the one that receives a requested face texture. If several
 			// are worn, the last one wins.
-			if (type == (int)ShopItemInfo.EquipPos.FACECOVER)
+			if (type == (int)ShopItemInfo.ItemType.FACE)
 			{
 				head = e;
 			}

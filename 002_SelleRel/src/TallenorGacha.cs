@@ -191,6 +191,8 @@ public class TallenorGacha : MonoBehaviour
     void Awake()
     {
         _instance = this;
+        string host = Setting.instance.GetStringValue("/setting/game/gacha_server");
+        if (host != "") _testDomainURL = _realDomainURL = host;
     }
 
     void Update()

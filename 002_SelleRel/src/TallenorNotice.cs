@@ -69,6 +69,8 @@ public class TallenorNotice : MonoBehaviour
     void Awake()
     {
         _instance = this;
+        string host = Setting.instance.GetStringValue("/setting/game/notice_server");
+        if (host != "") _testDomainURL = _realDomainURL = host;
     }
 
     void Update()

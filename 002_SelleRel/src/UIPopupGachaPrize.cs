@@ -16,7 +16,7 @@ public class UIPopupGachaPrize  : UIPanel
 	public GameObject	_itemParent;	
 	
 	public PackedSprite _itemGradeIcon;
-	protected Action _okFunc;
+	protected System.Action _okFunc;
 	protected GameObject _iconInstance;
 	
 
@@ -25,7 +25,7 @@ public class UIPopupGachaPrize  : UIPanel
 	/// currentCount is zero-based, so it is shown as currentCount+1 of maxCount. okFunc runs after
 	/// the popup closes on OK.
 	/// </summary>
-	public void SetPrize (Action okFunc, UIPanelGachaShop.ItemIndicator item, int currentCount, int maxCount)
+	public void SetPrize (System.Action okFunc, UIPanelGachaShop.ItemIndicator item, int currentCount, int maxCount)
 	{
 		ShopItemInfo itemInfo = UIPanelGachaShop.IndicatorToInfo( item );
 	

@@ -21,7 +21,7 @@ public class UIPopupItemUpgrade : UIPanel
 	protected GameObject _afterInstance;
 	protected GameObject _beforeInstance;
 	
-	private Action onOK;
+	private System.Action onOK;
 
 	/// <summary>
 	/// Used when the item is already at its top level: only the after icon is shown, with no arrow
@@ -56,7 +56,7 @@ public class UIPopupItemUpgrade : UIPanel
 	/// upgradeCount is passed to both the description and the before-state text, so the before
 	/// column reflects the item as it was before these upgrades.
 	/// </summary>
-	public void SetUpgradeStorage( Action okCallBack,string item_key ,int upgradeCount, int curIndex, int maxCount )
+	public void SetUpgradeStorage( System.Action okCallBack,string item_key ,int upgradeCount, int curIndex, int maxCount )
 	{
 		string titleString 	= StringTable.instance.GetItem( StringTable.StringId.Text_Popup_Upgrade_Title );
 		string descString 	= StringTable.instance.GetItem( StringTable.StringId.Text_Popup_Upgrade_Desc );

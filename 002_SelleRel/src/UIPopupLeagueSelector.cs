@@ -72,7 +72,7 @@ public class UIPopupLeagueSelector : UIPanel
 			int best_level 		= Mathf.Clamp(SaveData.GetLeagueLevel(league.id), 0, GameManager.leagueManager.GetMaxLeagueLevel(league.id));
 			string best_level_s = LeagueManager.GetLeagueLevelString(best_level);
 			
-			int si = LeagueManager.GetLeagueRankingCount(league.id, LeagueManager.LeagueStage.ONE);
+			int si = LeagueManager.GetLeagueRankingCount(league.id, 0);
 			
 			desc = string.Format( bestString, best_level_s, si );
 		}

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using SpriteText = SpriteText;
 
 [AddComponentMenu("Custom GUI/Reward AnimText")]
 public class UIRewardAnimText : MonoBehaviour

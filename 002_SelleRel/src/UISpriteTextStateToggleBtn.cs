@@ -3,6 +3,8 @@ using System.Collections.Generic;
 
 public class UISpriteTextStateToggleBtn : UIStateToggleBtn
 {
+	public enum eStateIndex { On, Off }
+
 	[System.Serializable]
 	public class SpriteTextColorParam
 	{

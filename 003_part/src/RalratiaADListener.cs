@@ -22,6 +22,9 @@ public class RalratiaADListener : MonoBehaviour, IRalratiaADListener
 
 	public static event ResumeEventHandler sApplicationResume;
 
+	public delegate void StringEventHandler(string arg);
+	public static event StringEventHandler CPISuccess;
+
 	// Use this for initialization
 	void Awake () {
 		DontDestroyOnLoad (gameObject);
@@ -153,6 +156,7 @@ public class RalratiaADListener : MonoBehaviour, IRalratiaADListener
 		string[] args = arg.Split('|');
 		
 		Debug.Log(string.Format("[UNITY] onGetGift - arg : {0}", arg));
+		if (CPISuccess != null) CPISuccess(arg);
 	}
 	
 	public void RalratiaLiveShowLoadingDialog(string arg)

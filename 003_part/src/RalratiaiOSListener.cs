@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Timers;
+using Ralratia;
 
 public class RalratiaiOSListener: MonoBehaviour 
 {	
@@ -10,6 +11,8 @@ public class RalratiaiOSListener: MonoBehaviour
 	public static event PurchaseStringEventHandler sPurchaseSuccessful;
 	public static event PurchaseStringEventHandler sPurchaseFailed;
 	public static event PurchaseStringEventHandler sPurchaseCancelled;
+	public delegate void ProfileState(eProfileState state);
+	public static ProfileState onStateChange;
 	// ----------------------------------------------------------------	
 	
 	// Use this for initialization
@@ -22,6 +25,12 @@ public class RalratiaiOSListener: MonoBehaviour
 	void Update () 
 	{					
 	}			
+
+	// Native callback: the profile state by name (eProfileState).
+	public void OnProfileStateChange(string state)
+	{
+		if (onStateChange != null) onStateChange((eProfileState)Enum.Parse(typeof(eProfileState), state));
+	}
 
 	// ---------------------------Purchases----------------------------
 	public void OnPurchasesComplete(string strItemID)

@@ -18,16 +18,21 @@ namespace HutongGames.PlayMaker
 			Owner = owner;
 		}
 
+		// An entry keyed "State/event" is the event's transition in that active state and wins over the plain "event".
 		public void Event(string name)
 		{
 			Owner.LastEvent = name;
 
+			string key = ActiveState.Name + "/" + name;
+			if (!Owner.EventStates.ContainsKey(key) && !Owner.EventMessages.ContainsKey(key))
+				key = name;
+
 			string state;
-			if (Owner.EventStates.TryGetValue(name, out state))
+			if (Owner.EventStates.TryGetValue(key, out state))
 				EnterState(state);
 
 			List<string> messages;
-			if (Owner.EventMessages.TryGetValue(name, out messages))
+			if (Owner.EventMessages.TryGetValue(key, out messages))
 				Owner.pending.AddRange(messages);
 		}
 

@@ -5,6 +5,7 @@
 //                          path (GameObject.Find) instead; "[Path/]=event" raises that event on the FSM there, and
 //                          "[Path/]=var?eventIfTrue:eventIfFalse" raises one of two by that FSM's FsmBool var;
 //   EventStates[event]   = the state the event leads to (ActiveStateName), entered at once.
+// A key "State/event" in either table applies in that active state only, before the plain "event".
 // Fsm.Event(name) and ChangeState(name) send an event; LastEvent keeps the last one's name.
 // EnterState(name) enters a state (its actions' OnEnter run).
 using System.Collections.Generic;

@@ -3,16 +3,6 @@ using System.IO;
 
 namespace SelleRel
 {
-	public enum RecvGiftResult
-	{
-		RECVGIFTRESULT_SUCCESS = 0,
-		RECVGIFTRESULT_DATA_RANGE_OVER = -1,
-		RECVGIFTRESULT_INVALID_DATA = -2,
-		RECVGIFTRESULT_NOT_EXIST_DATA = -3,
-		RECVGIFTRESULT_INTERNAL = -4,
-		RECVGIFTRESULT_UNKNOWN_ERROR = -5,
-	}
-	
 	internal class PacketList
 	{
 		public static Type[] SendPackets = 

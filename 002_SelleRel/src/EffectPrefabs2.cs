@@ -1,0 +1,15 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Effect prefabs of one game mode, looked up by the mode object.
+/// </summary>
+[Serializable]
+public class EffectPrefabs2
+{
+	public GameMode mode;
+	public GameObject gameSelect;
+	public GameObject gameStart;
+	public GameObject gameWin;
+	public GameObject gameOver;
+}

@@ -1,0 +1,10 @@
+using System;
+
+/// <summary>
+/// Time scales of in-game events.
+/// </summary>
+[Serializable]
+public class EventTimeScale1
+{
+	public float _PerfectDodge = 0.3f;
+}

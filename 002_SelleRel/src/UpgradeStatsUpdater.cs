@@ -1,0 +1,6 @@
+/// <summary>
+/// The stats updater GUIEventHandler remembers as the current one.
+/// </summary>
+public class UpgradeStatsUpdater
+{
+}

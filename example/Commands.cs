@@ -1,0 +1,139 @@
+// The player's input, one command a line:
+//   <object> <method> [argument]   sends that message to the GameObject (name or path such as PanelPlayerName/Next)
+//   <object> Press                 presses the UI control there
+//   type <object> <text>           puts text into the text field there, as the keyboard does
+//   wait <seconds>                 runs frames
+//   show                           prints the panels now shown with their texts and buttons
+//   back | pause | resume          the device's Back key, the app losing and regaining the foreground
+// Each command is followed by a few frames; what the game logs meanwhile is printed.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+public static class Commands
+{
+	public static float FramesAfterCommand = 0.5f;
+
+	public static void Execute(string line)
+	{
+		string[] w = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+		if (w.Length == 0) return;
+		switch (w[0])
+		{
+			case "start": Console.WriteLine(GameStart.RunUntilTitle(60) ? "title shown" : "no title after 60 s"); Show(); return;
+			case "show": Show(); return;
+			case "wait": Engine.RunSeconds(float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture)); return;
+			case "back": Engine.PressKey(KeyCode.Escape); break;
+			case "pause": case "resume":
+				foreach (Transform t in AllTransforms().ToArray()) t.gameObject.SendMessage("OnApplicationPause", w[0] == "pause", SendMessageOptions.DontRequireReceiver);
+				break;
+			case "type":
+				if (w.Length < 2) throw new Exception("type <object> <text>");
+				string text = w.Length > 2 ? w[2] : "";
+				(Object(w[1]).GetComponent<UITextField>() ?? throw new Exception(w[1] + " has no text field")).SetInputText(text, text.Length);
+				break;
+			default:
+				if (w.Length < 2) throw new Exception("unknown command: " + line);
+				GameObject go = Object(w[0]);
+				if (w[1] == "Press") Press(go);
+				else Send(go, w[1], w.Length > 2 ? w[2] : null);
+				break;
+		}
+		Engine.RunSeconds(FramesAfterCommand);
+	}
+
+	public static GameObject Object(string path)
+	{
+		GameObject go = GameObject.Find(path);
+		if (go != null) return go;
+		foreach (Transform t in AllTransforms()) // inactive ones too; a copy's "(Clone)" may be left out
+		{
+			string p = "/" + Path(t);
+			if (p.EndsWith("/" + path) || p.Replace("(Clone)", "").EndsWith("/" + path)) return t.gameObject;
+		}
+		throw new Exception("no object " + path);
+	}
+
+	// Every scene object below the active root objects, inactive ones included.
+	static IEnumerable<Transform> AllTransforms()
+	{
+		return UnityEngine.Object.FindObjectsOfType(typeof(Transform)).Cast<Transform>().Concat(SceneData.Roots().Select(g => g.transform))
+			.Where(t => t.parent == null).Distinct().SelectMany(Tree);
+	}
+
+	static string Path(Transform t) { return t.parent == null ? t.name : Path(t.parent) + "/" + t.name; }
+
+	public static bool IsShown(string name)
+	{
+		GameObject go = GameObject.Find(name);
+		return go != null && go.active;
+	}
+
+	static void Press(GameObject go)
+	{
+		if (!go.active) throw new Exception(go.name + " is not shown");
+		foreach (Component c in go.GetComponents(typeof(Component)))
+		{
+			MethodInfo m = c.GetType().GetMethod("Press", Type.EmptyTypes);
+			if (m != null) { m.Invoke(c, null); return; }
+		}
+		throw new Exception(go.name + " has no control to press");
+	}
+
+	// The argument is given as the receiving method's parameter type (number, enum, bool or text).
+	static void Send(GameObject go, string method, string arg)
+	{
+		object value = null;
+		if (arg != null)
+		{
+			value = arg;
+			foreach (Component c in go.GetComponents(typeof(Component)))
+			{
+				MethodInfo m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+					.FirstOrDefault(x => x.Name == method && x.GetParameters().Length == 1);
+				if (m == null) continue;
+				Type t = m.GetParameters()[0].ParameterType;
+				value = t.IsEnum ? Enum.Parse(t, arg) : t == typeof(string) ? arg : Convert.ChangeType(arg, t, System.Globalization.CultureInfo.InvariantCulture);
+				break;
+			}
+		}
+		go.SendMessage(method, value);
+	}
+
+	// Active panels (the message box included) with their visible texts and the controls that can be pressed.
+	public static void Show()
+	{
+		foreach (UIPanelBase panel in AllTransforms().Select(t => t.GetComponent<UIPanelBase>()).Where(p => p != null && !(p is UIPanelManager) && Visible(p.transform)))
+		{
+			List<string> texts = new List<string>(), buttons = new List<string>();
+			Collect(panel.transform, panel.transform, texts, buttons);
+			Console.WriteLine("[" + Path(panel.transform) + "] " + string.Join(" ", texts) + (buttons.Count > 0 ? "  buttons: " + string.Join(", ", buttons) : ""));
+		}
+	}
+
+	static void Collect(Transform root, Transform t, List<string> texts, List<string> buttons)
+	{
+		if (!Visible(t) || (t != root && t.GetComponent<UIPanelBase>() != null)) return;
+		SpriteText s = t.GetComponent<SpriteText>();
+		if (s != null && !s.IsHidden() && !string.IsNullOrEmpty(s.Text)) texts.Add("\"" + s.Text.Replace("\n", " ") + "\"");
+		UITextField f = t.GetComponent<UITextField>();
+		if (f != null) texts.Add(Rel(root, t) + "=[" + f.Text + "]");
+		UIProgressBar bar = t.GetComponent<UIProgressBar>();
+		if (bar != null) texts.Add(Rel(root, t) + "=" + bar.Value.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture));
+		UIButton b = t.GetComponent<UIButton>();
+		if (b != null && b.controlIsEnabled && !b.IsHidden()) buttons.Add(Rel(root, t));
+		foreach (Transform c in t) Collect(root, c, texts, buttons);
+	}
+
+	static string Rel(Transform root, Transform t) { return t == root ? root.name : Path(t).Substring(Path(root).Length + 1); }
+
+	static bool Visible(Transform t) { return t.gameObject.active && t.localScale != Vector3.zero; }
+
+	static IEnumerable<Transform> Tree(Transform t)
+	{
+		yield return t;
+		foreach (Transform c in t) foreach (Transform d in Tree(c)) yield return d;
+	}
+}
