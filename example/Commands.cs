@@ -122,7 +122,11 @@ public static class Commands
 		if (f != null) texts.Add(Rel(root, t) + "=[" + f.Text + "]");
 		UIProgressBar bar = t.GetComponent<UIProgressBar>();
 		if (bar != null) texts.Add(Rel(root, t) + "=" + bar.Value.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture));
-		UIButton b = t.GetComponent<UIButton>();
+		PackedSprite ps = t.GetComponent<PackedSprite>();
+		if (ps != null && ps.playingName.Length > 0) texts.Add(Rel(root, t) + "=" + ps.playingName);
+		UIStateToggleBtn tg = t.GetComponent<UIStateToggleBtn>();
+		if (tg != null && tg.states.Length > 0) texts.Add(Rel(root, t) + "=" + tg.states[tg.StateNum]);
+		AutoSpriteControlBase b = t.GetComponent<AutoSpriteControlBase>();
 		if (b != null && b.controlIsEnabled && !b.IsHidden()) buttons.Add(Rel(root, t));
 		foreach (Transform c in t) Collect(root, c, texts, buttons);
 	}

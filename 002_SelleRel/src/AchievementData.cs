@@ -20,8 +20,8 @@ public class AchievementData : IComparable<AchievementData>
 	public string _id;
 	public eAchievementType _type;
 	/// <summary>
-	/// What the count is about: an attack category (JAB, HOOK, UPPERCUT) for HitCount, a league id
-	/// for the league types, a boxer name for Defeat and CompleteGrade.
+	/// What the count is about: an attack category (JAB, HOOK, UPPERCUT; empty for all) for
+	/// HitCount, a league id for the league types, a boxer name for Defeat and CompleteGrade.
 	/// </summary>
 	public string _target;
 	/// <summary>

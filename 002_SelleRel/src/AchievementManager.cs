@@ -96,7 +96,11 @@ public class AchievementManager
 		switch (a._type)
 		{
 		case eAchievementType.HitCount:
-			return SaveData.GetHitCount(a._target);
+			if (!string.IsNullOrEmpty(a._target))
+				return SaveData.GetHitCount(a._target);
+			for (AttackAttribute.eCategory c = AttackAttribute.eCategory.JAB; c < AttackAttribute.eCategory.COUNT; c++)
+				value += SaveData.GetHitCount(c.ToString());
+			return value;
 		case eAchievementType.LeagueCount:
 		case eAchievementType.LeagueWinCount:
 			results = SaveData.GetLeagueResult(a._target);

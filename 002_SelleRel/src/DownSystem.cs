@@ -8,8 +8,8 @@ using UnityEngine;
 [Serializable]
 public class DownSystem
 {
-	public AnimationCurve _IncreaseCurve;
-	public AnimationCurve _DecreaseCurve;
-	public AnimationCurve _RenderCurve;
-	public AnimationCurve _HealthCurve;
+	public AnimationCurve _IncreaseCurve = new AnimationCurve();
+	public AnimationCurve _DecreaseCurve = new AnimationCurve();
+	public AnimationCurve _RenderCurve = new AnimationCurve();
+	public AnimationCurve _HealthCurve = new AnimationCurve();
 }

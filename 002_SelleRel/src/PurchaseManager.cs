@@ -51,6 +51,12 @@ public class PurchaseManager : MonoBehaviour {
 			RalratiaADListener.sItemPurchaseComplete += OnGooglePurchaseComplete;
 			RalratiaADListener.sPurchaseCancel += OnGooglePurchaseCancel;
         }
+        else if (Application.platform == RuntimePlatform.IPhonePlayer)
+        {
+			RalratiaiOSListener.sPurchaseSuccessful += purchaseSuccessful;
+			RalratiaiOSListener.sPurchaseFailed += purchaseFailed;
+			RalratiaiOSListener.sPurchaseCancelled += purchaseCancelled;
+        }
         #endif
     }
 
@@ -61,6 +67,12 @@ public class PurchaseManager : MonoBehaviour {
 			RalratiaADListener.sError -= OnGoogleError;
 			RalratiaADListener.sItemPurchaseComplete -= OnGooglePurchaseComplete;
 			RalratiaADListener.sPurchaseCancel -= OnGooglePurchaseCancel;
+        }
+        else if (Application.platform == RuntimePlatform.IPhonePlayer)
+        {
+			RalratiaiOSListener.sPurchaseSuccessful -= purchaseSuccessful;
+			RalratiaiOSListener.sPurchaseFailed -= purchaseFailed;
+			RalratiaiOSListener.sPurchaseCancelled -= purchaseCancelled;
         }
         #endif
     }    

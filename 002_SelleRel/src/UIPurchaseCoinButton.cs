@@ -5,6 +5,6 @@ public class UIPurchaseCoinButton : UIButton {
         // Set after base.Start so these values replace whatever the base assigned; the handler
         // method is resolved by name.
         scriptWithMethodToInvoke = GUIEventHandler.instance;
-        methodToInvoke = "OnPopupGoldCoins";
+        methodToInvoke = "PopupBuyCoins";
     }
 }

@@ -153,8 +153,8 @@ public class RalratiaADBinding
 	}
 
 	/// <summary>Opens the store for the item. On Android the answer goes to the listener's
-	/// onRequestPurchaseCallback ("1,0" paid, "-1,0" cancelled); on iOS to PurchaseManager's
-	/// purchaseSuccessful / purchaseCancelled.</summary>
+	/// onRequestPurchaseCallback ("1,0" paid, "-1,0" cancelled); on iOS to the iOS listener's
+	/// OnPurchasesComplete(identifier) / OnPurchasesError("2", cancelled).</summary>
 	public static void PopPurchaseGoogleStore(string identifier)
 	{
 		bool paid = RalratiaBinding.TestStoreAnswersPaid;
@@ -164,8 +164,8 @@ public class RalratiaADBinding
 			Answer("onRequestPurchaseCallback", paid ? "1,0" : "-1,0");
 			return;
 		}
-		GameObject manager = GameObject.Find("PurchaseManager");
-		if (manager != null)
-			manager.SendMessage(paid ? "purchaseSuccessful" : "purchaseCancelled", paid ? identifier : "cancelled", SendMessageOptions.DontRequireReceiver);
+		GameObject listener = GameObject.Find("RalratiaiOSListener");
+		if (listener != null)
+			listener.SendMessage(paid ? "OnPurchasesComplete" : "OnPurchasesError", paid ? identifier : "2", SendMessageOptions.DontRequireReceiver);
 	}
 }

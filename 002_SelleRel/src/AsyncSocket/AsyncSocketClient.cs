@@ -63,8 +63,9 @@ namespace AsyncSocket
 				try { _socket.Shutdown(SocketShutdown.Both); } catch (Exception) {}
 				_socket.Close();
 			}
-			// Raised from a socket thread, as every other event, so the caller's Close returns first.
-			System.Threading.Tasks.Task.Run(() => RaiseClose());
+			// Raised a moment later from a socket thread, as every other event, so the caller's
+			// Close and what follows it on the caller's thread are done first.
+			System.Threading.Tasks.Task.Delay(20).ContinueWith(t => RaiseClose());
 		}
 
 		private void Receive()
