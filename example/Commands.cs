@@ -5,6 +5,9 @@
 //   wait <seconds>                 runs frames
 //   show                           prints the panels now shown with their texts and buttons
 //   back | pause | resume          the device's Back key, the app losing and regaining the foreground
+//   tap <x> <y> [n]                a finger touches the screen there and lifts, n times (960x640 screen)
+//   swipe <x1> <y1> <x2> <y2>      a finger touches at the first point, moves to the second over a few frames, lifts
+//   guard | guardoff               two fingers touch and stay on the screen (through later commands) / lift
 // Each command is followed by a few frames; what the game logs meanwhile is printed.
 using System;
 using System.Collections.Generic;
@@ -20,14 +23,21 @@ public static class Commands
 	{
 		string[] w = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
 		if (w.Length == 0) return;
+		float[] v = w[0] == "tap" || w[0] == "swipe" ? line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries).Skip(1).Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray() : null;
 		switch (w[0])
 		{
 			case "start": Console.WriteLine(GameStart.RunUntilTitle(60) ? "title shown" : "no title after 60 s"); Show(); return;
 			case "show": Show(); return;
-			case "wait": Engine.RunSeconds(float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture)); return;
+			case "wait": Run(float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture)); return;
+			case "tap": for (int i = 0; i < (v.Length > 2 ? v[2] : 1); i++) { Frame(T(TouchPhase.Began, v[0], v[1])); Frame(T(TouchPhase.Ended, v[0], v[1])); } break;
+			case "swipe": for (int i = 0; i <= 4; i++) Frame(T(i == 0 ? TouchPhase.Began : i < 4 ? TouchPhase.Moved : TouchPhase.Ended, v[0] + (v[2] - v[0]) * i / 4, v[1] + (v[3] - v[1]) * i / 4)); break;
+			case "guard": Frame(T(TouchPhase.Began, 300, 320, 0), T(TouchPhase.Began, 660, 320, 1)); held = new[] { T(TouchPhase.Stationary, 300, 320, 0), T(TouchPhase.Stationary, 660, 320, 1) }; break;
+			case "guardoff": held = new Touch[0]; Frame(T(TouchPhase.Ended, 300, 320, 0), T(TouchPhase.Ended, 660, 320, 1)); break;
 			case "back": Engine.PressKey(KeyCode.Escape); break;
 			case "pause": case "resume":
 				foreach (Transform t in AllTransforms().ToArray()) t.gameObject.SendMessage("OnApplicationPause", w[0] == "pause", SendMessageOptions.DontRequireReceiver);
+				// back in the foreground, the publisher plugin's native side tells its listener (RalratiaADListener)
+				if (w[0] == "resume") foreach (Transform t in AllTransforms().ToArray()) t.gameObject.SendMessage("BGMContinue", "", SendMessageOptions.DontRequireReceiver);
 				break;
 			case "type":
 				if (w.Length < 2) throw new Exception("type <object> <text>");
@@ -41,8 +51,14 @@ public static class Commands
 				else Send(go, w[1], w.Length > 2 ? w[2] : null);
 				break;
 		}
-		Engine.RunSeconds(FramesAfterCommand);
+		Run(FramesAfterCommand);
 	}
+
+	// Fingers held on the screen (the guard) are touches of every frame the commands run; a tap or swipe uses the next finger.
+	static Touch[] held = new Touch[0];
+	static Touch T(TouchPhase phase, float x, float y, int finger = -1) { return new Touch { fingerId = finger < 0 ? held.Length : finger, phase = phase, position = new Vector2(x, y), tapCount = 1 }; }
+	static void Frame(params Touch[] touches) { Engine.SetTouches(held.Concat(touches).ToArray()); Engine.Frame(); }
+	static void Run(float s) { for (int i = Math.Max(1, (int)Math.Ceiling(s / Engine.FixedStep - 1e-4)); i > 0; i--) Frame(); }
 
 	public static GameObject Object(string path)
 	{

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 // Starts the game through the example's scene-building code, as `dotnet run --project example` does, and plays
@@ -11,6 +12,7 @@ public static class Play
 	{
 		prefs = prefs ?? Path.Combine(Path.GetTempPath(), "game-test-" + System.Guid.NewGuid().ToString("N") + ".txt");
 		Engine.OnQuit = () => { };
+		ResetStatics();
 		GameStart.Boot(prefs);
 		Assert(GameStart.RunUntilTitle(60), "no title");
 		return prefs;
@@ -28,6 +30,25 @@ public static class Play
 	public static string Do(params string[] commands)
 	{
 		return string.Concat(commands.Select(GameStart.Execute));
+	}
+
+	// Each test starts the game as a new process would: the game's static fields get back their first values.
+	static System.Collections.Generic.Dictionary<FieldInfo, object> statics;
+
+	static void ResetStatics()
+	{
+		if (statics == null)
+		{
+			statics = new System.Collections.Generic.Dictionary<FieldInfo, object>();
+			foreach (System.Type t in typeof(GameManager).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition))
+			{
+				System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+					if (!f.IsLiteral && !f.IsInitOnly) statics[f] = f.GetValue(null);
+			}
+			return;
+		}
+		foreach (var field in statics) field.Key.SetValue(null, field.Value);
 	}
 
 	static void Assert(bool ok, string what)

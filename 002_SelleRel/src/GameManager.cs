@@ -2648,7 +2648,6 @@ public class GameManager : MonoBehaviour
 		if (false == string.IsNullOrEmpty(_changePanel))
 		{
 			UIPanelManager.instance.BringIn(_changePanel);
-			_changePanel = string.Empty;
 		}    
 
 		if (typeof(GachaMode) == _curGameMode.GetType())
@@ -2661,8 +2660,10 @@ public class GameManager : MonoBehaviour
 	{
 		if ("Panel_Main_Village" != _changePanel)
 		{
+			_changePanel = string.Empty;
 			return;
 		}
+		_changePanel = string.Empty;
 		GUIEventHandler.instance.UnloadRuntimePanels();
 		
 		if (15 < ResourceManager.numModel + ResourceManager.numTexture)

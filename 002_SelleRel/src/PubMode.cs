@@ -215,7 +215,8 @@ public class PubMode : GameMode
 
         if (_score > UIGravesResult.prevBest)
             SaveData.SetGravesBestScore(_score);
-        SaveData.SetGravesBestDownCount(_downCount);
+        if (_downCount > UIGravesResult.prevDownBest)
+            SaveData.SetGravesBestDownCount(_downCount);
         SaveData.SetCoin(SaveData.GetCoin() + _gold);
         GameCenterHelper.ReportGravesScore(_score);
 

@@ -61,6 +61,8 @@ public class UIShowSkillPanelButton : UIButton
                 soundOnClick.PlayOneShot(soundOnClick.clip);
 
             UIShopSkillPanel shopSkill = GUIEventHandler.instance.GetRuntimePanel("Panel_Main_Shop_Skill_Sub") as UIShopSkillPanel;                    
+            if( null != shopSkill )
+                UIPanelManager.instance.BringIn( shopSkill );
             
             if( changeDelegate != null )
                 changeDelegate(this);

@@ -1,6 +1,7 @@
 // Stand-in for PlayMaker's Fsm: the state machine of a PlayMakerFSM. The state graph was a scene asset; here an event looks
 // up the owner's tables (see PlayMakerFSM): it enters the state EventStates names and queues the messages EventMessages lists.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace HutongGames.PlayMaker
 {
@@ -36,8 +37,8 @@ namespace HutongGames.PlayMaker
 				Owner.pending.AddRange(messages);
 		}
 
-		// Enters the named state (made if the FSM has none of that name) and runs OnEnter of its actions; when they have
-		// all finished, the FSM gets "FINISHED".
+		// Enters the named state (made if the FSM has none of that name, with the actions StateActions names) and runs
+		// OnEnter of its actions; when they have all finished, the FSM gets "FINISHED".
 		public void EnterState(string name)
 		{
 			FsmState state = States.Find(s => s.Name == name);
@@ -46,6 +47,11 @@ namespace HutongGames.PlayMaker
 				state = new FsmState();
 				state.Name = name;
 				States.Add(state);
+				List<string> types;
+				if (Owner.StateActions.TryGetValue(name, out types))
+					foreach (string type in types)
+						state.Actions.Add((FsmStateAction)System.Activator.CreateInstance(System.AppDomain.CurrentDomain.GetAssemblies()
+							.Select(a => a.GetType(type)).First(t => null != t)));
 			}
 			ActiveState = state;
 

@@ -1,10 +1,12 @@
-// Stand-in for PlayMaker's PlayMakerFSM component: an FSM with named variables. Its graph (a scene asset) is two tables
+// Stand-in for PlayMaker's PlayMakerFSM component: an FSM with named variables. Its graph (a scene asset) is three tables
 // the start fills:
 //   EventMessages[event] = messages, in order, sent to the FSM's GameObject with SendMessage (DontRequireReceiver),
 //                          one a frame from the next Update on; "Path/Method" sends to the active GameObject at that
 //                          path (GameObject.Find) instead; "[Path/]=event" raises that event on the FSM there, and
 //                          "[Path/]=var?eventIfTrue:eventIfFalse" raises one of two by that FSM's FsmBool var;
 //   EventStates[event]   = the state the event leads to (ActiveStateName), entered at once.
+//   StateActions[state]  = the full type names of the state's actions (FsmStateAction), made when it is first entered,
+//                          as PlayMaker keeps an action by its type name.
 // A key "State/event" in either table applies in that active state only, before the plain "event".
 // Fsm.Event(name) and ChangeState(name) send an event; LastEvent keeps the last one's name.
 // EnterState(name) enters a state (its actions' OnEnter run).
@@ -16,6 +18,7 @@ public class PlayMakerFSM : MonoBehaviour
 {
 	public Dictionary<string, List<string>> EventMessages = new Dictionary<string, List<string>>();
 	public Dictionary<string, string> EventStates = new Dictionary<string, string>();
+	public Dictionary<string, List<string>> StateActions = new Dictionary<string, List<string>>();
 	public string LastEvent = "";
 
 	public readonly Fsm Fsm;

@@ -1,4 +1,5 @@
 // Stand-in for the Unity engine's AudioSource and AudioListener (no rendering/physics/sound): nothing is heard; a sound "plays" for its clip's length.
+// Each Play/PlayOneShot logs "[Sound] <clip name>", the record of what played.
 namespace UnityEngine
 {
 	public class AudioListener : Behaviour
@@ -24,12 +25,13 @@ namespace UnityEngine
 		public void Play()
 		{
 			if (clip == null) return;
+			Debug.Log("[Sound] " + clip.name);
 			m_Playing = true;
 			m_Left = clip.length;
 		}
 
-		public void PlayOneShot(AudioClip clip) { }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { }
+		public void PlayOneShot(AudioClip clip) { if (clip != null) Debug.Log("[Sound] " + clip.name); }
+		public void PlayOneShot(AudioClip clip, float volumeScale) { PlayOneShot(clip); }
 		public void Stop() { m_Playing = false; }
 
 		void ITicking.Tick(float deltaTime)

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's Camera (no rendering/physics/sound): projection as plain math over the 960x640 screen; Render draws nothing.
+// Stand-in for the Unity engine's Camera (no rendering/physics/sound): projection as plain math over the 960x640 screen; Render draws nothing (OnPostRender is still sent).
 namespace UnityEngine
 {
 	public class Camera : Behaviour
@@ -32,7 +32,8 @@ namespace UnityEngine
 		public int pixelWidth { get { return targetTexture != null ? targetTexture.width : Screen.width; } }
 		public int pixelHeight { get { return targetTexture != null ? targetTexture.height : Screen.height; } }
 
-		public void Render() { }
+		// Draws nothing; the scripts on the camera's GameObject get OnPostRender at once, as after a real render.
+		public void Render() { gameObject.SendMessage("OnPostRender", SendMessageOptions.DontRequireReceiver); }
 
 		// half the view height at distance 1 (perspective) or the fixed half height (orthographic)
 		float HalfHeight(float distance)

@@ -78,7 +78,8 @@ namespace AsyncSocket
 					return;
 				}
 				if (t.Result == 0) {
-					RaiseClose();
+					// After our own Close the end of the stream is ours; Close raises OnClose itself.
+					if (!_closing) RaiseClose();
 					return;
 				}
 				if (OnReceive != null) OnReceive(this, new AsyncSocketReceiveEventArgs(t.Result, buffer));

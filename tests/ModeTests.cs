@@ -1,0 +1,194 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Issue 10: gacha, custom boxer registration, costume shop mode, graveyard mode and rankings, through the start's
+// scene with the server stand-in in-process on the default ports.
+public class ModeTests
+{
+	static readonly string[] ToMenu = { "type nameInput Tester1", "PanelPlayerName/Next Press", "listCountry/United_States_of_America(Clone) Press",
+		"PanelPlayerCountry/Next Press", "wait 1", "UIMessageBox/OK Press", "wait 2", "UIMessageBox/OK Press" };
+
+	static string Run(Action<ServerStub, string> job)
+	{
+		ServerStub server = ServerStub.Start();
+		try
+		{
+			Play.Boot();
+			string text = Play.Do("A_Title/TouchToStart Press", "wait 2", "UIMessageBox/OK Press") + Play.Do(ToMenu);
+			SaveData.SetTallenor(10); // a new player's stars (SaveData keeps the last test's in memory)
+			job(server, text);
+			return text;
+		}
+		finally { server.Stop(); }
+	}
+
+	static string OpenGachaShop()
+	{
+		return Play.Do("Panel_Main_Village/Item Press", "UIMessageBox/OK Press", "Panel_Popup_ShopSelect/Gacha Press", "wait 1",
+			"Select/List/GachaShopListItem(Clone) Press", "show");
+	}
+
+	[Fact]
+	public void GachaBuysWithStarsPunchesAndGivesTheServersPrize()
+	{
+		Run((server, _) =>
+		{
+			int coins = SaveData.GetCoin();
+			Assert.Contains("\"Gold Capsule\" \"x1\" \"5\" \"x5\" \"20\"", OpenGachaShop());
+			string prize = Play.Do("Shop/ItemDesc/BuyOnce Press", "wait 1", "tap 480 320", "wait 3", "show");
+			string buy = server.Requests.Single(r => r.Contains("/buyitem"));
+			int won = int.Parse(buy.Substring(buy.IndexOf("items=GOLD:") + 11).Split(' ', ',')[0]);
+			Assert.Contains("\"Prize 1/1\" \"Congratulations!\" \"Prize: " + won + " gold\"", prize);
+			Assert.Equal(5, SaveData.GetTallenor());
+			Assert.Equal(coins + won, SaveData.GetCoin());
+			Play.Do("Panel_Popup_GachaPrize/OK Press", "wait 1");
+			Assert.Contains(server.Requests, r => r.Contains("/finish") && r.EndsWith("log=GOLD:" + won));
+
+			SaveData.SetTallenor(40);
+			Play.Do("Shop/ItemDesc/BuyMultiple Press", "wait 1", "tap 480 320", "wait 3");
+			for (int i = 1; i <= 5; i++) Assert.Contains("\"Prize " + i + "/5\"", Play.Do("show", "Panel_Popup_GachaPrize/OK Press"));
+			string[] five = server.Requests.Single(r => r.Contains("USER_BUY_COUNT=5")).Split("items=")[1].Split(',');
+			Assert.Equal(20 + five.Where(x => x.StartsWith("STAR:")).Sum(x => int.Parse(x.Substring(5))), SaveData.GetTallenor());
+			Assert.Contains("\"Gold Capsule\"", Play.Do("wait 1", "show"));
+			Assert.Contains("Panel_Main_Village", Play.Do("Panel_Main_Gacha/Back Press", "wait 1", "Panel_Main_Gacha/Back Press", "wait 2", "show"));
+		});
+	}
+
+	[Fact]
+	public void GachaRefusesWithoutStarsAndTakesNoneWhenTheServerIsDown()
+	{
+		Run((server, _) =>
+		{
+			OpenGachaShop();
+			Assert.Contains("\"Not enough Stars.\"", Play.Do("Shop/ItemDesc/BuyMultiple Press", "show"));
+			Play.Do("UIMessageBox/No Press");
+			server.Stop();
+			string text = Play.Do("Shop/ItemDesc/BuyOnce Press", "wait 1", "tap 480 320", "wait 2", "show");
+			Assert.Contains("Could not reach the capsule server. No stars were taken.", text);
+			Assert.Equal(10, SaveData.GetTallenor());
+			Assert.DoesNotContain(server.Requests, r => r.Contains("/buyitem"));
+		});
+	}
+
+	[Fact]
+	public void GachaPrizesUpgradeOwnedItemsReplaceMaxedOnesAndGiveSets()
+	{
+		Run((server, _) =>
+		{
+			SaveData.SetTallenor(40);
+			OpenGachaShop();
+			Assert.Contains("\"You need level 3 for this item. Level up now?\"", Play.Do("Shop/Next Press", "Shop/ItemDesc/BuyOnce Press", "show"));
+			Play.Do("UIMessageBox/No Press", "Shop/Next Press", "Shop/ItemDesc/BuyMultiple Press", "wait 1", "tap 480 320", "wait 3");
+			Assert.Contains("\"Prize 4/4\" \"Congratulations!\" \"Prize: 300 gold\"", Play.Do("Panel_Popup_GachaPrize/OK Press", "Panel_Popup_GachaPrize/OK Press", "Panel_Popup_GachaPrize/OK Press", "show"));
+			Assert.Contains("\"RedShirt is fully upgraded.\"", Play.Do("Panel_Popup_GachaPrize/OK Press", "wait 1", "show"));
+			Assert.True(SaveData.IsItemPurchased(0));
+			Assert.Equal(2, SaveData.GetItemUpgrade(0));
+			Assert.Contains(server.Requests, r => r.Contains("/finish") && r.EndsWith("log=NORMAL:0,NORMAL:0,NORMAL:0,GOLD:300"));
+			Play.Do("Panel_Popup_ItemUpgrade/OK Press", "wait 1", "Shop/Next Press", "Shop/ItemDesc/BuyOnce Press", "wait 1", "tap 480 320", "wait 3", "Panel_Popup_GachaPrize/OK Press");
+			Assert.True(SaveData.IsItemPurchased(1) && SaveData.IsItemPurchased(2));
+			Assert.Equal(40 - 12 - 4, SaveData.GetTallenor());
+		});
+	}
+
+	static string Register(string name)
+	{
+		return Play.Do("Panel_Main_Village/BoxerReg Press", "UIMessageBox/OK Press", "wait 1", "Panel_Main_Play_Boxer_Registration/Photo Press",
+			"Panel_Main_Play_Boxer_Registration/Next Press", "wait 1", "type BoxerName " + name, "Panel_Main_Play_Boxer_Registration_Name/Next Press",
+			"wait 1", "Panel_Main_Play_Boxer_Registration_Skin/Register Press", "show");
+	}
+
+	[Fact]
+	public void CustomBoxerIsRegisteredWithItsFaceAndFoughtInTheQuickMatch()
+	{
+		string face = Path.Combine(Path.GetTempPath(), "modes-test-face.png");
+		File.WriteAllBytes(face, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR4nGP4z8AAAAMBAQDJ/pLvAAAAAElFTkSuQmCC"));
+		Environment.SetEnvironmentVariable("PICKED_IMAGE", face);
+		try
+		{
+			Run((server, _) =>
+			{
+				Assert.Contains("\"Register this boxer?\"", Register("IronJoe"));
+				Assert.Contains("\"Boxer registered. Fight it now?\"", Play.Do("UIMessageBox/OK Press", "wait 1", "show"));
+				Assert.True(File.Exists(PlayerPrefs.GetString("BoxerAssociation/CustomBoxers/IronJoe/Face")));
+				Assert.Contains("\"IronJoe\"", Play.Do("UIMessageBox/Yes Press", "wait 1", "show"));
+				Assert.Equal(GameModeID.QUICK_MATCH, GameManager.instance.curGameMode.modeID);
+
+				Play.Do("Panel_Main_Play_Exhibition/Back Press", "wait 2");
+				Assert.Contains("\"Register this boxer for 8 stars?\"", Register("SteelSam"));
+				Play.Do("UIMessageBox/OK Press", "wait 1", "UIMessageBox/No Press", "wait 2");
+				Assert.Equal(2, SaveData.GetTallenor());
+				Assert.DoesNotContain("Register this boxer", Register("TinTom"));
+				Assert.Equal(2, GameManager.theAssociation.customBoxerCount);
+			});
+		}
+		finally { Environment.SetEnvironmentVariable("PICKED_IMAGE", null); }
+	}
+
+	[Fact]
+	public void RegistrationNameChecksRefuseBadNames()
+	{
+		Run((server, _) =>
+		{
+			Play.Do("Panel_Main_Village/BoxerReg Press", "UIMessageBox/OK Press", "wait 1", "Panel_Main_Play_Boxer_Registration/Next Press", "wait 1");
+			foreach (string bad in new[] { "x", "ThisNameIsFarTooLongForIt", "Rocky" })
+				Assert.Contains("UIMessageBox", Play.Do("type BoxerName " + bad, "Panel_Main_Play_Boxer_Registration_Name/Next Press", "show", "UIMessageBox/OK Press"));
+			Assert.Equal(0, GameManager.theAssociation.customBoxerCount);
+		});
+	}
+
+	[Fact]
+	public void CostumeShopModeOpensTheStoreAndGoesBack()
+	{
+		Run((server, _) =>
+		{
+			Assert.Contains("Panel_Main_Item", Play.Do("Panel_Main_Village/Item Press", "UIMessageBox/OK Press", "Panel_Popup_ShopSelect/Costume Press", "wait 1", "show"));
+			Assert.IsType<ShopMode>(GameManager.instance.curGameMode);
+			Play.Do("GUIEventHandler OnShopItemBack", "wait 1");
+			Assert.Equal(GameModeID.MENU, GameManager.instance.curGameMode.modeID);
+		});
+	}
+
+	[Fact]
+	public void GraveyardRegeneratesZombiesScoresAndKeepsTheBest()
+	{
+		Run((server, _) =>
+		{
+			string panel = Play.Do("GUIEventHandler OnMenuPubMode", "UIMessageBox/OK Press", "wait 2", "show");
+			Assert.Contains("\"tester1\" \"0\"", panel);
+			Assert.Contains(server.Requests, r => r.Contains("board=graves") && r.Contains("score=0"));
+			Play.Do("Panel_Main_Play_Zombie/Start Press", "wait 1", "Panel_AD/Next Press", "wait 3");
+			Athlete first = GameManager.instance.enemy;
+			for (int i = 0; i < 20 && GameManager.instance.enemy == first; i++) Play.Do("tap 300 320 10");
+			Assert.NotEqual(first, GameManager.instance.enemy);
+			Play.Do("GameManager/PubMode OnGameOver", "wait 5");
+			Assert.Equal(100, SaveData.GetGravesBestScore());
+			Assert.Equal(1, SaveData.GetGravesBestDownCount());
+			Play.Do("GravesResult(Clone)/Next Press", "wait 1", "Panel_AD/Next Press", "wait 2");
+			Assert.Contains(server.Requests, r => r.Contains("board=graves") && r.Contains("score=100"));
+		});
+	}
+
+	[Fact]
+	public void GameCenterKeepsTheGravesScoreOnIos()
+	{
+		RuntimePlatform platform = Engine.Platform;
+		Engine.Platform = RuntimePlatform.IPhonePlayer;
+		try
+		{
+			Run((server, _) =>
+			{
+				Play.Do("GUIEventHandler OnMenuPubModeEnableGameCenter", "UIMessageBox/OK Press", "wait 2");
+				Assert.True(SaveData.IsGameCenterOn());
+				GameCenterHelper.Authenticate();
+				GameCenterHelper.ReportGravesScore(300);
+				SaveData.SetGravesBestScore(0);
+				Assert.True(GameCenterHelper.RetrieveGravesScoresForPlayerId());
+				Assert.Equal(300, SaveData.GetGravesBestScore());
+			});
+		}
+		finally { Engine.Platform = platform; }
+	}
+}
