@@ -143,7 +143,7 @@ public static class Commands
 		UIStateToggleBtn tg = t.GetComponent<UIStateToggleBtn>();
 		if (tg != null && tg.states.Length > 0) texts.Add(Rel(root, t) + "=" + tg.states[tg.StateNum]);
 		AutoSpriteControlBase b = t.GetComponent<AutoSpriteControlBase>();
-		if (b != null && b.controlIsEnabled && !b.IsHidden()) buttons.Add(Rel(root, t));
+		if (b != null && !(b is UIProgressBar) && b.controlIsEnabled && !b.IsHidden()) buttons.Add(Rel(root, t));
 		foreach (Transform c in t) Collect(root, c, texts, buttons);
 	}
 

@@ -10,6 +10,11 @@ public class LeagueTests
 {
 	const string Ranking = "Panel_Main_Play_Career_Ranking";
 
+	// The village's league buttons follow the unlock and the server's league on their next showing; the play panel's
+	// are always there.
+	static string ToLeague(params string[] more) { return Play.Do(new[] { "Panel_Main_Village/Play Press", "Panel_Main_Play/League Press" }.Concat(more).ToArray()); }
+	static string ToEvent(params string[] more) { return Play.Do(new[] { "Panel_Main_Village/Play Press", "Panel_Main_Play/EventLeague Press" }.Concat(more).ToArray()); }
+
 	static void Run(Action<ServerStub> job)
 	{
 		ServerStub server = ServerStub.Start();
@@ -17,7 +22,7 @@ public class LeagueTests
 		{
 			Play.Boot();
 			Play.Register("tester");
-			Play.Do("UIMessageBox/OK Press", "UIMessageBox/OK Press", "wait 1");
+			Play.Do("UIMessageBox/OK Press", "wait 1", "UIMessageBox/OK Press", "wait 1", "UIMessageBox/OK Press"); // notice, daily event
 			job(server);
 		}
 		finally { server.Stop(); }
@@ -27,7 +32,7 @@ public class LeagueTests
 	static LeagueManager StartSilver()
 	{
 		SaveData.SetLeagueUnlocked("SilverLeague", true);
-		Play.Do("Panel_Main_Village/League Press", "Panel_Popup_LeagueSelect/Silver Press", "PopupLeagueNew/OK Press", "wait 2");
+		ToLeague("Panel_Popup_LeagueSelect/Silver Press", "PopupLeagueNew/OK Press", "wait 2");
 		return GameManager.leagueManager;
 	}
 
@@ -53,7 +58,7 @@ public class LeagueTests
 		{
 			SaveData.SetLeagueUnlocked("SilverLeague", true);
 			SaveData.SetNoticeNew("SilverLeague", true);
-			Assert.Contains("\"Silver League unlocked!\"", Play.Do("Panel_Main_Village/League Press", "show"));
+			Assert.Contains("\"Silver League unlocked!\"", ToLeague("show"));
 			string select = Play.Do("UIMessageBox/OK Press", "Panel_Popup_LeagueSelect/Gold Press", "show");
 			Assert.Contains("Gold=Off \"Beat Kenji in the arcade to unlock.\"", select);
 			Assert.DoesNotContain("PopupLeagueNew", select);
@@ -129,9 +134,9 @@ public class LeagueTests
 	{
 		Run(_ =>
 		{
-			string popup = Play.Do("Panel_Main_Village/EventLeague Press", "show");
-			Assert.Contains("\"Pro\" \"Start\" \"You can enter now.\"", popup);
-			Assert.Contains("\"Rookie\"", Play.Do("Panel_PopUp_EventLeague/Regulator/Before Press", "show"));
+			Assert.Contains("\"Rookie\" \"Start\" \"You can enter now.\"", ToEvent("show"));
+			Assert.Contains("\"Pro\" \"Next\" \"Pro\"", Play.Do("Panel_PopUp_EventLeague/Regulator/Next Press", "show"));
+			Play.Do("Panel_PopUp_EventLeague/Regulator/Before Press");
 			Assert.Contains("\"Win the league for a free capsule.\"", Play.Do("Panel_PopUp_EventLeague/TabReward Press", "show"));
 			string table = Play.Do("Panel_PopUp_EventLeague/StartBtn/NormalStart Press", "wait 2", "show");
 			Assert.Contains("\"Iron Mik..\"", table);
@@ -141,10 +146,11 @@ public class LeagueTests
 			Play.Do(Ranking + "/Abandon Press", "UIMessageBox/Yes Press", "wait 2");
 			Assert.False(string.IsNullOrEmpty(SaveData.GetEventLeagueTerm(0)));
 			SaveData.SetTallenor(2);
-			Assert.Contains("\"5\" \"Next entry\"", Play.Do("Panel_Main_Village/EventLeague Press", "Panel_PopUp_EventLeague/Regulator/Before Press", "show"));
+			Assert.Contains("\"5\" \"Next entry\"", ToEvent("show"));
 			Assert.Contains("\"Not enough Stars.\"", Play.Do("Panel_PopUp_EventLeague/StartBtn/PaymentStart Press", "show"));
 			SaveData.SetTallenor(20);
-			Assert.Contains("\"Enter now for 5 Stars?\"", Play.Do("UIMessageBox/No Press", "Panel_PopUp_EventLeague/StartBtn/PaymentStart Press", "show"));
+			Play.Do("UIMessageBox/No Press");
+			Assert.Contains("\"Enter now for 5 Stars?\"", ToEvent("Panel_PopUp_EventLeague/StartBtn/PaymentStart Press", "show"));
 			Assert.Contains(Ranking, Play.Do("UIMessageBox/OK Press", "wait 2", "show"));
 			Assert.Equal(15, SaveData.GetTallenor());
 			Assert.Equal(string.Empty, SaveData.GetEventLeagueTerm(0));
@@ -156,13 +162,13 @@ public class LeagueTests
 	{
 		Run(server =>
 		{
-			Play.Do("Panel_Main_Village/EventLeague Press", "Panel_PopUp_EventLeague/Regulator/Before Press", "Panel_PopUp_EventLeague/StartBtn/NormalStart Press", "wait 2");
+			ToEvent("Panel_PopUp_EventLeague/StartBtn/NormalStart Press", "wait 2");
 			EventLeagueManager league = GameManager.eventLeagueManager;
 			Win();
 			for (int i = 0; i < 9 && !league.isAwarding; i++) league.OnGameOver(true, false);
 			string award = Play.Do(Ranking + "/NextMatch Press", "wait 5", "show");
 			Assert.Contains("buttons: Champion", award);
-			Assert.Contains("/ The Rookie event league is open again!", award);
+			Assert.Contains("/ The Pro event league is open again!", award); // the champion's next level
 			Assert.Contains(server.Requests, r => r.StartsWith("POST /event/UpdateRankingPts league=" + league.CurrentLeague.LeagueID));
 			Assert.Equal("GOLD_CAPSULE", SaveData.GetChampionReward());
 			string prize = Play.Do("Panel_Result/Champion Press", "Panel_AD/Next Press", "wait 3", "tap 480 320", "wait 4", "show");
@@ -191,8 +197,8 @@ public class LeagueTests
 			Play.Boot(prefs);
 			Play.Do("A_Title/TouchToStart Press", "wait 2", "UIMessageBox/OK Press", "UIMessageBox/OK Press");
 			SaveData.SetTallenor(10);
-			Assert.Contains("\"Your reward from the last league: 5STAR\"", Play.Do("Panel_Main_Village/EventLeague Press", "show"));
-			Assert.Contains("\"You can enter now.\"", Play.Do("Panel_Popup_DailyEvent_Reward/OK Press", "wait 1", "Panel_Main_Village/EventLeague Press", "show"));
+			Assert.Contains("\"Your reward from the last league: 5STAR\"", ToEvent("show"));
+			Assert.Contains("\"You can enter now.\"", Play.Do("Panel_Popup_DailyEvent_Reward/OK Press", "wait 1", "Panel_Main_Play/EventLeague Press", "show"));
 			Assert.Equal(15, SaveData.GetTallenor());
 		}
 		finally { server.Stop(); }
@@ -246,7 +252,7 @@ public class LeagueTests
 		{
 			SaveData.SetEventLeagueTerm(0, EventLeagueHelper.Instance.UTC_NOW.AddSeconds(900)); // half of Rookie's 1800 s, price 5
 			SaveData.SetEventLeagueTerm(2, EventLeagueHelper.Instance.UTC_NOW.AddSeconds(7200 * 0.3)); // 0.3 of Champion's, price 20
-			Assert.Contains("\"Rookie\" \"Next\" \"Rookie\" \"3\"", Play.Do("Panel_Main_Village/EventLeague Press", "Panel_PopUp_EventLeague/Regulator/Before Press", "show"));
+			Assert.Contains("\"Rookie\" \"Next\" \"Rookie\" \"3\"", ToEvent("show"));
 			Assert.Contains("\"Champion\" \"Next\" \"Champion\" \"6\"", Play.Do("Panel_PopUp_EventLeague/Regulator/Before Press", "show"));
 		});
 	}

@@ -8,19 +8,15 @@ using Xunit;
 // scene with the server stand-in in-process on the default ports.
 public class ModeTests
 {
-	static readonly string[] ToMenu = { "type nameInput Tester1", "PanelPlayerName/Next Press", "listCountry/United_States_of_America(Clone) Press",
-		"PanelPlayerCountry/Next Press", "wait 1", "UIMessageBox/OK Press", "wait 2", "UIMessageBox/OK Press" };
-
-	static string Run(Action<ServerStub, string> job)
+	static void Run(Action<ServerStub> job)
 	{
 		ServerStub server = ServerStub.Start();
 		try
 		{
 			Play.Boot();
-			string text = Play.Do("A_Title/TouchToStart Press", "wait 2", "UIMessageBox/OK Press") + Play.Do(ToMenu);
-			SaveData.SetTallenor(10); // a new player's stars (SaveData keeps the last test's in memory)
-			job(server, text);
-			return text;
+			Play.Register("Tester1");
+			Play.Do("wait 2", "UIMessageBox/OK Press"); // the server's notice
+			job(server);
 		}
 		finally { server.Stop(); }
 	}
@@ -34,7 +30,7 @@ public class ModeTests
 	[Fact]
 	public void GachaBuysWithStarsPunchesAndGivesTheServersPrize()
 	{
-		Run((server, _) =>
+		Run(server =>
 		{
 			int coins = SaveData.GetCoin();
 			Assert.Contains("\"Gold Capsule\" \"x1\" \"5\" \"x5\" \"20\"", OpenGachaShop());
@@ -60,7 +56,7 @@ public class ModeTests
 	[Fact]
 	public void GachaRefusesWithoutStarsAndTakesNoneWhenTheServerIsDown()
 	{
-		Run((server, _) =>
+		Run(server =>
 		{
 			OpenGachaShop();
 			Assert.Contains("\"Not enough Stars.\"", Play.Do("Shop/ItemDesc/BuyMultiple Press", "show"));
@@ -76,7 +72,7 @@ public class ModeTests
 	[Fact]
 	public void GachaPrizesUpgradeOwnedItemsReplaceMaxedOnesAndGiveSets()
 	{
-		Run((server, _) =>
+		Run(server =>
 		{
 			SaveData.SetTallenor(40);
 			OpenGachaShop();
@@ -108,7 +104,7 @@ public class ModeTests
 		Environment.SetEnvironmentVariable("PICKED_IMAGE", face);
 		try
 		{
-			Run((server, _) =>
+			Run(server =>
 			{
 				Assert.Contains("\"Register this boxer?\"", Register("IronJoe"));
 				Assert.Contains("\"Boxer registered. Fight it now?\"", Play.Do("UIMessageBox/OK Press", "wait 1", "show"));
@@ -118,10 +114,13 @@ public class ModeTests
 
 				Play.Do("Panel_Main_Play_Exhibition/Back Press", "wait 2");
 				Assert.Contains("\"Register this boxer for 8 stars?\"", Register("SteelSam"));
-				Play.Do("UIMessageBox/OK Press", "wait 1", "UIMessageBox/No Press", "wait 2");
+				Assert.Contains("\"SteelSam\"", Play.Do("UIMessageBox/OK Press", "wait 1", "UIMessageBox/Yes Press", "wait 1", "show"));
 				Assert.Equal(2, SaveData.GetTallenor());
-				Assert.DoesNotContain("Register this boxer", Register("TinTom"));
-				Assert.Equal(2, GameManager.theAssociation.customBoxerCount);
+				Assert.Contains("\"Boxer deleted.\"", Play.Do("Panel_Main_Play_Exhibition/Delete Press", "UIMessageBox/Yes Press", "wait 1", "show"));
+				Assert.False(GameManager.theAssociation.IsExist("SteelSam"));
+				Play.Do("UIMessageBox/OK Press", "Panel_Main_Play_Exhibition/Back Press", "wait 2");
+				Assert.Contains("\"Not enough Stars.\"", Register("TinTom"));
+				Assert.Equal(1, GameManager.theAssociation.customBoxerCount);
 			});
 		}
 		finally { Environment.SetEnvironmentVariable("PICKED_IMAGE", null); }
@@ -130,10 +129,10 @@ public class ModeTests
 	[Fact]
 	public void RegistrationNameChecksRefuseBadNames()
 	{
-		Run((server, _) =>
+		Run(server =>
 		{
 			Play.Do("Panel_Main_Village/BoxerReg Press", "UIMessageBox/OK Press", "wait 1", "Panel_Main_Play_Boxer_Registration/Next Press", "wait 1");
-			foreach (string bad in new[] { "x", "ThisNameIsFarTooLongForIt", "Rocky" })
+			foreach (string bad in new[] { "x", "ThisNameIsFarTooLongForIt", "Bad!Name", "Rocky" })
 				Assert.Contains("UIMessageBox", Play.Do("type BoxerName " + bad, "Panel_Main_Play_Boxer_Registration_Name/Next Press", "show", "UIMessageBox/OK Press"));
 			Assert.Equal(0, GameManager.theAssociation.customBoxerCount);
 		});
@@ -142,11 +141,13 @@ public class ModeTests
 	[Fact]
 	public void CostumeShopModeOpensTheStoreAndGoesBack()
 	{
-		Run((server, _) =>
+		Run(server =>
 		{
 			Assert.Contains("Panel_Main_Item", Play.Do("Panel_Main_Village/Item Press", "UIMessageBox/OK Press", "Panel_Popup_ShopSelect/Costume Press", "wait 1", "show"));
 			Assert.IsType<ShopMode>(GameManager.instance.curGameMode);
-			Play.Do("GUIEventHandler OnShopItemBack", "wait 1");
+			Assert.Contains("Panel_Main_Item_Sub]", Play.Do("Panel_Main_Item/ShopShirt Press", "wait 1", "show"));
+			Assert.Contains("Panel_Main_Item]", Play.Do("Panel_Main_Item_Sub/Back Press", "wait 1", "show")); // UIShopItemPanel.Back -> ShopMode.OnBack
+			Play.Do("Panel_Main_Item/Back Press", "wait 2");
 			Assert.Equal(GameModeID.MENU, GameManager.instance.curGameMode.modeID);
 		});
 	}
@@ -154,7 +155,7 @@ public class ModeTests
 	[Fact]
 	public void GraveyardRegeneratesZombiesScoresAndKeepsTheBest()
 	{
-		Run((server, _) =>
+		Run(server =>
 		{
 			string panel = Play.Do("GUIEventHandler OnMenuPubMode", "UIMessageBox/OK Press", "wait 2", "show");
 			Assert.Contains("\"tester1\" \"0\"", panel);
@@ -163,11 +164,25 @@ public class ModeTests
 			Athlete first = GameManager.instance.enemy;
 			for (int i = 0; i < 20 && GameManager.instance.enemy == first; i++) Play.Do("tap 300 320 10");
 			Assert.NotEqual(first, GameManager.instance.enemy);
-			Play.Do("GameManager/PubMode OnGameOver", "wait 5");
+			for (int i = 0; i < 30 && !Play.Do("show").Contains("[GravesResult(Clone)]"); i++) Play.Do("wait 10"); // the zombies fight back until the player falls
+			Assert.Contains("[GravesResult(Clone)] \"100\" \"1\"", Play.Do("wait 5", "show"));
 			Assert.Equal(100, SaveData.GetGravesBestScore());
 			Assert.Equal(1, SaveData.GetGravesBestDownCount());
 			Play.Do("GravesResult(Clone)/Next Press", "wait 1", "Panel_AD/Next Press", "wait 2");
 			Assert.Contains(server.Requests, r => r.Contains("board=graves") && r.Contains("score=100"));
+		});
+	}
+
+	[Fact]
+	public void GravesRankingListsThePlayersByBestScore()
+	{
+		Run(server =>
+		{
+			new System.Net.Http.HttpClient().GetStringAsync("http://127.0.0.1:8090/RequestRankingScores?board=graves&uid=rival&name=Rival&score=500").Wait();
+			SaveData.SetGravesBestScore(300);
+			string panel = Play.Do("GUIEventHandler OnMenuPubMode", "UIMessageBox/OK Press", "wait 2", "show");
+			Assert.Contains("\"1\" \"Rival\" \"500\" \"2\" \"tester1\" \"300\"", panel);
+			Assert.Contains("buttons: All, Friends, Ranking/RankRow(Clone), Ranking/MyRankRow(Clone)", panel);
 		});
 	}
 
@@ -178,12 +193,13 @@ public class ModeTests
 		Engine.Platform = RuntimePlatform.IPhonePlayer;
 		try
 		{
-			Run((server, _) =>
+			Run(server =>
 			{
 				Play.Do("GUIEventHandler OnMenuPubModeEnableGameCenter", "UIMessageBox/OK Press", "wait 2");
 				Assert.True(SaveData.IsGameCenterOn());
-				GameCenterHelper.Authenticate();
-				GameCenterHelper.ReportGravesScore(300);
+				GameCenterHelper.ReportGravesScore(300); // not signed in yet: kept for later
+				Assert.False(GameCenterHelper.RetrieveGravesScoresForPlayerId());
+				GameCenterHelper.Authenticate(); // as the plug-in's sign-in; nothing in the game calls it
 				SaveData.SetGravesBestScore(0);
 				Assert.True(GameCenterHelper.RetrieveGravesScoresForPlayerId());
 				Assert.Equal(300, SaveData.GetGravesBestScore());

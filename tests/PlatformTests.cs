@@ -9,11 +9,12 @@ using Xunit;
 // Issue 12: purchases and receipts, ads and offers, analytics, push, review, memory, banners, security, platform paths.
 public class PlatformTests : IDisposable
 {
-	static readonly ServerStub Server;
-	static PlatformTests() { Server = ServerStub.Start(); }
+	readonly ServerStub Server = ServerStub.Start();
 
 	public void Dispose()
 	{
+		Thread.Sleep(300); // the answers to requests already sent go out before the server closes
+		Server.Stop();
 		RalratiaBinding.TestStoreAnswersPaid = false;
 		Engine.Platform = RuntimePlatform.Android;
 		Engine.Language = SystemLanguage.English;
@@ -28,8 +29,9 @@ public class PlatformTests : IDisposable
 		Console.SetOut(boot);
 		try { Play.Boot(); }
 		finally { Console.SetOut(console); }
-		return boot + Play.Do("show", "TouchToStart Press", "wait 2", "UIMessageBox/OK Press", "type PanelPlayerName/nameInput Tester",
-			"PanelPlayerName/Next Press", "PanelPlayerCountry/Next Press", "wait 2", "UIMessageBox/OK Press", "wait 3", "UIMessageBox/Close Press", "show");
+		string shown = boot + Play.Do("show") + Play.Register() + Play.Do("wait 2");
+		for (int i = 0; i < 5 && Commands.IsShown("UIMessageBox"); i++) shown += Play.Do("UIMessageBox/Close Press", "wait 1"); // notice, sale, daily event
+		return shown + Play.Do("show");
 	}
 
 	// An arcade match played out (the idle player loses on points, corners skipped) up to the first popup of its result.
@@ -42,7 +44,7 @@ public class PlatformTests : IDisposable
 		return log + Play.Do("show");
 	}
 
-	static bool Logged(string text)
+	bool Logged(string text)
 	{
 		for (int i = 0; i < 100 && !Server.Requests.Any(r => r.Contains(text)); i++) { Engine.Frame(); Thread.Sleep(20); }
 		return Server.Requests.Any(r => r.Contains(text));
@@ -65,11 +67,11 @@ public class PlatformTests : IDisposable
 		Menu();
 		int coins = SaveData.GetCoin();
 		RalratiaBinding.TestStoreAnswersPaid = true;
-		string shown = Play.Do("Panel_Main_Village/BuyCoins Press", "PopupGetCoin/Coin1 Press", "show");
+		string shown = Play.Do("Panel_Main_Village/BuyCoins Press", "PopupGetCoin/Coin2 Press", "show");
 		Assert.Contains("Purchase complete.", shown);
-		Assert.Contains("[Flurry] logEvent com.example.boxing.coin1 Level=1", shown);
-		Assert.Equal(coins + 10000, PlayerPrefs.GetInt("GameMoney", 0));
-		Assert.True(Logged("CSBuyItemReg uuid=" + RalratiaADBinding.getUUID() + " type=2 item=com.example.boxing.coin1"));
+		Assert.Contains("[Flurry] logEvent com.example.boxing.coin2 Level=1", shown);
+		Assert.Equal(coins + 40000, PlayerPrefs.GetInt("GameMoney", 0));
+		Assert.True(Logged("CSBuyItemReg uuid=" + RalratiaADBinding.getUUID() + " type=2 item=com.example.boxing.coin2"));
 	}
 
 	[Fact]
@@ -166,7 +168,7 @@ public class PlatformTests : IDisposable
 		Assert.Contains("privacy policy shown and closed", Play.Do("Panel_Main_Village/PrivacyPolicy Press"));
 		Assert.Throws<Exception>(() => Commands.Object("Panel_Main_Village/RatingIcon"));
 		Engine.Language = SystemLanguage.Korean;
-		Menu();
+		Assert.DoesNotContain("PrivacyPolicy,", Menu());
 		Assert.NotNull(Commands.Object("Panel_Main_Village/RatingIcon"));
 	}
 

@@ -87,7 +87,7 @@ public class ServerTests
 		UIPanelGachaShop.GachaShopItem[] shops = null;
 		GachaHelper.Instance.RequestGachaShopInfo((result, list) => shops = list);
 		Play.Do("wait 1");
-		Assert.Equal(new[] { "Gold Capsule", "Star Capsule", "Shirt Capsule", "Set Capsule" }, shops.Where(s => s.IsAvailable).Select(s => s.DispName));
+		Assert.Equal(new[] { "Gold Capsule", "Star Capsule", "Shirt Capsule", "Set Capsule", "Booster Capsule" }, shops.Where(s => s.IsAvailable).Select(s => s.DispName));
 	});
 
 	[Fact]

@@ -27,6 +27,7 @@ public class ShopTests
 	public void ItemShopSellsAWornPartAndRefusesLockedOrUnaffordableItems()
 	{
 		Menu(1500);
+		Assert.Equal(1, PlayerPrefs.GetInt("SaleEvent/WinterSale", 0)); // its popup was shown at the menu, once
 		Play.Do(ToShirts);
 		Assert.Contains("\"BlueShirt\" \"NEW\"", Show()); // hidden, but on sale: listed with the new-item badge
 		Assert.Contains("\"BlueShirt (sale)\" \"800\"", Play.Do("Panel_Main_Item_Sub/List/IconBlueShirt Press", "show"));
@@ -127,8 +128,10 @@ public class ShopTests
 		Assert.Equal(2, SaveData.GetSkillLevel(0));
 		Assert.Equal(5000 - 1000 - 2000, SaveData.GetCoin());
 
-		Play.Do("Panel_Main_Shop_Skill_Sub/List SetSelectedItem 3", "Panel_Main_Shop_Skill_Sub OnSelectShopItem", "Panel_Main_Shop_Skill_Sub/Preview Press");
-		Assert.True(0 < GameManager.instance.player.reservedActionCount || GameManager.instance.player.curAttack != null);
+		Play.Do("Panel_Main_Shop_Skill_Sub/List SetSelectedItem 3", "Panel_Main_Shop_Skill_Sub OnSelectShopItem", "wait 2");
+		Assert.True(GameManager.instance.player.CheckState(Athlete.StateID.IDLE));
+		Play.Do("Panel_Main_Shop_Skill_Sub/Preview Press");
+		Assert.True(GameManager.instance.player.CheckState(Athlete.StateID.ATTACK)); // the double jab plays on the player
 
 		Play.Do("Panel_Main_Shop_Skill_Sub/List SetSelectedItem 1", "Panel_Main_Shop_Skill_Sub OnSelectShopItem", "Panel_Main_Shop_Skill_Sub/Buy Press");
 		Assert.Contains("\"Your stats are too low for this skill. Train now?\"", Show());

@@ -283,7 +283,7 @@ public class GachaMode : MenuMode {
 					SaveData.SetTallenor (savedTallenor + item._itemId);
 				break;
 			}
-			result.Add( valid );
+			result.Add( !valid );
 			infos.Add( item );
 		}
 		selectedDefaultIngameitem = result.ToArray();

@@ -8,6 +8,14 @@ public class Option
 {
 	public static Option instance = new Option();
 
+	/// <summary>
+	/// Made when the game first asks for an option, at start: the saved sound option is applied then.
+	/// </summary>
+	protected Option()
+	{
+		ApplySoundOption();
+	}
+
 	public bool bgmON
 	{
 		get { return PlayerPrefsX.GetBool( "Option/Bgm", true ); }

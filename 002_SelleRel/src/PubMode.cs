@@ -53,6 +53,8 @@ public class PubMode : GameMode
         GameManager.instance.LookAtEachOther(true);
         GameManager.instance.player.Reset();
         GameManager.instance.player.Show(true);
+        // The zombies fight with the body stats and AI of the roster's first boxer.
+        GameManager.instance.SelectEnemy(GameManager.theAssociation.GetBoxerName(0));
         GameManager.instance.enemy.Show(false);
 
         GameManager.eventHandler.OnGameSelect();

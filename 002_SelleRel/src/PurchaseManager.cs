@@ -239,7 +239,7 @@ public class PurchaseManager : MonoBehaviour {
 	
 	public void OnGooglePurchaseComplete (int itemIndex, int subcode) {
 		print ("OnGooglePurchaseComplete + " + itemIndex);
-		PurchaseItemData item = itemsByIndex.Where (iap => iap.Value == itemIndex).Select (iap => iap.Key).First();
+		PurchaseItemData item = purchasingItem;
 		print (item);
 		PurchaseGameMoney details = GetDetails (item.prefab);
 		print (details);

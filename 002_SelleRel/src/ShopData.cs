@@ -332,6 +332,7 @@ public class ShopData : MonoBehaviour
 			return;
 		}
 
+		se.OnSaleNoticed();
 		UIMessageBox.instance.Begin(CheckSaleNotice, null, 
 									se.popupTitle, se.popupMsg,
 									UIMessageBox.MessageType.OK );

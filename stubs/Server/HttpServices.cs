@@ -39,6 +39,7 @@ sealed class HttpServices
 		new object[] { "STAR_CAPSULE", "Star Capsule", 3, 10, 40, 5, new[] { "STAR:2", "STAR:5", "GOLD:5000", "GOLD:10000" } },
 		new object[] { "SHIRT_CAPSULE", "Shirt Capsule", 1, 3, 12, 4, new[] { "NORMAL:0" } },
 		new object[] { "SET_CAPSULE", "Set Capsule", 1, 4, 16, 4, new[] { "SET:0" } },
+		new object[] { "BOOSTER_CAPSULE", "Booster Capsule", 1, 2, 8, 4, new[] { "BOOST_GOLD:0" } },
 	};
 	const string DefaultPrize = "GOLD:300";
 	readonly Dictionary<string, string> _openPurchase = new Dictionary<string, string>();   // user -> purchase id

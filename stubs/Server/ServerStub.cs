@@ -122,10 +122,13 @@ public sealed class ServerStub
 			ctx.Response.StatusCode = 500;
 			data = Encoding.UTF8.GetBytes(e.Message);
 		}
-		ctx.Response.ContentType = req.ContentType;
-		ctx.Response.ContentLength64 = data.Length;
 		Log((ctx.Request.HttpMethod + " " + path + " " + req.Note).TrimEnd());
-		try { ctx.Response.OutputStream.Write(data, 0, data.Length); ctx.Response.Close(); } catch (Exception) { }
+		try {
+			ctx.Response.ContentType = req.ContentType;
+			ctx.Response.ContentLength64 = data.Length;
+			ctx.Response.OutputStream.Write(data, 0, data.Length);
+			ctx.Response.Close();
+		} catch (Exception) { } // stopped while answering
 	}
 
 	static readonly JsonSerializerOptions JsonOptions = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };

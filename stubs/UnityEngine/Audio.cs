@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's AudioSource and AudioListener (no rendering/physics/sound): nothing is heard; a sound "plays" for its clip's length.
-// Each Play/PlayOneShot logs "[Sound] <clip name>", the record of what played.
+// Each Play/PlayOneShot logs "[Sound] <clip name>", the record of what played ("(muted)" after it when the listener's
+// volume, which this source does not ignore, is 0).
 namespace UnityEngine
 {
 	public class AudioListener : Behaviour
@@ -25,14 +26,16 @@ namespace UnityEngine
 		public void Play()
 		{
 			if (clip == null) return;
-			Debug.Log("[Sound] " + clip.name);
+			Log(clip);
 			m_Playing = true;
 			m_Left = clip.length;
 		}
 
-		public void PlayOneShot(AudioClip clip) { if (clip != null) Debug.Log("[Sound] " + clip.name); }
+		public void PlayOneShot(AudioClip clip) { if (clip != null) Log(clip); }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { PlayOneShot(clip); }
 		public void Stop() { m_Playing = false; }
+
+		void Log(AudioClip c) { Debug.Log("[Sound] " + c.name + (!ignoreListenerVolume && AudioListener.volume == 0f ? " (muted)" : "")); }
 
 		void ITicking.Tick(float deltaTime)
 		{
