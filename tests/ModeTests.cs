@@ -70,7 +70,7 @@ public class ModeTests
 	}
 
 	[Fact]
-	public void GachaPrizesUpgradeOwnedItemsReplaceMaxedOnesAndGiveSets()
+	public void GachaPrizesUpgradeOwnedItemsReplaceMaxedOnesAndGiveSetsAndBoosters()
 	{
 		Run(server =>
 		{
@@ -85,7 +85,9 @@ public class ModeTests
 			Assert.Contains(server.Requests, r => r.Contains("/finish") && r.EndsWith("log=NORMAL:0,NORMAL:0,NORMAL:0,GOLD:300"));
 			Play.Do("Panel_Popup_ItemUpgrade/OK Press", "wait 1", "Shop/Next Press", "Shop/ItemDesc/BuyOnce Press", "wait 1", "tap 480 320", "wait 3", "Panel_Popup_GachaPrize/OK Press");
 			Assert.True(SaveData.IsItemPurchased(1) && SaveData.IsItemPurchased(2));
-			Assert.Equal(40 - 12 - 4, SaveData.GetTallenor());
+			Play.Do("wait 1", "Shop/Next Press", "Shop/ItemDesc/BuyOnce Press", "wait 1", "tap 480 320", "wait 3", "Panel_Popup_GachaPrize/OK Press");
+			Assert.Equal(3, SaveData.GetBoostCount(eBoosterType.COIN));
+			Assert.Equal(40 - 12 - 4 - 2, SaveData.GetTallenor());
 		});
 	}
 
