@@ -35,13 +35,14 @@ public class ModeTests
 			int coins = SaveData.GetCoin();
 			Assert.Contains("\"Gold Capsule\" \"x1\" \"5\" \"x5\" \"20\"", OpenGachaShop());
 			string prize = Play.Do("Shop/ItemDesc/BuyOnce Press", "wait 1", "tap 480 320", "wait 3", "show");
-			string buy = server.Requests.Single(r => r.Contains("/buyitem"));
-			int won = int.Parse(buy.Substring(buy.IndexOf("items=GOLD:") + 11).Split(' ', ',')[0]);
-			Assert.Contains("\"Prize 1/1\" \"Congratulations!\" \"Prize: " + won + " gold\"", prize);
-			Assert.Equal(5, SaveData.GetTallenor());
-			Assert.Equal(coins + won, SaveData.GetCoin());
+			string item = server.Requests.Single(r => r.Contains("/buyitem")).Split("items=")[1]; // GOLD:n or STAR:n
+			int n = int.Parse(item.Split(':')[1]);
+			bool gold = item.StartsWith("GOLD:");
+			Assert.Contains("\"Prize 1/1\" \"Congratulations!\" " + (gold ? "\"Prize: " + n + " gold\"" : "\"" + n + " stars\""), prize);
+			Assert.Equal(5 + (gold ? 0 : n), SaveData.GetTallenor());
+			Assert.Equal(coins + (gold ? n : 0), SaveData.GetCoin());
 			Play.Do("Panel_Popup_GachaPrize/OK Press", "wait 1");
-			Assert.Contains(server.Requests, r => r.Contains("/finish") && r.EndsWith("log=GOLD:" + won));
+			Assert.Contains(server.Requests, r => r.Contains("/finish") && r.EndsWith("log=" + item));
 
 			SaveData.SetTallenor(40);
 			Play.Do("Shop/ItemDesc/BuyMultiple Press", "wait 1", "tap 480 320", "wait 3");
