@@ -163,6 +163,7 @@ public class ModeTests
 			string panel = Play.Do("GUIEventHandler OnMenuPubMode", "UIMessageBox/OK Press", "wait 2", "show");
 			Assert.Contains("\"tester1\" \"0\"", panel);
 			Assert.Contains(server.Requests, r => r.Contains("board=graves") && r.Contains("score=0"));
+			int coins = SaveData.GetCoin();
 			Play.Do("Panel_Main_Play_Zombie/Start Press", "wait 1", "Panel_AD/Next Press", "wait 3");
 			Athlete first = GameManager.instance.enemy;
 			for (int i = 0; i < 20 && GameManager.instance.enemy == first; i++) Play.Do("tap 300 320 10");
@@ -171,6 +172,7 @@ public class ModeTests
 			Assert.Contains("[GravesResult(Clone)] \"100\" \"1\"", Play.Do("wait 5", "show"));
 			Assert.Equal(100, SaveData.GetGravesBestScore());
 			Assert.Equal(1, SaveData.GetGravesBestDownCount());
+			Assert.Equal(coins + UIGravesResult.gold, SaveData.GetCoin()); // the random reward's gold
 			Play.Do("GravesResult(Clone)/Next Press", "wait 1", "Panel_AD/Next Press", "wait 2");
 			Assert.Contains(server.Requests, r => r.Contains("board=graves") && r.Contains("score=100"));
 		});

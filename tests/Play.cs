@@ -14,6 +14,7 @@ public static class Play
 		Engine.OnQuit = () => { };
 		ResetStatics();
 		GameStart.Boot(prefs);
+		Random.seed = 7; // the same fight each run
 		Assert(GameStart.RunUntilTitle(60), "no title");
 		return prefs;
 	}

@@ -74,6 +74,15 @@ public class PubMode : GameMode
         }
     }
 
+    /// <summary>
+    /// The graveyard has no clock: its round never runs out (roundTime is endless).
+    /// </summary>
+    public override void UpdateRoundTimeText(SpriteText mesh, float leftTime)
+    {
+        if (null != mesh)
+            mesh.Text = string.Empty;
+    }
+
     public override void ShowHideUI()
     {
         GUIEventHandler.instance.BringInVsPanel();
