@@ -11,7 +11,6 @@ public class FightTests
 	{
 		Play.Boot();
 		Play.Register();
-		Random.seed = 8;
 		Play.Do("Panel_Main_Village/Arcade Press", "UIMessageBox/OK Press", "Panel_Main_Play_Exhibition/Start Press", "Panel_AD/Next Press",
 			"wait 2", "PopupTutorial/Next Press", "wait 3");
 		Assert.True(Gm.CheckGameState(GameManager.GameStateID.FIGHTING));

@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// Plays one of a list of named scale animations on its object. SetCurAnimator scales the object
 /// from _from to _to over _duration; at the end the optional _messageOnEnd goes to the GUI event
-/// handler (the tutorial effects send "OnTutorialAnimEnd" so the next one starts).
+/// handler (the tutorial effects send "OnTutorialAnimEnd" so the next one starts). It runs on real time, as the
+/// in-match tutorials play while the game is paused.
 /// </summary>
 public class GameObjAnimator1 : MonoBehaviour
 {
@@ -28,7 +29,7 @@ public class GameObjAnimator1 : MonoBehaviour
 			return;
 
 		_cur = _animators[index];
-		_beginTime = Time.time;
+		_beginTime = Time.realtimeSinceStartup;
 		transform.localScale = _cur._from;
 	}
 
@@ -52,7 +53,7 @@ public class GameObjAnimator1 : MonoBehaviour
 		if( null == _cur )
 			return;
 
-		float t = ( 0f < _cur._duration ) ? Mathf.Clamp01( (Time.time - _beginTime) / _cur._duration ) : 1f;
+		float t = ( 0f < _cur._duration ) ? Mathf.Clamp01( (Time.realtimeSinceStartup - _beginTime) / _cur._duration ) : 1f;
 		transform.localScale = Vector3.Lerp( _cur._from, _cur._to, t );
 		if( t < 1f )
 			return;
