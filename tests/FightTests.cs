@@ -6,11 +6,13 @@ public class FightTests
 {
 	static GameManager Gm { get { return GameManager.instance; } }
 
-	// A new player on the menu starts a quick match against the first boxer (its help, the ad and the tutorial seen).
-	static void StartQuickMatch()
+	// A new player on the menu starts a quick match against the first boxer (its help, the ad and the tutorial seen);
+	// beforeMatch runs on the menu.
+	static void StartQuickMatch(System.Action beforeMatch = null)
 	{
 		Play.Boot();
 		Play.Register();
+		beforeMatch?.Invoke();
 		Play.Do("Panel_Main_Village/Arcade Press", "UIMessageBox/OK Press", "Panel_Main_Play_Exhibition/Start Press", "Panel_AD/Next Press",
 			"wait 2", "PopupTutorial/Next Press", "wait 3");
 		Assert.True(Gm.CheckGameState(GameManager.GameStateID.FIGHTING));
@@ -94,5 +96,93 @@ public class FightTests
 		Play.Do("wait 1");
 		Assert.Equal(dp, Gm.player.curDP);
 		Assert.Equal(jabs + 2, Gm.enemy.record.GetAttackCount(0));
+	}
+
+	// With the enemy's AI off: a jab of the ready player lands for GameEventHandler's damage and both are ready again; a
+	// second jab soon after is a combo; an uppercut that lands while the enemy throws its own is a counter that does
+	// more and stuns the enemy until it recovers; punches that empty its DP bring it down.
+	[Fact]
+	public void PunchesLandForTheFormulasDamageAsCombosAndCountersAndAnEmptyDpBringsTheEnemyDown()
+	{
+		StartQuickMatch(() => Gm.enemy.runAI = false);
+		Athlete p = Gm.player, e = Gm.enemy;
+		Assert.True(p.CheckState(Athlete.StateID.IDLE) && e.CheckState(Athlete.StateID.IDLE));
+		float dp = e.curDP, hp = e.curHP, damageDP = 0, damageHP = 0, hitDP = 0, hitHP = 0;
+		Gm.DoAttack(Athlete.NewActionID.JAB_LEFT);
+		Assert.True(p.CheckState(Athlete.StateID.ATTACK));
+		Play.Do("wait 0.2");
+		GameEventHandler.CalcAttackDamage(ref damageDP, ref damageHP, p, e, NewAttackResult.eResult.HIT);
+		Assert.Equal(new[] { dp - damageDP, hp - damageHP }, new[] { e.curDP, e.curHP });
+		Assert.True(e.CheckState(Athlete.StateID.READY));
+		Play.Do("wait 1.5");
+		Assert.True(p.CheckState(Athlete.StateID.IDLE) && e.CheckState(Athlete.StateID.IDLE));
+		Gm.DoAttack(Athlete.NewActionID.JAB_RIGHT);
+		Play.Do("wait 0.2");
+		Assert.Equal(2, Gm.comboHitCount);
+		Assert.Equal(damageDP, e.damages[(int)GameManager.DamageType.COMBO_DAMAGE]);
+
+		Play.Do("wait 1.5");
+		dp = e.curDP;
+		Gm.DoAttack(Athlete.NewActionID.UPPERCUT_LEFT);
+		Play.Do("wait 0.06");
+		e.DoAction(Athlete.NewActionID.UPPERCUT_LEFT);
+		Play.Do("wait 0.2");
+		GameEventHandler.CalcAttackDamage(ref damageDP, ref damageHP, p, e, NewAttackResult.eResult.COUNTER);
+		GameEventHandler.CalcAttackDamage(ref hitDP, ref hitHP, p, e, NewAttackResult.eResult.HIT);
+		Assert.Equal(dp - damageDP, e.curDP);
+		Assert.True(damageDP > hitDP && e.CheckState(Athlete.StateID.GROGGY));
+		Play.Do("wait 5");
+		Assert.True(e.CheckState(Athlete.StateID.IDLE));
+		for (int i = 0; i < 30 && !e.down; i++)
+		{
+			Gm.DoAttack(Athlete.NewActionID.HOOK_LEFT);
+			Play.Do("wait 1");
+		}
+		Assert.True(e.curDP == 0f && e.downCount == 1 && e.CheckState(Athlete.StateID.DOWN));
+	}
+
+	// One jab, then neither boxer punches to the end of the last round: the decision gives the match to the boxer that
+	// DidWinTheGame names, without a KO; the grades follow from the match's numbers (offense: no special damage, D;
+	// defense: full HP, S; bonus: first hit 5% + perfect 10%, B) and the complete grade counts only the defense S.
+	[Fact]
+	public void TheDecisionPicksTheWinnerDidWinTheGameGivesAndGradesTheWinByItsNumbers()
+	{
+		StartQuickMatch(() => Gm.enemy.runAI = false);
+		Play.Do("tap 300 320");
+		PlayUntilResult("wait 1");
+		Assert.True(Gm.wonMatch && Gm.DidWinTheGame(Gm.player) && !Gm.wonKO);
+		Assert.Equal(1, SaveData.GetArcadeCompleteGrade("Rocky"));
+		ThroughResultPopups();
+		string shown = Play.Do("show");
+		Assert.True(shown.Contains("\"Offense\" \"250 Gold\" Grade=D") && shown.Contains("\"Defense\" \"500 Gold\" Grade=S")
+			&& shown.Contains("\"Bonus\" \"150 Gold\" Grade=B"), shown);
+	}
+
+	// With the mega punch Hurricane bought (the first one bought is the one chosen): the hits taken fill the rage gauge;
+	// the full gauge drains with the match clock (1 / CalcRageTime(mental) a second); the mega-punch button spends it and
+	// throws Hurricane's four punches, then its finish damage (CalcMegaPunchDamage); below half HP the gauge stays full.
+	[Fact]
+	public void RageDrainsWithTheClockTheMegaPunchEndsInItsFinishDamageAndBelowHalfHpRageStays()
+	{
+		StartQuickMatch(() => { SaveData.SetCoin(3000); Gm.BuySkill(4); Play.Do("UIMessageBox/OK Press"); });
+		Athlete p = Gm.player, e = Gm.enemy;
+		for (int i = 0; i < 100 && !p.isRage; i++)
+			Play.Do("wait 0.5");
+		e.runAI = false;
+		Play.Do("PopupTutorial/Next Press", "PopupTutorial/Next Press", "wait 1");
+		float gauge = p.rageGauge, dp = e.curDP, hp = e.curHP, damageDP = 0, damageHP = 0;
+		Play.Do("wait 1");
+		Assert.Equal(gauge - 1f / GameEventHandler.CalcRageTime(p.upgrades.mental), p.rageGauge, 3);
+		Play.Do("Panel_InGame_VS/Offline/MegaPunch Press", "wait 3");
+		GameEventHandler.CalcMegaPunchDamage(ref damageDP, ref damageHP, p, e);
+		Assert.Equal(new[] { dp - damageDP, hp - damageHP }, new[] { e.curDP, e.curHP });
+		Assert.Equal(new[] { 2, 1, 1 }, new[] { p.record.GetAttackCount(0), p.record.GetAttackCount(1), p.record.GetAttackCount(2) });
+		Assert.False(p.isRage);
+
+		for (int i = 0; i < 200 && !(p.curHP < p.maxHP / 2 && Gm.CheckGameState(GameManager.GameStateID.FIGHTING)); i++)
+			Play.Do(Commands.IsShown("Panel_InGame_Down") ? "tap 480 320 80" : Commands.IsShown("Panel_InGame_Corner") ? "Panel_InGame_Corner/Skip Press" : "wait 0.5");
+		e.runAI = false;
+		Play.Do("wait 1");
+		Assert.True(p.isRage && p.rageGauge == 1f && Gm.CheckGameState(GameManager.GameStateID.FIGHTING));
 	}
 }

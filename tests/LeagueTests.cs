@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 // Issue 11: career league, its matches and award, event league and its award, through the start's scene with the
-// server stand-in in-process; bouts end through the game's own win state (GameManager.StateInputForce GAME_WIN).
+// server stand-in in-process; the bouts played are won by touch commands.
 public class LeagueTests
 {
 	const string Ranking = "Panel_Main_Play_Career_Ranking";
@@ -36,15 +36,18 @@ public class LeagueTests
 		return GameManager.leagueManager;
 	}
 
-	// One bout won through the game's win state, then the result chain until the standings (or award) come back.
+	// One bout won by KO with jabs, hooks and uppercuts, then the result chain until the standings (or award) come back.
 	static string Win(string next = Ranking + "/NextMatch Press")
 	{
-		Play.Do(next, "Panel_Main_Play_Career_NextMatch/Start Press", "Panel_AD/Next Press", "wait 2", "GameManager StateInputForce GAME_WIN", "wait 3");
+		Play.Do(next, "Panel_Main_Play_Career_NextMatch/Start Press", "Panel_AD/Next Press", "wait 2");
+		for (int i = 0; i < 60 && !Play.Do("tap 300 320", "swipe 300 300 700 300", "swipe 300 200 400 500").Contains("GameResult"); i++) ;
+		Play.Do("wait 3");
 		for (int i = 0; i < 20; i++)
 		{
 			string s = Play.Do("show");
 			if (s.Contains("[GUICamera/UIMessageBox]")) Play.Do(s.Contains("Cancel") ? "UIMessageBox/Cancel Press" : "UIMessageBox/OK Press");
 			else if (s.Contains("PopupStatusUpgrade]") || s.Contains("PopupAchievementComplete]")) Play.Do((s.Contains("PopupStatusUpgrade]") ? "PopupStatusUpgrade" : "PopupAchievementComplete") + "/Close Press");
+			else if (s.Contains("Panel_Popup_DailyEvent_Reward]")) Play.Do("Panel_Popup_DailyEvent_Reward/OK Press");
 			else if (s.Contains("Panel_Result]")) return Play.Do("Panel_Result/Next Press", "Panel_AD/Next Press", "wait 2", "show");
 			else Play.Do("wait 1");
 		}
@@ -86,7 +89,7 @@ public class LeagueTests
 			Assert.Contains("\"" + rival + "\"", Play.Do(Ranking + "/NextMatch Press", "show"));
 			string table = Win("wait 0");
 			Assert.Contains("\"1 / 3\"", table);
-			Assert.Equal(1, league.player.tko);
+			Assert.Equal(1, league.player.ko);
 			Assert.Equal(1, league.GetEntryByName(rival).lose);
 			Assert.Equal(2, Enumerable.Range(0, 4).Sum(i => league.GetEntryByIndex(i).lose)); // the other bout of the round too
 

@@ -175,7 +175,7 @@ public class MatchRecord
             return 0;
         }
 
-        // Only STRONG_HIT and SPECIAL_HIT count toward the total; other results are ignored.
+        // Only HIT and COUNTER count toward the total; other results are ignored.
         int comboCount = 0;
         int strongHit = (int)NewAttackResult.eResult.HIT;
         int specialHit = (int)NewAttackResult.eResult.COUNTER;

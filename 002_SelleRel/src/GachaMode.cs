@@ -228,8 +228,8 @@ public class GachaMode : MenuMode {
 			bool valid = ItemValidation( item );
 			if( false == valid )
 			{
-				// A duplicate is replaced by the default item; result still records false so the
-				// caller knows it was swapped.
+				// A duplicate is replaced by the default item; result records true so the caller
+				// knows it was swapped.
 				item = def;
 			}
 			switch( item._type ){

@@ -10,7 +10,6 @@ namespace UnityEngine
 		public AnimationClip clip { get; internal set; }
 		public float time { get; set; }
 		public float speed { get; set; } = 1f;
-		public float weight { get; set; } = 1f;
 		public bool enabled { get; set; }
 		public WrapMode wrapMode { get; set; }
 		public float length { get { return clip != null ? clip.length : 0f; } }
@@ -42,16 +41,12 @@ namespace UnityEngine
 			return s;
 		}
 
-		public AnimationClip GetClip(string name) { return State(name)?.clip; }
-
 		public AnimationState this[string name] { get { return State(name); } }
 
 		public void AddClip(AnimationClip clip, string newName)
 		{
 			m_States[newName] = new AnimationState { name = newName, clip = clip, wrapMode = clip.wrapMode != WrapMode.Default ? clip.wrapMode : wrapMode };
 		}
-
-		public int GetClipCount() { return m_States.Count; }
 
 		public bool isPlaying
 		{
@@ -113,17 +108,6 @@ namespace UnityEngine
 		public AnimationCurve() : this(new Keyframe[0]) { }
 
 		public int length { get { return keys.Length; } }
-
-		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			float t = (valueEnd - valueStart) / (timeEnd - timeStart);
-			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, t), new Keyframe(timeEnd, valueEnd, t, 0f));
-		}
-
-		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
-		}
 
 		// Hermite between neighbouring keys, clamped to the end keys outside them.
 		public float Evaluate(float time)

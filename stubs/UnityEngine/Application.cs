@@ -11,8 +11,6 @@ namespace UnityEngine
 		public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.BelowNormal;
 		public static bool isEditor { get { return false; } }
 		public static bool isPlaying { get { return true; } }
-		public static bool runInBackground { get; set; }
-		public static int targetFrameRate { get; set; } = -1;
 		public static string dataPath { get { return Engine.DataPath; } }
 
 		public static string persistentDataPath

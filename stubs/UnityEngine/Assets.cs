@@ -35,7 +35,6 @@ namespace UnityEngine
 	public class AnimationClip : Object
 	{
 		public float length { get; set; } = 1f;
-		public float frameRate { get; set; } = 30f;
 		public WrapMode wrapMode { get; set; }
 	}
 

@@ -17,8 +17,6 @@ namespace UnityEngine
 		public AudioClip clip { get; set; }
 		public bool ignoreListenerVolume { get; set; }
 		public bool loop { get; set; }
-		public bool mute { get; set; }
-		public bool playOnAwake { get; set; } = true;
 		public float pitch { get; set; } = 1f;
 		public float volume { get; set; } = 1f;
 		public bool isPlaying { get { return m_Playing; } }

@@ -24,14 +24,10 @@ namespace UnityEngine
 		// a phone: the first touch stands in for the mouse, as the engine does on touch devices
 		public static Vector3 mousePosition { get { return s_Touches.Length > 0 ? (Vector3)s_Touches[0].position : Vector3.zero; } }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && s_Touches.Length > 0 && s_Touches[0].phase == TouchPhase.Began; }
-		public static bool GetMouseButton(int button) { return button == 0 && s_Touches.Length > 0 && s_Touches[0].phase != TouchPhase.Ended && s_Touches[0].phase != TouchPhase.Canceled; }
-		public static bool GetMouseButtonUp(int button) { return button == 0 && s_Touches.Length > 0 && s_Touches[0].phase == TouchPhase.Ended; }
 		public static bool GetButtonDown(string buttonName) { return false; }
 		public static bool GetButtonUp(string buttonName) { return false; }
 		// keys pressed for this frame through Engine.Keys / Engine.PressKey
 		public static bool GetKeyDown(KeyCode key) { return System.Array.IndexOf(s_Keys, key) >= 0; }
-		public static bool GetKey(KeyCode key) { return GetKeyDown(key); }
-		public static bool GetKeyUp(KeyCode key) { return false; }
 		public static float GetAxis(string axisName) { return 0f; }
 		public static void ResetInputAxes() { s_Touches = new Touch[0]; s_Keys = new KeyCode[0]; }
 	}

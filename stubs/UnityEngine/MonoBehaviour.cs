@@ -26,10 +26,6 @@ namespace UnityEngine
 			return Engine.StartCoroutine(this, routine, methodName);
 		}
 
-		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
-
-		public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
-
 		// Invokes run on scaled time and are cancelled when this object is destroyed.
 		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
 

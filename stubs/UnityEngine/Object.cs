@@ -63,11 +63,6 @@ namespace UnityEngine
 			if (!IsNull(obj)) Engine.QueueDestroy(obj, t);
 		}
 
-		public static void DestroyImmediate(Object obj)
-		{
-			if (!IsNull(obj)) Engine.DestroyNow(obj);
-		}
-
 		public static void DontDestroyOnLoad(Object target)
 		{
 			if (IsNull(target)) return;
@@ -92,12 +87,6 @@ namespace UnityEngine
 			Array arr = Array.CreateInstance(type.IsSubclassOf(typeof(Object)) || type == typeof(Object) ? type : typeof(Object), found.Count);
 			for (int i = 0; i < found.Count; i++) arr.SetValue(found[i], i);
 			return (Object[])arr;
-		}
-
-		public static Object FindObjectOfType(Type type)
-		{
-			Object[] all = FindObjectsOfType(type);
-			return all.Length > 0 ? all[0] : null;
 		}
 	}
 }

@@ -12,7 +12,6 @@ namespace UnityEngine
 	{
 		public static int width { get { return 960; } }
 		public static int height { get { return 640; } }
-		public static float dpi { get { return 326f; } }
 		public static Resolution currentResolution { get { return new Resolution { width = 960, height = 640, refreshRate = 60 }; } }
 		public static int sleepTimeout { get; set; } = -2;
 	}

@@ -7,7 +7,6 @@ namespace UnityEngine
 	{
 		public static string deviceModel { get { return Engine.Platform == RuntimePlatform.IPhonePlayer ? "iPhone3,1" : "Stand-in Android Phone"; } }
 		public static string operatingSystem { get { return Engine.Platform == RuntimePlatform.IPhonePlayer ? "iPhone OS 6.1" : "Android OS 4.2.2 / API-17"; } }
-		public static string deviceUniqueIdentifier { get { return "standin-device-0001"; } }
 	}
 
 	public sealed class iPhoneSettings
@@ -33,7 +32,5 @@ namespace UnityEngine
 			s_Layers.Add(layerName);
 			return s_Layers.Count - 1;
 		}
-
-		public static string LayerToName(int layer) { return layer >= 0 && layer < s_Layers.Count ? s_Layers[layer] : ""; }
 	}
 }

@@ -34,7 +34,6 @@ namespace UnityEngine
 		}
 
 		public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < width && y < height) m_Pixels[y * width + x] = color; }
-		public Color GetPixel(int x, int y) { return x >= 0 && y >= 0 && x < width && y < height ? m_Pixels[y * width + x] : Color.clear; }
 		public void Apply() { }
 
 		// nothing is rendered, so there is nothing to read: the pixels stay as they are

@@ -7,11 +7,9 @@ namespace UnityEngine
 
 		public static float time { get { return (float)Engine.s_Time; } }
 		public static float deltaTime { get { return Engine.s_DeltaTime; } }
-		public static float fixedDeltaTime { get { return Engine.FixedStep; } set { Engine.FixedStep = value; } }
 		// unscaled game-loop time: the stand-in runs frames as fast as it can, so wall-clock time would mean nothing
 		public static float realtimeSinceStartup { get { return (float)Engine.s_RealTime; } }
 		public static float timeScale { get { return s_TimeScale; } set { s_TimeScale = value < 0f ? 0f : value; } }
-		public static int frameCount { get { return Engine.s_Frame; } }
 		public static int renderedFrameCount { get { return Engine.s_Frame; } }
 	}
 }

@@ -102,8 +102,6 @@ namespace UnityEngine
 
 		public void LookAt(Transform target) { LookAt(target.position); }
 
-		public void Translate(Vector3 translation) { position = position + rotation * translation; }
-
 		public int childCount { get { return m_Children.Count; } }
 		public int GetChildCount() { return m_Children.Count; }
 		public Transform GetChild(int index) { return m_Children[index]; }
@@ -124,12 +122,6 @@ namespace UnityEngine
 		}
 
 		public Transform FindChild(string name) { return Find(name); }
-
-		public bool IsChildOf(Transform parent)
-		{
-			for (Transform t = this; t != null; t = t.m_Parent) if (t == parent) return true;
-			return false;
-		}
 
 		public void DetachChildren()
 		{

@@ -92,7 +92,5 @@ namespace UnityEngine
 		public static string EscapeURL(string s) { return EscapeURL(s, Encoding.UTF8); }
 
 		public static string EscapeURL(string s, Encoding e) { return System.Web.HttpUtility.UrlEncode(s, e); }
-
-		public static string UnEscapeURL(string s) { return System.Web.HttpUtility.UrlDecode(s, Encoding.UTF8); }
 	}
 }
