@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's Camera (no rendering/physics/sound): projection as plain math over the 960x640 screen; Render draws nothing (OnPostRender is still sent).
+// Stand-in for the Unity engine's Camera (no rendering/physics/sound): its settings held as values; Render draws nothing (OnPostRender is still sent).
 namespace UnityEngine
 {
 	public class Camera : Behaviour
@@ -6,8 +6,6 @@ namespace UnityEngine
 		public float fieldOfView { get; set; } = 60f;
 		public int cullingMask { get; set; } = -1;
 		public RenderTexture targetTexture { get; set; }
-		public bool orthographic { get; set; }
-		public float orthographicSize { get; set; } = 5f;
 		public float depth { get; set; }
 
 		// the first enabled camera on an active object tagged "MainCamera"
@@ -26,9 +24,6 @@ namespace UnityEngine
 		}
 
 		public static Camera mainCamera { get { return main; } }
-
-		public int pixelWidth { get { return targetTexture != null ? targetTexture.width : Screen.width; } }
-		public int pixelHeight { get { return targetTexture != null ? targetTexture.height : Screen.height; } }
 
 		// Draws nothing; the scripts on the camera's GameObject get OnPostRender at once, as after a real render.
 		public void Render() { gameObject.SendMessage("OnPostRender", SendMessageOptions.DontRequireReceiver); }
