@@ -35,7 +35,7 @@ public static class Commands
 			case "guardoff": held = new Touch[0]; Frame(T(TouchPhase.Ended, 300, 320, 0), T(TouchPhase.Ended, 660, 320, 1)); break;
 			case "back": Engine.PressKey(KeyCode.Escape); break;
 			case "pause": case "resume":
-				foreach (Transform t in AllTransforms().ToArray()) t.gameObject.SendMessage("OnApplicationPause", w[0] == "pause", SendMessageOptions.DontRequireReceiver);
+				Engine.ApplicationPause(w[0] == "pause");
 				// back in the foreground, the publisher plugin's native side tells its listener (RalratiaADListener)
 				if (w[0] == "resume") foreach (Transform t in AllTransforms().ToArray()) t.gameObject.SendMessage("BGMContinue", "", SendMessageOptions.DontRequireReceiver);
 				break;

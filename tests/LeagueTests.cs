@@ -172,7 +172,7 @@ public class LeagueTests
 			string award = Play.Do(Ranking + "/NextMatch Press", "wait 5", "show");
 			Assert.Contains("buttons: Champion", award);
 			Assert.Contains("/ The Pro event league is open again!", award); // the champion's next level
-			Assert.Contains(server.Requests, r => r.StartsWith("POST /event/UpdateRankingPts league=" + league.CurrentLeague.LeagueID));
+			Assert.Contains(server.Requests, r => r.StartsWith("POST /event/UpdateRankingPts league=" + league.CurrentLeague.LeagueID) && !r.EndsWith(" pts=0"));
 			Assert.Equal("GOLD_CAPSULE", SaveData.GetChampionReward());
 			string prize = Play.Do("Panel_Result/Champion Press", "Panel_AD/Next Press", "wait 3", "tap 480 320", "wait 4", "show");
 			Assert.Contains("\"Prize 1/1\"", prize);

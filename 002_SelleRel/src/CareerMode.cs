@@ -6,7 +6,7 @@ using UnityEngine;
 public class CareerMode : GameMode
 {
     /// <summary>
-    /// One entry per reward type; the booster array is sized MAX + 1 and indexed by booster type.
+    /// One entry per reward type; the booster array is sized BoostTypeCount + 1 and indexed by booster type.
     /// </summary>
     protected int[] _rewardMoney = new int[(int)eRewardType.RewardTypeCount];
     protected int[] _rewardGrade = new int[(int)eRewardType.RewardTypeCount];

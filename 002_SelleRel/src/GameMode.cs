@@ -367,7 +367,7 @@ public class GameMode : MonoBehaviour
 
     protected void CheckBoostRunOut()
     {
-        // Scans every booster from INVALID up to COUNT. Only boosters that this mode reports as
+        // Scans every booster from INVALID up to BoostTypeCount. Only boosters that this mode reports as
         // active and whose saved count has reached zero are queued.
         for( eBoosterType _type = eBoosterType.INVALID; _type < eBoosterType.BoostTypeCount;  ++_type )
         {

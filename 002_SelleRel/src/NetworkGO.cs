@@ -341,8 +341,8 @@ public class NetworkGO : MonoBehaviour
             if (host == "") host = _testServer ? TestIP : RealIP;
             int port = Setting.instance.GetIntValue("/setting/ralratia/publisher_port");
             if (port != 0) Port = (short)port;
-            // The setting read in Start picks the test host or the live host. The port depends
-            // only on the vendor.
+            // The settings name the host and port; without them, the setting read in Start picks the
+            // test host or the live host, and the port depends only on the vendor.
             if (_testServer)
             {
                 Debug.Log(_appID + ":" + host + ":" + Port);
