@@ -17,7 +17,7 @@ public class LeagueTests
 
 	static void Run(Action<ServerStub> job)
 	{
-		ServerStub server = ServerStub.Start();
+		ServerStub server = Play.StartServer();
 		try
 		{
 			Play.Boot();
@@ -192,10 +192,10 @@ public class LeagueTests
 		Assert.Contains("\"There is no event league running now. Come back later!\"", Play.Do("Panel_Main_Village/Play Press", "Panel_Main_Play/EventLeague Press", "show"));
 
 		File.WriteAllText(prefs, save); // last week's league, in which the server kept 3200 points for this player
-		ServerStub server = ServerStub.Start();
+		ServerStub server = Play.StartServer();
 		try
 		{
-			new System.Net.Http.HttpClient().PostAsync("http://127.0.0.1:8090/event/UpdateRankingPts?locale=en_US",
+			new System.Net.Http.HttpClient().PostAsync("http://127.0.0.1:" + server.HttpPort + "/event/UpdateRankingPts?locale=en_US",
 				new System.Net.Http.StringContent("{\"USER_UID\":\"league-test\",\"LEAGUE_ID\":\"EL20000103\",\"USER_RANKING_PTS\":3200}")).Wait();
 			Play.Boot(prefs);
 			Play.Do("A_Title/TouchToStart Press", "wait 2", "UIMessageBox/OK Press", "UIMessageBox/OK Press");

@@ -10,7 +10,7 @@ public class ModeTests
 {
 	static void Run(Action<ServerStub> job)
 	{
-		ServerStub server = ServerStub.Start();
+		ServerStub server = Play.StartServer();
 		try
 		{
 			Play.Boot();
@@ -183,7 +183,7 @@ public class ModeTests
 	{
 		Run(server =>
 		{
-			new System.Net.Http.HttpClient().GetStringAsync("http://127.0.0.1:8090/RequestRankingScores?board=graves&uid=rival&name=Rival&score=500").Wait();
+			new System.Net.Http.HttpClient().GetStringAsync("http://127.0.0.1:" + server.HttpPort + "/RequestRankingScores?board=graves&uid=rival&name=Rival&score=500").Wait();
 			SaveData.SetGravesBestScore(300);
 			string panel = Play.Do("GUIEventHandler OnMenuPubMode", "UIMessageBox/OK Press", "wait 2", "show");
 			Assert.Contains("\"1\" \"Rival\" \"500\" \"2\" \"tester1\" \"300\"", panel);

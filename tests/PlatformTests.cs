@@ -9,7 +9,7 @@ using Xunit;
 // Issue 12: purchases and receipts, ads and offers, analytics, push, review, memory, banners, security, platform paths.
 public class PlatformTests : IDisposable
 {
-	readonly ServerStub Server = ServerStub.Start();
+	readonly ServerStub Server = Play.StartServer();
 
 	public void Dispose()
 	{
@@ -134,7 +134,7 @@ public class PlatformTests : IDisposable
 	{
 		Menu();
 		Assert.Contains("\"Enjoying the game?\"", Match());
-		Assert.Contains("OpenURL http://127.0.0.1:8090/review", Play.Do("UIMessageBox/OK Press"));
+		Assert.Contains("OpenURL http://127.0.0.1:" + Server.HttpPort + "/review", Play.Do("UIMessageBox/OK Press"));
 		Assert.Equal(3, PlayerPrefs.GetInt("Review/Showed"));
 		Assert.False(SaveData.IsReviewTime());
 		int coins = SaveData.GetCoin();

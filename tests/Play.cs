@@ -19,6 +19,28 @@ public static class Play
 		return prefs;
 	}
 
+	// The server stand-in in-process on free loopback ports; the game's settings (in a copy of Resources/) point at it.
+	public static ServerStub StartServer()
+	{
+		System.Net.Sockets.TcpListener[] free = Enumerable.Range(0, 3).Select(_ => new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0)).ToArray();
+		foreach (var l in free) l.Start();
+		int[] ports = free.Select(l => ((System.Net.IPEndPoint)l.LocalEndpoint).Port).ToArray();
+		foreach (var l in free) l.Stop();
+		string data = Path.Combine(Path.GetTempPath(), "game-test-data-" + ports[0]), resources = Path.Combine(RepoData, "Resources");
+		foreach (string file in Directory.GetFiles(resources, "*", SearchOption.AllDirectories))
+		{
+			string copy = Path.Combine(data, "Resources", Path.GetRelativePath(resources, file));
+			Directory.CreateDirectory(Path.GetDirectoryName(copy));
+			File.Copy(file, copy, true);
+		}
+		string settings = Path.Combine(data, "Resources", "setting.xml");
+		File.WriteAllText(settings, File.ReadAllText(settings).Replace(":8090", ":" + ports[0]).Replace(">8091<", ">" + ports[1] + "<").Replace(">8092<", ">" + ports[2] + "<"));
+		Engine.DataPath = data;
+		return ServerStub.Start(ports[0], ports[1], ports[2]);
+	}
+
+	static readonly string RepoData = Engine.DataPath;
+
 	// A new player registered (name and country), as the title's first visit asks; then the menu's chain runs.
 	public static string Register(string name = "Rocky77")
 	{

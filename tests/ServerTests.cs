@@ -28,7 +28,7 @@ public class ServerTests
 
 	static void Run(System.Action play)
 	{
-		_server = ServerStub.Start();
+		_server = Play.StartServer();
 		try { play(); }
 		finally { _server.Stop(); }
 	}
