@@ -200,7 +200,11 @@ public class ModeTests
 		{
 			Run(server =>
 			{
-				Play.Do("GUIEventHandler OnMenuPubModeEnableGameCenter", "UIMessageBox/OK Press", "wait 2");
+				Assert.Contains("buttons: Yes, No", Play.Do("GUIEventHandler PopupEnableGameCenter true", "show")); // the register step's switch
+				Play.Do("UIMessageBox/Yes Press");
+				Assert.True(SaveData.IsGameCenterOn());
+				SaveData.EnableGameCenter(false);
+				Play.Do("UIMessageBox/OK Press", "GUIEventHandler OnMenuPubModeEnableGameCenter", "UIMessageBox/OK Press", "wait 2");
 				Assert.True(SaveData.IsGameCenterOn());
 				GameCenterHelper.ReportGravesScore(300); // not signed in yet: kept for later
 				Assert.False(GameCenterHelper.RetrieveGravesScoresForPlayerId());

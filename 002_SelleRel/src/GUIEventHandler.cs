@@ -2252,6 +2252,7 @@ public class GUIEventHandler : MonoBehaviour
 		{
 			SaveData.SetEventCount("UseGameCenter", 1);
 		}
+		SaveData.EnableGameCenter(true);
 		PopupPlayerRegisterSuccess();
 	}
 
