@@ -26,7 +26,7 @@ public static class Play
 		foreach (var l in free) l.Start();
 		int[] ports = free.Select(l => ((System.Net.IPEndPoint)l.LocalEndpoint).Port).ToArray();
 		foreach (var l in free) l.Stop();
-		string data = Path.Combine(Path.GetTempPath(), "game-test-data-" + ports[0]), resources = Path.Combine(RepoData, "Resources");
+		string data = Path.Combine(Path.GetTempPath(), "game-test-data"), resources = Path.Combine(RepoData, "Resources");
 		foreach (string file in Directory.GetFiles(resources, "*", SearchOption.AllDirectories))
 		{
 			string copy = Path.Combine(data, "Resources", Path.GetRelativePath(resources, file));
