@@ -197,7 +197,7 @@ public class PlatformTests : IDisposable
 		Engine.Platform = RuntimePlatform.IPhonePlayer;
 		GameStart.Boot(Path.GetTempFileName());
 		Engine.Frame();
-		GameObject.Find("RalratiaiOSListener").SendMessage("OnProfileStateChange", "fetch_fail");
+		RalratiaiOSListener.onStateChange(Ralratia.eProfileState.fetch_fail); // as the plug-in reports a failed profile fetch
 		Engine.RunSeconds(0.1f);
 		Assert.NotNull(GameObject.Find("GameManager"));
 		Assert.Equal("Done", GameObject.Find("DeviceSettings").GetComponent<PlayMakerFSM>().ActiveStateName);

@@ -26,12 +26,6 @@ public class RalratiaiOSListener: MonoBehaviour
 	{					
 	}			
 
-	// Native callback: the profile state by name (eProfileState).
-	public void OnProfileStateChange(string state)
-	{
-		if (onStateChange != null) onStateChange((eProfileState)Enum.Parse(typeof(eProfileState), state));
-	}
-
 	// ---------------------------Purchases----------------------------
 	public void OnPurchasesComplete(string strItemID)
 	{
