@@ -206,9 +206,7 @@ public class ModeTests
 				SaveData.EnableGameCenter(false);
 				Play.Do("UIMessageBox/OK Press", "GUIEventHandler OnMenuPubModeEnableGameCenter", "UIMessageBox/OK Press", "wait 2");
 				Assert.True(SaveData.IsGameCenterOn());
-				GameCenterHelper.ReportGravesScore(300); // not signed in yet: kept for later
-				Assert.False(GameCenterHelper.RetrieveGravesScoresForPlayerId());
-				GameCenterHelper.Authenticate(); // as the plug-in's sign-in; nothing in the game calls it
+				GameCenterHelper.ReportGravesScore(300);
 				SaveData.SetGravesBestScore(0);
 				Assert.True(GameCenterHelper.RetrieveGravesScoresForPlayerId());
 				Assert.Equal(300, SaveData.GetGravesBestScore());

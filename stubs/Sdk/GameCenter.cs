@@ -1,6 +1,6 @@
 // Stand-in for the Game Center plugin (GameCenterBinding, GameCenterManager): a local player, kept scores.
 // Game Center exists on iOS only. There the local player (alias from the GAMECENTER_ALIAS
-// environment variable, default "Player") signs in when asked; the scores and achievements reported
+// environment variable, default "Player") is signed in, as on a device; the scores and achievements reported
 // are kept in memory and logged, and the manager's events answer each request at once. Leaderboard
 // views open and close at once. The player has no friends.
 using System;
@@ -60,7 +60,7 @@ public class GameCenterManager : MonoBehaviour
 /// <summary>The plugin's call side.</summary>
 public class GameCenterBinding
 {
-	static bool _authenticated;
+	static bool _authenticated = true;
 	static readonly Dictionary<string, List<int>> _scores = new Dictionary<string, List<int>>();
 	static readonly Dictionary<string, int> _achievements = new Dictionary<string, int>();
 
