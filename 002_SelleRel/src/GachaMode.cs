@@ -335,21 +335,6 @@ public class GachaMode : MenuMode {
 			UIMessageBox.MessageType.OK
 		);
 	}
-	protected void RestoreWearings() {
-		ShopData shop = ShopData.instance;
-		if( null == shop ) {
-			//shop 데이터를 못받아오므로 외형설정 불가능함
-			return;
-		}
-        // Player stats are rebuilt from level stats plus upgrades plus worn item effects, undoing
-        // any preview changes.
-        StatUpgradeInfo stat = SaveData.GetLevelStatus() + SaveData.GetUpgrade();
-		int[] item_ids = SaveData.GetWearingItems();
-		ShopData.ApplyItemEffect( stat, item_ids );
-		GameManager.instance.player.SetStats( stat );
-		shop.DressUp( GameManager.instance.player, item_ids );
-		shop.SetCustomer( GameManager.instance.player );
-	}
 	private void NextAction( eGachaState next_state ) {
 		// Fires the menu FSM event only on a real state change, which in turn calls OnMenuFadeIn.
 		if( _curGachaState != next_state ) {

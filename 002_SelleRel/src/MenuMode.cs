@@ -76,4 +76,20 @@ public class MenuMode : GameMode
         // No attacks are resolved in the menu, and callers must handle the null result.
         return null;
     }
+
+	protected void RestoreWearings() {
+		ShopData shop = ShopData.instance;
+		if( null == shop ) {
+			//shop 데이터를 못받아오므로 외형설정 불가능함
+			return;
+		}
+        // Player stats are rebuilt from level stats plus upgrades plus worn item effects, undoing
+        // any preview changes.
+        StatUpgradeInfo stat = SaveData.GetLevelStatus() + SaveData.GetUpgrade();
+		int[] item_ids = SaveData.GetWearingItems();
+		ShopData.ApplyItemEffect( stat, item_ids );
+		GameManager.instance.player.SetStats( stat );
+		shop.DressUp( GameManager.instance.player, item_ids );
+		shop.SetCustomer( GameManager.instance.player );
+	}
 }

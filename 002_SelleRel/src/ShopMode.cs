@@ -37,18 +37,4 @@ public class ShopMode : MenuMode
     {
         RestoreWearings();
     }
-
-    protected void RestoreWearings()
-    {
-        ShopData shop = ShopData.instance;
-        if (null == shop)
-            return;
-
-        StatUpgradeInfo stat = SaveData.GetLevelStatus() + SaveData.GetUpgrade();
-        int[] item_ids = SaveData.GetWearingItems();
-        ShopData.ApplyItemEffect(stat, item_ids);
-        GameManager.instance.player.SetStats(stat);
-        shop.DressUp(GameManager.instance.player, item_ids);
-        shop.SetCustomer(GameManager.instance.player);
-    }
 }
