@@ -1,10 +1,11 @@
-// The player's input, one command a line:
-//   <object> <method> [argument]   sends that message to the GameObject (name or path such as PanelPlayerName/Next)
-//   <object> Press                 presses the UI control there
+// The player's and the device's input, one command a line:
+//   <object> Press                 presses the UI control there (name or path such as PanelPlayerName/Next; the nth of
+//                                  same-named items of a list is name#n), if it is shown and enabled
 //   type <object> <text>           puts text into the text field there, as the keyboard does
 //   wait <seconds>                 runs frames
 //   show                           prints the panels now shown with their texts and buttons
 //   back | pause | resume          the device's Back key, the app losing and regaining the foreground
+//   memorywarning                  the OS's low-memory warning, which the native side sends to NativeMessageHandler
 //   tap <x> <y> [n]                a finger touches the screen there and lifts, n times (960x640 screen)
 //   swipe <x1> <y1> <x2> <y2>      a finger touches at the first point, moves to the second over a few frames, lifts
 //   guard | guardoff               two fingers touch and stay on the screen (through later commands) / lift
@@ -12,7 +13,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 
 public static class Commands
@@ -34,21 +34,16 @@ public static class Commands
 			case "guard": Frame(T(TouchPhase.Began, 300, 320, 0), T(TouchPhase.Began, 660, 320, 1)); held = new[] { T(TouchPhase.Stationary, 300, 320, 0), T(TouchPhase.Stationary, 660, 320, 1) }; break;
 			case "guardoff": held = new Touch[0]; Frame(T(TouchPhase.Ended, 300, 320, 0), T(TouchPhase.Ended, 660, 320, 1)); break;
 			case "back": Engine.PressKey(KeyCode.Escape); break;
-			case "pause": case "resume":
-				Engine.ApplicationPause(w[0] == "pause");
-				// back in the foreground, the publisher plugin's native side tells its listener (RalratiaADListener)
-				if (w[0] == "resume") foreach (Transform t in AllTransforms().ToArray()) t.gameObject.SendMessage("BGMContinue", "", SendMessageOptions.DontRequireReceiver);
-				break;
+			case "pause": case "resume": Engine.ApplicationPause(w[0] == "pause"); break;
+			case "memorywarning": GameObject.Find("NativeMessageHandler").SendMessage("applicationDidReceiveMemoryWarning", "", SendMessageOptions.DontRequireReceiver); break;
 			case "type":
 				if (w.Length < 2) throw new Exception("type <object> <text>");
 				string text = w.Length > 2 ? w[2] : "";
 				(Object(w[1]).GetComponent<UITextField>() ?? throw new Exception(w[1] + " has no text field")).SetInputText(text, text.Length);
 				break;
 			default:
-				if (w.Length < 2) throw new Exception("unknown command: " + line);
-				GameObject go = Object(w[0]);
-				if (w[1] == "Press") Press(go);
-				else Send(go, w[1], w.Length > 2 ? w[2] : null);
+				if (w.Length != 2 || w[1] != "Press") throw new Exception("unknown command: " + line);
+				Press(Object(w[0]));
 				break;
 		}
 		Run(FramesAfterCommand);
@@ -79,7 +74,14 @@ public static class Commands
 			.Where(t => t.parent == null).Distinct().SelectMany(Tree);
 	}
 
-	static string Path(Transform t) { return t.parent == null ? t.name : Path(t.parent) + "/" + t.name; }
+	static string Path(Transform t) { return t.parent == null ? t.name : Path(t.parent) + "/" + Name(t); }
+
+	// Items of one list that share a name are told apart by their place among them: name#1, name#2...
+	static string Name(Transform t)
+	{
+		Transform[] same = t.parent.Cast<Transform>().Where(c => c.name == t.name).ToArray();
+		return same.Length > 1 ? t.name + "#" + (Array.IndexOf(same, t) + 1) : t.name;
+	}
 
 	public static bool IsShown(string name)
 	{
@@ -87,35 +89,15 @@ public static class Commands
 		return go != null && go.active;
 	}
 
+	// Only what show lists as pressable: a control that is shown (it and its parents active and not scaled to
+	// nothing, not hidden) and enabled.
 	static void Press(GameObject go)
 	{
-		if (!go.active) throw new Exception(go.name + " is not shown");
-		foreach (Component c in go.GetComponents(typeof(Component)))
-		{
-			MethodInfo m = c.GetType().GetMethod("Press", Type.EmptyTypes);
-			if (m != null) { m.Invoke(c, null); return; }
-		}
-		throw new Exception(go.name + " has no control to press");
-	}
-
-	// The argument is given as the receiving method's parameter type (number, enum, bool or text).
-	static void Send(GameObject go, string method, string arg)
-	{
-		object value = null;
-		if (arg != null)
-		{
-			value = arg;
-			foreach (Component c in go.GetComponents(typeof(Component)))
-			{
-				MethodInfo m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-					.FirstOrDefault(x => x.Name == method && x.GetParameters().Length == 1);
-				if (m == null) continue;
-				Type t = m.GetParameters()[0].ParameterType;
-				value = t.IsEnum ? Enum.Parse(t, arg) : t == typeof(string) ? arg : Convert.ChangeType(arg, t, System.Globalization.CultureInfo.InvariantCulture);
-				break;
-			}
-		}
-		go.SendMessage(method, value);
+		AutoSpriteControlBase c = go.GetComponent<AutoSpriteControlBase>();
+		if (c == null || c is UIProgressBar) throw new Exception(go.name + " has no control to press");
+		for (Transform t = go.transform; t != null; t = t.parent) if (!Visible(t)) throw new Exception(go.name + " is not shown");
+		if (c.IsHidden() || !c.controlIsEnabled) throw new Exception(go.name + " is " + (c.IsHidden() ? "hidden" : "disabled"));
+		c.Press();
 	}
 
 	// Active panels (the message box included) with their visible texts and the controls that can be pressed.

@@ -13,8 +13,8 @@ public class FightTests
 		Play.Boot();
 		Play.Register();
 		beforeMatch?.Invoke();
-		Play.Do("Panel_Main_Village/Arcade Press", "UIMessageBox/OK Press", "Panel_Main_Play_Exhibition/Start Press", "Panel_AD/Next Press",
-			"wait 2", "PopupTutorial/Next Press", "wait 3");
+		Play.Do("Panel_Main_Village/Arcade Press", "UIMessageBox/OK Press", "Panel_Main_Play_Exhibition/Start Press", "wait 1", "Panel_AD/Next Press",
+			"wait 4", "PopupTutorial/Next Press", "wait 3");
 		Assert.True(Gm.CheckGameState(GameManager.GameStateID.FIGHTING));
 	}
 
@@ -59,7 +59,7 @@ public class FightTests
 		Assert.Equal(money + reward, SaveData.GetMoney(false));
 		Assert.Equal(Mathf.Min(reward - reward % 10, Constants.instance.GetMaxExp(2) - 1), SaveData.GetExp());
 		ThroughResultPopups();
-		Play.Do("Panel_Result/Next Press", "Panel_AD/Next Press");
+		Play.Do("Panel_Result/Next Press", "wait 1", "Panel_AD/Next Press");
 		Assert.True(SaveData.GetBoxerUnlocked("Kenji") && SaveData.GetArcadeCompleteGrade("Rocky") > 0);
 		Assert.Contains("\"Kenji\"", Play.Do("show"));
 	}
@@ -74,7 +74,7 @@ public class FightTests
 		Assert.True(Gm.player.downCount > 0 && Gm.player.curDP == 0f && Gm.player.record.GetAttackCount(0) + Gm.player.record.GetAttackCount(1) + Gm.player.record.GetAttackCount(2) == 0);
 		Assert.Equal(money + RewardMoney(), SaveData.GetMoney(false));
 		ThroughResultPopups();
-		Play.Do("Panel_Result/Retry Press", "Panel_AD/Next Press", "wait 3");
+		Play.Do("Panel_Result/Retry Press", "wait 1", "Panel_AD/Next Press", "wait 3");
 		Assert.True(Gm.isPlaying && Gm.winner == null && Gm.CheckGameState(GameManager.GameStateID.FIGHTING), Play.Do("show"));
 	}
 
@@ -169,7 +169,7 @@ public class FightTests
 		for (int i = 0; i < 100 && !p.isRage; i++)
 			Play.Do("wait 0.5");
 		e.runAI = false;
-		Play.Do("PopupTutorial/Next Press", "PopupTutorial/Next Press", "wait 1");
+		Play.Do("wait 4", "PopupTutorial/Next Press", "wait 4", "PopupTutorial/Next Press", "wait 1");
 		float gauge = p.rageGauge, dp = e.curDP, hp = e.curHP, damageDP = 0, damageHP = 0;
 		Play.Do("wait 1");
 		Assert.Equal(gauge - 1f / GameEventHandler.CalcRageTime(p.upgrades.mental), p.rageGauge, 3);

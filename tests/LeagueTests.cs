@@ -39,7 +39,7 @@ public class LeagueTests
 	// One bout won by KO with jabs, hooks and uppercuts, then the result chain until the standings (or award) come back.
 	static string Win(string next = Ranking + "/NextMatch Press")
 	{
-		Play.Do(next, "Panel_Main_Play_Career_NextMatch/Start Press", "Panel_AD/Next Press", "wait 2");
+		Play.Do(next, "Panel_Main_Play_Career_NextMatch/Start Press", "wait 1", "Panel_AD/Next Press", "wait 2");
 		for (int i = 0; i < 60 && !Play.Do("tap 300 320", "swipe 300 300 700 300", "swipe 300 200 400 500").Contains("GameResult"); i++) ;
 		Play.Do("wait 3");
 		for (int i = 0; i < 20; i++)
@@ -48,7 +48,7 @@ public class LeagueTests
 			if (s.Contains("[GUICamera/UIMessageBox]")) Play.Do(s.Contains("Cancel") ? "UIMessageBox/Cancel Press" : "UIMessageBox/OK Press");
 			else if (s.Contains("PopupStatusUpgrade]") || s.Contains("PopupAchievementComplete]")) Play.Do((s.Contains("PopupStatusUpgrade]") ? "PopupStatusUpgrade" : "PopupAchievementComplete") + "/Close Press");
 			else if (s.Contains("Panel_Popup_DailyEvent_Reward]")) Play.Do("Panel_Popup_DailyEvent_Reward/OK Press");
-			else if (s.Contains("Panel_Result]")) return Play.Do("Panel_Result/Next Press", "Panel_AD/Next Press", "wait 2", "show");
+			else if (s.Contains("Panel_Result]")) return Play.Do("Panel_Result/Next Press", "wait 1", "Panel_AD/Next Press", "wait 2", "show");
 			else Play.Do("wait 1");
 		}
 		throw new Exception("no result");
@@ -93,7 +93,7 @@ public class LeagueTests
 			Assert.Equal(1, league.GetEntryByName(rival).lose);
 			Assert.Equal(2, Enumerable.Range(0, 4).Sum(i => league.GetEntryByIndex(i).lose)); // the other bout of the round too
 
-			Play.Do(Ranking + "/NextMatch Press", "Panel_Main_Play_Career_NextMatch/Start Press", "Panel_AD/Next Press", "wait 1", "back");
+			Play.Do(Ranking + "/NextMatch Press", "Panel_Main_Play_Career_NextMatch/Start Press", "wait 1", "Panel_AD/Next Press", "wait 1", "back");
 			Assert.Contains("Leaves so far: 0 (at 3 the prize is lost)", Play.Do("show"));
 			Play.Do("UIMessageBox/Yes Press", "wait 2");
 			Assert.Equal(1, SaveData.GetMatchLeaveCount());
@@ -101,14 +101,17 @@ public class LeagueTests
 			Assert.Equal(2, league.curRound);
 
 			SaveData.SetCondition(40);
-			SaveData.SetCoin(1000);
+			SaveData.SetCoin(100);
 			Play.Do("Panel_Main_Village/League Press", "wait 1");
 			Assert.Contains("\"Your condition is low. Go to the hospital?\"", Play.Do(Ranking + "/NextMatch Press", "show"));
 			Assert.Contains("\"Treatment costs 100 gold.\" \"Restores 20% condition.\"", Play.Do("UIMessageBox/Yes Press", "show"));
 			Play.Do("PopupHospital/OK Press");
 			Assert.Equal(60, SaveData.GetCondition());
-			Assert.Equal(900, SaveData.GetCoin());
-			Assert.Contains("Panel_Main_Play_Career_NextMatch", Play.Do("PopupAchievementComplete/Close Press", Ranking + "/NextMatch Press", "UIMessageBox/No Press", "wait 1", "show"));
+			Assert.Equal(0, SaveData.GetCoin());
+			Assert.Contains("\"Not enough gold for the treatment.\"", Play.Do("PopupAchievementComplete/Close Press", Ranking + "/NextMatch Press",
+				"UIMessageBox/Yes Press", "PopupHospital/OK Press", "show"));
+			Assert.Equal(60, SaveData.GetCondition());
+			Assert.Contains("Panel_Main_Play_Career_NextMatch", Play.Do("UIMessageBox/OK Press", Ranking + "/NextMatch Press", "UIMessageBox/No Press", "wait 1", "show"));
 		});
 	}
 
@@ -123,7 +126,7 @@ public class LeagueTests
 			int coins = SaveData.GetCoin();
 			Assert.Contains("\"RedShirt\" \"Congratulations!\" \"You won these items.\"", Play.Do(Ranking + "/NextMatch Press", "wait 3", "show"));
 			Assert.Contains("Panel_Result", Play.Do("PopupLeagueAward/OK Press", "wait 1", "show"));
-			Assert.Contains("\"World Series\"", Play.Do("Panel_Result/Next Press", "Panel_AD/Next Press", "wait 2", "show"));
+			Assert.Contains("\"World Series\"", Play.Do("Panel_Result/Next Press", "wait 1", "Panel_AD/Next Press", "wait 2", "show"));
 			Assert.True(ShopData.instance.GetItemInfo(0).purchased);
 			Assert.Equal(coins + 5000, SaveData.GetCoin());
 			Assert.Equal(1, SaveData.GetLeagueLevel("SilverLeague"));
@@ -174,7 +177,7 @@ public class LeagueTests
 			Assert.Contains("/ The Pro event league is open again!", award); // the champion's next level
 			Assert.Contains(server.Requests, r => r.StartsWith("POST /event/UpdateRankingPts league=" + league.CurrentLeague.LeagueID) && !r.EndsWith(" pts=0"));
 			Assert.Equal("GOLD_CAPSULE", SaveData.GetChampionReward());
-			string prize = Play.Do("Panel_Result/Champion Press", "Panel_AD/Next Press", "wait 3", "tap 480 320", "wait 4", "show");
+			string prize = Play.Do("Panel_Result/Champion Press", "wait 1", "Panel_AD/Next Press", "wait 3", "tap 480 320", "wait 4", "show");
 			Assert.Contains("\"Prize 1/1\"", prize);
 			Assert.Contains(server.Requests, r => r.Contains("/buyitem") && r.Contains("GACHA_ID=GOLD_CAPSULE"));
 			Assert.Null(SaveData.GetChampionReward());

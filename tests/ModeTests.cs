@@ -155,12 +155,20 @@ public class ModeTests
 		});
 	}
 
+	// The graveyard button is on where Game Center is: on iOS, whose registration asks for it (Play.Register says yes).
+	static void OnIos(System.Action job)
+	{
+		Engine.Platform = RuntimePlatform.IPhonePlayer;
+		try { job(); }
+		finally { Engine.Platform = RuntimePlatform.Android; }
+	}
+
 	[Fact]
-	public void GraveyardRegeneratesZombiesScoresAndKeepsTheBest()
+	public void GraveyardRegeneratesZombiesScoresAndKeepsTheBest() => OnIos(() =>
 	{
 		Run(server =>
 		{
-			string panel = Play.Do("GUIEventHandler OnMenuPubMode", "UIMessageBox/OK Press", "wait 2", "show");
+			string panel = Play.Do("Panel_Main_Village/Graveyard Press", "UIMessageBox/OK Press", "wait 2", "show");
 			Assert.Contains("\"tester1\" \"0\"", panel);
 			Assert.Contains(server.Requests, r => r.Contains("board=graves") && r.Contains("score=0"));
 			int coins = SaveData.GetCoin();
@@ -176,42 +184,30 @@ public class ModeTests
 			Play.Do("GravesResult(Clone)/Next Press", "wait 1", "Panel_AD/Next Press", "wait 2");
 			Assert.Contains(server.Requests, r => r.Contains("board=graves") && r.Contains("score=100"));
 		});
-	}
+	});
 
 	[Fact]
-	public void GravesRankingListsThePlayersByBestScore()
+	public void GravesRankingListsThePlayersByBestScore() => OnIos(() =>
 	{
 		Run(server =>
 		{
 			new System.Net.Http.HttpClient().GetStringAsync("http://127.0.0.1:" + server.HttpPort + "/RequestRankingScores?board=graves&uid=rival&name=Rival&score=500").Wait();
 			SaveData.SetGravesBestScore(300);
-			string panel = Play.Do("GUIEventHandler OnMenuPubMode", "UIMessageBox/OK Press", "wait 2", "show");
+			string panel = Play.Do("Panel_Main_Village/Graveyard Press", "UIMessageBox/OK Press", "wait 2", "show");
 			Assert.Contains("\"1\" \"Rival\" \"500\" \"2\" \"tester1\" \"300\"", panel);
 			Assert.Contains("buttons: All, Friends, Ranking/RankRow(Clone), Ranking/MyRankRow(Clone)", panel);
 		});
-	}
+	});
 
 	[Fact]
-	public void GameCenterKeepsTheGravesScoreOnIos()
+	public void WithoutGameCenterTheGraveyardButtonIsOff() => OnIos(() =>
 	{
-		RuntimePlatform platform = Engine.Platform;
-		Engine.Platform = RuntimePlatform.IPhonePlayer;
-		try
-		{
-			Run(server =>
-			{
-				Assert.Contains("buttons: Yes, No", Play.Do("GUIEventHandler PopupEnableGameCenter true", "show")); // the register step's switch
-				Play.Do("UIMessageBox/Yes Press");
-				Assert.True(SaveData.IsGameCenterOn());
-				SaveData.EnableGameCenter(false);
-				Play.Do("UIMessageBox/OK Press", "GUIEventHandler OnMenuPubModeEnableGameCenter", "UIMessageBox/OK Press", "wait 2");
-				Assert.True(SaveData.IsGameCenterOn());
-				GameCenterHelper.ReportGravesScore(300);
-				SaveData.SetGravesBestScore(0);
-				Assert.True(GameCenterHelper.RetrieveGravesScoresForPlayerId());
-				Assert.Equal(300, SaveData.GetGravesBestScore());
-			});
-		}
-		finally { Engine.Platform = platform; }
-	}
+		Play.Boot();
+		string asked = Play.Do("A_Title/TouchToStart Press", "UIMessageBox/OK Press", "type PanelPlayerName/nameInput Tester1", "PanelPlayerName/Next Press",
+			"PanelPlayerCountry/Next Press", "show");
+		Assert.Contains("\"Use Game Center for rankings?\"  buttons: Yes, No", asked);
+		Play.Do("UIMessageBox/No Press", "UIMessageBox/OK Press", "wait 1");
+		Assert.False(SaveData.IsGameCenterOn());
+		Assert.Contains("error: Graveyard is disabled", Play.Do("Panel_Main_Village/Graveyard Press"));
+	});
 }

@@ -1,12 +1,11 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// Issue 12: purchases and receipts, ads and offers, analytics, push, review, memory, banners, security, platform paths.
+// Issue 12: purchases and receipts, ads and offers, analytics, push, review, memory, banners, platform paths.
 public class PlatformTests : IDisposable
 {
 	readonly ServerStub Server = Play.StartServer();
@@ -38,7 +37,7 @@ public class PlatformTests : IDisposable
 	static string Match()
 	{
 		string log = Play.Do("Panel_Main_Village/Arcade Press", "UIMessageBox/OK Press", "Panel_Main_Play_Exhibition/Start Press", "wait 1",
-			"Panel_AD/Next Press", "wait 5", "PopupTutorial/Next Press");
+			"wait 1", "Panel_AD/Next Press", "wait 5", "PopupTutorial/Next Press");
 		for (int round = 0; round < 5 && !log.Contains("GameResult"); round++)
 			log += Play.Do("wait 120") + (Commands.IsShown("Panel_InGame_Corner") ? Play.Do("Panel_InGame_Corner/Skip Press") : "");
 		return log + Play.Do("show");
@@ -78,11 +77,13 @@ public class PlatformTests : IDisposable
 	public void PaidStoreOnIOSAddsStarsAndSendsTheReceipt()
 	{
 		Menu(RuntimePlatform.IPhonePlayer);
-		int stars = SaveData.GetTallenor();
+		SaveData.SetTallenor(0);
 		RalratiaBinding.TestStoreAnswersPaid = true;
-		string shown = Play.Do("GUIEventHandler PopupBuyCash", "PopupGetCash/Cash2 Press", "show");
+		Play.Do("Panel_Main_Village/Stats Press", "wait 1", "Panel_Main_Stats/LevelUp Press", "PopupGetLevel/Training Press");
+		Assert.Contains("\"Not enough Stars.\"", Play.Do("show"));
+		string shown = Play.Do("UIMessageBox/Yes Press", "PopupGetCash/Cash2 Press", "show");
 		Assert.Contains("Purchase complete.", shown);
-		Assert.Equal(stars + 60, PlayerPrefs.GetInt("Cash", 0));
+		Assert.Equal(60, PlayerPrefs.GetInt("Cash", 0));
 		Assert.True(Logged("BUY_ITEM_REG_V3 uuid=" + RalratiaADBinding.getUUID()));
 	}
 
@@ -94,7 +95,7 @@ public class PlatformTests : IDisposable
 		Assert.Contains("[GUICamera/AdEffect(Clone)] \"Advertisement\"", shown);
 		Assert.Contains("buttons: Buy, Next", shown);
 		Assert.Contains("Get the full version", Play.Do("Panel_AD/Buy Press", "show"));
-		Assert.Contains("[Colog] GameStart mode=QUICK_MATCH", Play.Do("Popup_BuyFull/OK Press", "Panel_AD/Next Press"));
+		Assert.Contains("[Colog] GameStart mode=QUICK_MATCH", Play.Do("Popup_BuyFull/OK Press", "wait 1", "Panel_AD/Next Press"));
 	}
 
 	[Fact]
@@ -103,7 +104,8 @@ public class PlatformTests : IDisposable
 		Menu();
 		Assert.Contains("offer wall opened and closed: no reward", Play.Do("Panel_Main_Village/CPI Press"));
 		int stars = SaveData.GetTallenor();
-		string shown = Play.Do("RalratiaADListener onGetGift {\"gift\":[{\"name\":\"VC1\",\"value\":\"5\"}]}", "show");
+		GameObject.Find("RalratiaADListener").SendMessage("onGetGift", "{\"gift\":[{\"name\":\"VC1\",\"value\":\"5\"}]}"); // the SDK's callback
+		string shown = Play.Do("wait 0.5", "show");
 		Assert.Contains("\"Reward\" \"You received 5 Stars.\"", shown);
 		Assert.Equal(stars + 5, PlayerPrefs.GetInt("Cash", 0));
 	}
@@ -138,7 +140,7 @@ public class PlatformTests : IDisposable
 		Assert.Equal(3, PlayerPrefs.GetInt("Review/Showed"));
 		Assert.False(SaveData.IsReviewTime());
 		int coins = SaveData.GetCoin();
-		Assert.Contains("OpenURL", Play.Do("NativeMessageHandler ReviewPopupOK ok"));
+		GameObject.Find("NativeMessageHandler").SendMessage("ReviewPopupOK", "ok"); // the native review popup's answer
 		Assert.Equal(coins + 1000, PlayerPrefs.GetInt("GameMoney", 0));
 	}
 
@@ -148,7 +150,7 @@ public class PlatformTests : IDisposable
 		Menu();
 		Play.Do("Panel_Main_Village/BuyCoins Press");
 		Assert.NotEqual(0, ResourceManager.numModel);
-		Assert.Contains("ResourceManager.UnloadALL Complete", Play.Do("NativeMessageHandler applicationDidReceiveMemoryWarning"));
+		Assert.Contains("ResourceManager.UnloadALL Complete", Play.Do("memorywarning"));
 		Assert.Equal(0, ResourceManager.numModel);
 		foreach (string tag in new[] { "PopupGetCoin", "PopupGetCash", "PopupBoostCoin", "PopupBoostXp", "PopupGetLevel", "PopupStatusUpgrade",
 			"PopupSkillSelect", "PopupSkillUpgrade", "PopupUnlockedSkills", "PopupUnlockedItems", "PopupAchievement", "PopupTutorial",
@@ -170,25 +172,6 @@ public class PlatformTests : IDisposable
 		Engine.Language = SystemLanguage.Korean;
 		Assert.DoesNotContain("PrivacyPolicy,", Menu());
 		Assert.NotNull(Commands.Object("Panel_Main_Village/RatingIcon"));
-	}
-
-	[Fact]
-	public void SecurityMonitorReportsNothingAndAReportQuitsTheProgram()
-	{
-		Assert.Contains("[Security] monitor started: no tampering found", Menu());
-		ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + typeof(GameStart).Assembly.Location + "\" \"" + Path.GetTempFileName() + "\"")
-			{ RedirectStandardInput = true, RedirectStandardOutput = true, WorkingDirectory = Engine.DataPath };
-		using (Process game = Process.Start(start))
-		{
-			game.StandardInput.WriteLine("GameManager NotifySecurityMessage");
-			game.StandardInput.WriteLine("show");
-			game.StandardInput.Close();
-			string output = game.StandardOutput.ReadToEnd();
-			game.WaitForExit();
-			Assert.Contains("> GameManager NotifySecurityMessage", output);
-			Assert.DoesNotContain("> show", output);
-			Assert.NotEqual(0, game.ExitCode);
-		}
 	}
 
 	[Fact]

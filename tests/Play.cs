@@ -45,14 +45,14 @@ public static class Play
 	public static string Register(string name = "Rocky77")
 	{
 		return Do("A_Title/TouchToStart Press", "UIMessageBox/OK Press", "type PanelPlayerName/nameInput " + name,
-			"PanelPlayerName/Next Press", "PanelPlayerCountry/listCountry/South_Korea Press", "PanelPlayerCountry/Next Press",
-			"UIMessageBox/OK Press", "wait 1");
+			"PanelPlayerName/Next Press", "PanelPlayerCountry/listCountry/South_Korea Press", "PanelPlayerCountry/Next Press")
+			+ (GameCenterHelper.isGameCenterAvailable ? Do("UIMessageBox/Yes Press") : "") + Do("UIMessageBox/OK Press", "wait 1"); // iOS asks about Game Center
 	}
 
 	// Runs the commands; returns what the game printed meanwhile.
 	public static string Do(params string[] commands)
 	{
-		return string.Concat(commands.Select(GameStart.Execute));
+		return string.Concat(commands.Select(c => { string o = GameStart.Execute(c); Assert(!o.Contains("error: unknown command"), o); return o; }));
 	}
 
 	// Each test starts the game as a new process would: the game's static fields get back their first values.

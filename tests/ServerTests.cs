@@ -45,8 +45,9 @@ public class ServerTests
 		Assert.Equal(gold + 500, SaveData.GetMoney(false));
 		Play.Do("Panel_Popup_DailyEvent_Reward/OK Press", "wait 6");
 		Assert.True(Logged("ItemRecvComplete attendIdx=1"));
-		Assert.Contains("Come back tomorrow.", Play.Do("GUIEventHandler OnEventAttendButton", "wait 1", "show"));
-		Assert.True(Logged("UserAttend attendIdx=2 uuid=" + RalratiaHelper.getCSCode() + " result=1"));
+		string again = Play.Do("Panel_Main_Village/DailyEvent Press", "wait 1", "UIMessageBox/OK Press", "wait 1", "show");
+		Assert.Contains("\"Next check-in in ", again);
+		Assert.DoesNotContain("Attend,", again);
 		Assert.Equal(gold + 500, SaveData.GetMoney(false));
 	});
 

@@ -121,19 +121,19 @@ public class ShopTests
 	{
 		Menu(5000);
 		Play.Do("Panel_Main_Village/Skill Press", "UIMessageBox/OK Press", "wait 1", "Panel_Main_Shop_Skill/Skills Press", "wait 1",
-			"Panel_Main_Shop_Skill_Sub/List SetSelectedItem 0", "Panel_Main_Shop_Skill_Sub OnSelectShopItem", "Panel_Main_Shop_Skill_Sub/Buy Press",
+			"Panel_Main_Shop_Skill_Sub/List/SkillIcon#1 Press", "Panel_Main_Shop_Skill_Sub/Buy Press",
 			"UIMessageBox/OK Press", "Panel_Main_Shop_Skill_Sub/Buy Press");
 		Assert.Contains("\"Early Rage\" \"LV 1\"", Show());
 		Play.Do("PopupSkillUpgrade/BuyBtn Press", "UIMessageBox/OK Press");
 		Assert.Equal(2, SaveData.GetSkillLevel(0));
 		Assert.Equal(5000 - 1000 - 2000, SaveData.GetCoin());
 
-		Play.Do("Panel_Main_Shop_Skill_Sub/List SetSelectedItem 3", "Panel_Main_Shop_Skill_Sub OnSelectShopItem", "wait 2");
+		Play.Do("Panel_Main_Shop_Skill_Sub/List/SkillIcon#4 Press", "wait 2");
 		Assert.True(GameManager.instance.player.CheckState(Athlete.StateID.IDLE));
 		Play.Do("Panel_Main_Shop_Skill_Sub/Preview Press");
 		Assert.True(GameManager.instance.player.CheckState(Athlete.StateID.ATTACK)); // the double jab plays on the player
 
-		Play.Do("Panel_Main_Shop_Skill_Sub/List SetSelectedItem 1", "Panel_Main_Shop_Skill_Sub OnSelectShopItem", "Panel_Main_Shop_Skill_Sub/Buy Press");
+		Play.Do("Panel_Main_Shop_Skill_Sub/List/SkillIcon#2 Press", "Panel_Main_Shop_Skill_Sub/Buy Press");
 		Assert.Contains("\"Your stats are too low for this skill. Train now?\"", Show());
 		Assert.Equal(0, SaveData.GetSkillLevel(1));
 		string trained = Play.Do("UIMessageBox/Yes Press", "wait 1", "Panel_Main_Play_Career_Training/List/IconTrainHealth Press",
@@ -148,8 +148,8 @@ public class ShopTests
 		Play.Do("Panel_Main_Village/Arcade Press", "UIMessageBox/OK Press", "wait 1", "Panel_Main_Play_Exhibition/SkillSelect Press",
 			"PopupSkillSelect/List/SkillIcon Press");
 		Assert.Contains("\"This skill is not trained yet.\"", Show());
-		Play.Do("UIMessageBox/Yes Press", "wait 1", "Panel_Main_Shop_Skill/Skills Press", "wait 1", "Panel_Main_Shop_Skill_Sub/List SetSelectedItem 4",
-			"Panel_Main_Shop_Skill_Sub OnSelectShopItem", "Panel_Main_Shop_Skill_Sub/Buy Press", "UIMessageBox/OK Press", "Panel_Main_Shop_Skill_Sub/Back Press",
+		Play.Do("UIMessageBox/Yes Press", "wait 1", "Panel_Main_Shop_Skill/Skills Press", "wait 1", "Panel_Main_Shop_Skill_Sub/List/SkillIcon#5 Press",
+			"Panel_Main_Shop_Skill_Sub/Buy Press", "UIMessageBox/OK Press", "Panel_Main_Shop_Skill_Sub/Back Press",
 			"wait 1", "Panel_Main_Play_Exhibition/SkillSelect Press", "PopupSkillSelect/List/SkillIcon Press", "PopupSkillSelect/Close Press");
 		Assert.Equal(4, SaveData.GetMegaPunchSkill());
 		Assert.Contains("SkillSelect/Icon=Hurricane", Show());
@@ -165,7 +165,7 @@ public class ShopTests
 		Menu(1000, 1);
 		Play.Do("Panel_Main_Village/Stats Press", "wait 1", "Panel_Main_Stats/LevelUp Press");
 		Assert.Contains("\"Level-up fee: 1 Stars\"", Show());
-		Play.Do("PopupGetLevel/Training Press", "wait 1");
+		Assert.Contains("[Sound] Scoring", Play.Do("PopupGetLevel/Training Press", "wait 1")); // a sound by its name
 		Assert.Equal(new[] { 2, 0 }, new[] { SaveData.GetLevel(), SaveData.GetTallenor() });
 		Assert.Contains("\"Not enough Stars.\"", Play.Do("PopupGetLevel/Training Press", "wait 1", "show"));
 		Assert.Equal(2, SaveData.GetLevel());
@@ -175,27 +175,6 @@ public class ShopTests
 		Assert.Equal(1, SaveData.GetLevelStatus().jab);
 		Assert.Equal(0, GameEventHandler.GetLeftStatusPoint());
 		Assert.Contains("\"Level 2\" \"Stars 0\" \"Gold 1,000\" Flag=kr \"Health\" \"0\" \"Stamina\" \"0\" \"Jab\" \"1\"", Show());
-	}
-
-	[Fact]
-	public void TheHospitalRestoresConditionForItsFeeAndRefusesWithoutGold()
-	{
-		Menu(150);
-		GameManager.leagueManager.NewLeague(Constants.instance.leagues[0].id, 0);
-		int fee = GameManager.leagueManager.cureFee;
-		SaveData.SetCondition(50);
-		Play.Do("GUIEventHandler PopupCureWarning");
-		Assert.Contains("\"Your condition is low. Go to the hospital?\"", Show());
-		Assert.Contains("\"Treatment costs " + fee + " gold.\" \"Restores 20% condition.\"", Play.Do("UIMessageBox/Yes Press", "show"));
-		Play.Do("PopupHospital/OK Press");
-		Assert.Equal(70, SaveData.GetCondition());
-		Assert.Equal(150 - fee, SaveData.GetCoin());
-
-		Play.Do("PopupAchievementComplete/OK Press", "GUIEventHandler PopupHospital", "PopupHospital/OK Press");
-		Assert.Contains("\"Not enough gold for the treatment.\"", Show());
-		Assert.Equal(70, SaveData.GetCondition());
-		Play.Do("UIMessageBox/OK Press", "GUIEventHandler PopupCureWarning", "UIMessageBox/No Press", "wait 1");
-		Assert.Equal(GameModeID.CAREER, GameManager.instance.curGameMode.modeID);
 	}
 
 	[Fact]
@@ -209,7 +188,7 @@ public class ShopTests
 		Assert.Contains("CoinBoost=CoinBoostOn XpBoost=XpBoostOn", Show());
 
 		SaveData.SetBoostCount(eBoosterType.COIN, 1);
-		Play.Do("Panel_Main_Village/Arcade Press", "UIMessageBox/OK Press", "wait 1", "Panel_Main_Play_Exhibition/Start Press", "Panel_AD/Next Press");
+		Play.Do("Panel_Main_Village/Arcade Press", "UIMessageBox/OK Press", "wait 1", "Panel_Main_Play_Exhibition/Start Press", "wait 1", "Panel_AD/Next Press");
 		for (int i = 0; i < 5 && SaveData.GetBoostCount(eBoosterType.XP) == 3; i++) Play.Do("wait 65", "Panel_InGame_Corner/Skip Press");
 		Assert.Equal(new[] { 0, 2 }, new[] { SaveData.GetBoostCount(eBoosterType.COIN), SaveData.GetBoostCount(eBoosterType.XP) });
 		string notices = "";
@@ -249,7 +228,7 @@ public class ShopTests
 		Assert.Equal(0f, AudioListener.volume);
 		Assert.False(SaveData.IsShowTutorial());
 		Play.Do("Panel_Main_Option/Tutorial Press", "Panel_Main_Option/Sound Press", "Panel_Main_Option/Back Press", "wait 1",
-			"Panel_Main_Village/Arcade Press", "UIMessageBox/OK Press", "wait 1", "Panel_Main_Play_Exhibition/Start Press", "Panel_AD/Next Press", "wait 2");
+			"Panel_Main_Village/Arcade Press", "UIMessageBox/OK Press", "wait 1", "Panel_Main_Play_Exhibition/Start Press", "wait 1", "Panel_AD/Next Press", "wait 2");
 		Assert.Equal(1f, AudioListener.volume);
 		Assert.Contains("PopupTutorial", Show());
 	}

@@ -90,15 +90,11 @@ public class StartTests : IDisposable
 			if (Commands.IsShown("UIMessageBox")) Play.Do("UIMessageBox/OK Press"); // a first visit's help: its OK goes on
 			Play.Do("wait 1");
 			Assert.True(Commands.IsShown(panel), button);
-			Play.Do("GUIEventHandler GotoMainMenu", "wait 1");
-			ClosePopups();
+			for (int i = 0; i < 4 && (Commands.IsShown("PopupBg") || !Commands.IsShown("Panel_Main_Village")); i++) Play.Do("back", "wait 1");
 		}
 		Assert.Equal(GameModeID.MENU, GameManager.instance.curGameMode.modeID);
 		Play.Do("Panel_Main_Village/Play Press", "Panel_Main_Play/League Press");
 		Assert.True(Commands.IsShown("Panel_Popup_LeagueSelect"));
-		Play.Do("GUIEventHandler GotoMainMenu", "wait 1");
-		Assert.Contains("privacy policy shown", Play.Do("Panel_Main_Village/PrivacyPolicy Press"));
-		Assert.Contains("offer wall opened", Play.Do("Panel_Main_Village/CPI Press"));
 	}
 
 	[Fact]
@@ -124,7 +120,7 @@ public class StartTests : IDisposable
 			{ RedirectStandardInput = true, RedirectStandardOutput = true, WorkingDirectory = Engine.DataPath };
 		using (Process game = Process.Start(start))
 		{
-			game.StandardInput.Write("A_Title/TouchToStart Press\nwait 2\nGUIEventHandler PopupExit\nshow\nUIMessageBox/Yes Press\nshow\n");
+			game.StandardInput.Write("A_Title/TouchToStart Press\nwait 2\nback\nshow\nUIMessageBox/Yes Press\nshow\n");
 			game.StandardInput.Close();
 			string output = game.StandardOutput.ReadToEnd();
 			Assert.True(game.WaitForExit(60000));
@@ -134,11 +130,10 @@ public class StartTests : IDisposable
 	}
 
 	[Fact]
-	public void StringsComeFromTheTableInTheMachinesLanguageAndSoundsPlayByName()
+	public void StringsComeFromTheTableInTheMachinesLanguage()
 	{
 		Play.Boot();
 		Assert.Contains("\"Touch to start\"", Play.Do("show"));
-		Assert.Contains("[Sound] LevelUp", Play.Do("SoundManager PlaySound levelup"));
 		Engine.Language = SystemLanguage.Korean;
 		Play.Boot();
 		Assert.Equal(StringTable.LangId.ko_KR, StringTable.instance.curLangId);

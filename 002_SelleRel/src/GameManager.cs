@@ -2760,7 +2760,10 @@ public class GameManager : MonoBehaviour
 		SaveData.SetPlayerCountry(country);
 		instance.player.country = country;
 
-		GUIEventHandler.instance.PopupPlayerRegisterSuccess();
+		if (GameCenterHelper.isGameCenterAvailable)
+			GUIEventHandler.instance.PopupEnableGameCenter(true);
+		else
+			GUIEventHandler.instance.PopupPlayerRegisterSuccess();
 	}
 
 	public void OnAttackEnd(Athlete hitter)

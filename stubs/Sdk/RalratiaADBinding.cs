@@ -3,7 +3,7 @@
 // as the plugin does. Device id: the DEVICE_ID environment variable, else a GUID made once and kept in
 // PlayerPrefs. Store: unpaid; a purchase is answered as cancelled, unless a test set
 // RalratiaBinding.TestStoreAnswersPaid. Ads, banners and the offer wall open and close at once and give
-// no reward.
+// no reward. Back in the foreground, the native side tells the listener to go on with the music (BGMContinue).
 using System;
 using System.Collections.Generic;
 using System.Security.Cryptography;
@@ -40,6 +40,11 @@ public class RalratiaADBinding
 		foreach (byte b in digest)
 			sb.Append(b.ToString("x2"));
 		return sb.ToString(0, length);
+	}
+
+	static RalratiaADBinding()
+	{
+		Engine.ApplicationPaused += paused => { if (!paused && _listener != null) Answer("BGMContinue", ""); };
 	}
 
 	public static void setUnityListerner(GameObject listenerAndroid)

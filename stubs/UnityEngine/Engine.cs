@@ -18,7 +18,7 @@
 //   Engine.Platform                     Application.platform (Android; env GAME_PLATFORM=IPhonePlayer overrides)
 //   Engine.Language                     Application.systemLanguage (English)
 //   Engine.OnQuit                       called by Application.Quit instead of ending the process, when set
-//   Engine.ApplicationPause(bool)       sends OnApplicationPause to every running script
+//   Engine.ApplicationPause(bool)       sends OnApplicationPause to every running script, then raises ApplicationPaused
 // Touch input: fill Engine.Touches (or call Engine.SetTouches(touch, ...)) before Engine.Frame(); during that frame
 // they are Input.touches/touchCount/GetTouch, and the list is emptied when the frame ends, e.g.
 //   Engine.SetTouches(new Touch { fingerId = 0, phase = TouchPhase.Began, position = new Vector2(480, 320) });
@@ -100,7 +100,10 @@ namespace UnityEngine
 		public static void RegisterScene(string name, Action build) { s_Scenes[name] = build; }
 
 		// OnApplicationPause(paused) to every running script, as when the app goes to or comes back from the background.
-		public static void ApplicationPause(bool paused) { SendToAll("OnApplicationPause", paused); }
+		public static void ApplicationPause(bool paused) { SendToAll("OnApplicationPause", paused); if (ApplicationPaused != null) ApplicationPaused(paused); }
+
+		// Native plug-ins hear it too.
+		public static event Action<bool> ApplicationPaused;
 
 		internal static void SendToAll(string name, object arg)
 		{
