@@ -10,8 +10,7 @@ public class FightTests
 	// beforeMatch runs on the menu.
 	static void StartQuickMatch(System.Action beforeMatch = null)
 	{
-		Play.Boot();
-		Play.Register();
+		Play.Menu();
 		beforeMatch?.Invoke();
 		Play.Do("Panel_Main_Village/Arcade Press", "UIMessageBox/OK Press", "Panel_Main_Play_Exhibition/Start Press", "wait 1", "Panel_AD/Next Press",
 			"wait 4", "PopupTutorial/Next Press", "wait 3");
@@ -38,16 +37,6 @@ public class FightTests
 		return sum;
 	}
 
-	// Answers the result's popups until the result panel with Retry/Next shows.
-	static void ThroughResultPopups()
-	{
-		for (int i = 0; i < 12 && !Commands.IsShown("Panel_Result"); i++)
-			Play.Do(Commands.IsShown("UIMessageBox") ? "UIMessageBox/OK Press"
-				: Commands.IsShown("PopupStatusUpgrade") ? "PopupStatusUpgrade/Close Press" : Commands.IsShown("PopupAchievementComplete") ? "PopupAchievementComplete/OK Press"
-				: Commands.IsShown("Panel_Popup_DailyEvent_Reward") ? "Panel_Popup_DailyEvent_Reward/OK Press" : "wait 1");
-		Assert.True(Commands.IsShown("Panel_Result"), Play.Do("show"));
-	}
-
 	[Fact]
 	public void SteadyPunchesKnockTheEnemyOutAndTheWinPaysTheFormulasMoneyAndXpAndUnlocksTheNextBoxer()
 	{
@@ -58,7 +47,7 @@ public class FightTests
 		int reward = RewardMoney();
 		Assert.Equal(money + reward, SaveData.GetMoney(false));
 		Assert.Equal(Mathf.Min(reward - reward % 10, Constants.instance.GetMaxExp(2) - 1), SaveData.GetExp());
-		ThroughResultPopups();
+		Play.Answer(() => Commands.IsShown("Panel_Result"));
 		Play.Do("Panel_Result/Next Press", "wait 1", "Panel_AD/Next Press");
 		Assert.True(SaveData.GetBoxerUnlocked("Kenji") && SaveData.GetArcadeCompleteGrade("Rocky") > 0);
 		Assert.Contains("\"Kenji\"", Play.Do("show"));
@@ -73,7 +62,7 @@ public class FightTests
 		Assert.False(Gm.wonMatch);
 		Assert.True(Gm.player.downCount > 0 && Gm.player.curDP == 0f && Gm.player.record.GetAttackCount(0) + Gm.player.record.GetAttackCount(1) + Gm.player.record.GetAttackCount(2) == 0);
 		Assert.Equal(money + RewardMoney(), SaveData.GetMoney(false));
-		ThroughResultPopups();
+		Play.Answer(() => Commands.IsShown("Panel_Result"));
 		Play.Do("Panel_Result/Retry Press", "wait 1", "Panel_AD/Next Press", "wait 3");
 		Assert.True(Gm.isPlaying && Gm.winner == null && Gm.CheckGameState(GameManager.GameStateID.FIGHTING), Play.Do("show"));
 	}
@@ -152,7 +141,7 @@ public class FightTests
 		PlayUntilResult("wait 1");
 		Assert.True(Gm.wonMatch && Gm.DidWinTheGame(Gm.player) && !Gm.wonKO);
 		Assert.Equal(1, SaveData.GetArcadeCompleteGrade("Rocky"));
-		ThroughResultPopups();
+		Play.Answer(() => Commands.IsShown("Panel_Result"));
 		string shown = Play.Do("show");
 		Assert.True(shown.Contains("\"Offense\" \"250 Gold\" Grade=D") && shown.Contains("\"Defense\" \"500 Gold\" Grade=S")
 			&& shown.Contains("\"Bonus\" \"150 Gold\" Grade=B"), shown);

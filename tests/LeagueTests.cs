@@ -17,15 +17,11 @@ public class LeagueTests
 
 	static void Run(Action<ServerStub> job)
 	{
-		ServerStub server = Play.StartServer();
-		try
+		Play.WithServer(server =>
 		{
-			Play.Boot();
-			Play.Register("tester");
-			Play.Do("UIMessageBox/OK Press", "wait 1", "UIMessageBox/OK Press", "wait 1", "UIMessageBox/OK Press"); // notice, daily event
+			Play.Menu("tester");
 			job(server);
-		}
-		finally { server.Stop(); }
+		});
 	}
 
 	// A Silver League started from the menu (unlocked as an arcade win over Rocky leaves it), standings shown.
@@ -42,16 +38,8 @@ public class LeagueTests
 		Play.Do(next, "Panel_Main_Play_Career_NextMatch/Start Press", "wait 1", "Panel_AD/Next Press", "wait 2");
 		for (int i = 0; i < 60 && !Play.Do("tap 300 320", "swipe 300 300 700 300", "swipe 300 200 400 500").Contains("GameResult"); i++) ;
 		Play.Do("wait 3");
-		for (int i = 0; i < 20; i++)
-		{
-			string s = Play.Do("show");
-			if (s.Contains("[GUICamera/UIMessageBox]")) Play.Do(s.Contains("Cancel") ? "UIMessageBox/Cancel Press" : "UIMessageBox/OK Press");
-			else if (s.Contains("PopupStatusUpgrade]") || s.Contains("PopupAchievementComplete]")) Play.Do((s.Contains("PopupStatusUpgrade]") ? "PopupStatusUpgrade" : "PopupAchievementComplete") + "/Close Press");
-			else if (s.Contains("Panel_Popup_DailyEvent_Reward]")) Play.Do("Panel_Popup_DailyEvent_Reward/OK Press");
-			else if (s.Contains("Panel_Result]")) return Play.Do("Panel_Result/Next Press", "wait 1", "Panel_AD/Next Press", "wait 2", "show");
-			else Play.Do("wait 1");
-		}
-		throw new Exception("no result");
+		Play.Answer(() => Commands.IsShown("Panel_Result"));
+		return Play.Do("Panel_Result/Next Press", "wait 1", "Panel_AD/Next Press", "wait 2", "show");
 	}
 
 	[Fact]
@@ -191,23 +179,23 @@ public class LeagueTests
 		string save = "s\tID\ttester\ns\tCountry\tkr\ns\tRalratia/DeviceUUID\tleague-test\ns\tEventLeague/LeagueID\tEL20000103\n";
 		File.WriteAllText(prefs, save);
 		Play.Boot(prefs);
-		Play.Do("A_Title/TouchToStart Press", "wait 2", "UIMessageBox/OK Press", "UIMessageBox/OK Press");
+		Play.Do("A_Title/TouchToStart Press", "wait 2");
+		Play.Answer();
 		Assert.Contains("\"There is no event league running now. Come back later!\"", Play.Do("Panel_Main_Village/Play Press", "Panel_Main_Play/EventLeague Press", "show"));
 
 		File.WriteAllText(prefs, save); // last week's league, in which the server kept 3200 points for this player
-		ServerStub server = Play.StartServer();
-		try
+		Play.WithServer(server =>
 		{
 			new System.Net.Http.HttpClient().PostAsync("http://127.0.0.1:" + server.HttpPort + "/event/UpdateRankingPts?locale=en_US",
 				new System.Net.Http.StringContent("{\"USER_UID\":\"league-test\",\"LEAGUE_ID\":\"EL20000103\",\"USER_RANKING_PTS\":3200}")).Wait();
 			Play.Boot(prefs);
-			Play.Do("A_Title/TouchToStart Press", "wait 2", "UIMessageBox/OK Press", "UIMessageBox/OK Press");
+			Play.Do("A_Title/TouchToStart Press", "wait 2");
+			Play.Answer();
 			SaveData.SetTallenor(10);
 			Assert.Contains("\"Your reward from the last league: 5STAR\"", ToEvent("show"));
 			Assert.Contains("\"You can enter now.\"", Play.Do("Panel_Popup_DailyEvent_Reward/OK Press", "wait 1", "Panel_Main_Play/EventLeague Press", "show"));
 			Assert.Equal(15, SaveData.GetTallenor());
-		}
-		finally { server.Stop(); }
+		});
 	}
 
 	[Fact]

@@ -5,20 +5,16 @@ using UnityEngine;
 using Xunit;
 
 // Issue 10: gacha, custom boxer registration, costume shop mode, graveyard mode and rankings, through the start's
-// scene with the server stand-in in-process on the default ports.
+// scene with the server stand-in in-process.
 public class ModeTests
 {
 	static void Run(Action<ServerStub> job)
 	{
-		ServerStub server = Play.StartServer();
-		try
+		Play.WithServer(server =>
 		{
-			Play.Boot();
-			Play.Register("Tester1");
-			Play.Do("wait 2", "UIMessageBox/OK Press"); // the server's notice
+			Play.Menu("Tester1");
 			job(server);
-		}
-		finally { server.Stop(); }
+		});
 	}
 
 	static string OpenGachaShop()
@@ -135,8 +131,10 @@ public class ModeTests
 		Run(server =>
 		{
 			Play.Do("Panel_Main_Village/BoxerReg Press", "UIMessageBox/OK Press", "wait 1", "Panel_Main_Play_Boxer_Registration/Next Press", "wait 1");
-			foreach (string bad in new[] { "x", "ThisNameIsFarTooLongForIt", "Bad!Name", "Rocky" })
-				Assert.Contains("UIMessageBox", Play.Do("type BoxerName " + bad, "Panel_Main_Play_Boxer_Registration_Name/Next Press", "show", "UIMessageBox/OK Press"));
+			foreach (var (bad, refusal) in new[] { ("x", "Your ID must have 4 to 16 characters."),
+				("ThisNameIsFarTooLongForIt", "Your ID may have at most 16 characters."), ("Bad!Name", "Use only letters and digits for your ID."),
+				("Rocky", "That name is already taken.") })
+				Assert.Contains("[GUICamera/UIMessageBox] \"" + refusal + "\"", Play.Do("type BoxerName " + bad, "Panel_Main_Play_Boxer_Registration_Name/Next Press", "show", "UIMessageBox/OK Press"));
 			Assert.Equal(0, GameManager.theAssociation.customBoxerCount);
 		});
 	}

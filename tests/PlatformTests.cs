@@ -12,8 +12,7 @@ public class PlatformTests : IDisposable
 
 	public void Dispose()
 	{
-		Thread.Sleep(300); // the answers to requests already sent go out before the server closes
-		Server.Stop();
+		Play.StopServer();
 		RalratiaBinding.TestStoreAnswersPaid = false;
 		Engine.Platform = RuntimePlatform.Android;
 		Engine.Language = SystemLanguage.English;
@@ -23,14 +22,7 @@ public class PlatformTests : IDisposable
 	static string Menu(RuntimePlatform platform = RuntimePlatform.Android)
 	{
 		Engine.Platform = platform;
-		TextWriter console = Console.Out;
-		StringWriter boot = new StringWriter();
-		Console.SetOut(boot);
-		try { Play.Boot(); }
-		finally { Console.SetOut(console); }
-		string shown = boot + Play.Do("show") + Play.Register() + Play.Do("wait 2");
-		for (int i = 0; i < 5 && Commands.IsShown("UIMessageBox"); i++) shown += Play.Do("UIMessageBox/Close Press", "wait 1"); // notice, sale, daily event
-		return shown + Play.Do("show");
+		return Play.Menu() + Play.Do("show");
 	}
 
 	// An arcade match played out (the idle player loses on points, corners skipped) up to the first popup of its result.
@@ -90,7 +82,9 @@ public class PlatformTests : IDisposable
 	[Fact]
 	public void FreeBuildShowsTheStartAdAndTheAdPanelBeforeAMatch()
 	{
-		Assert.Contains("[AdOnAppStart(Clone)] \"Advertisement\"", Menu());
+		Assert.Contains("[AdOnAppStart(Clone)] \"Advertisement\"", Play.Boot() + Play.Do("show"));
+		Play.Register();
+		Play.Answer();
 		string shown = Play.Do("Panel_Main_Village/Arcade Press", "UIMessageBox/OK Press", "Panel_Main_Play_Exhibition/Start Press", "wait 1", "show");
 		Assert.Contains("[GUICamera/AdEffect(Clone)] \"Advertisement\"", shown);
 		Assert.Contains("buttons: Buy, Next", shown);
@@ -178,7 +172,7 @@ public class PlatformTests : IDisposable
 	public void IOSProfileCallbackLoadsTheGameAndGetIPhoneSettingsFinishes()
 	{
 		Engine.Platform = RuntimePlatform.IPhonePlayer;
-		GameStart.Boot(Path.GetTempFileName());
+		Play.Boot(untilTitle: false);
 		Engine.Frame();
 		RalratiaiOSListener.onStateChange(Ralratia.eProfileState.fetch_fail); // as the plug-in reports a failed profile fetch
 		Engine.RunSeconds(0.1f);

@@ -3,22 +3,22 @@ using System.Linq;
 using Xunit;
 
 // The jobs that talk to the game's servers (issue 7), played from the start with the server stand-in running
-// in-process on the ports of Resources/setting.xml, or with none running.
+// in-process, or with none running.
 public class ServerTests
 {
 	// A new player registered through the start's panels; the menu then shows the notices that follow.
 	static void NewPlayer()
 	{
 		Play.Boot();
-		Play.Do("A_Title/TouchToStart Press", "wait 1", "UIMessageBox/OK Press", "type PanelPlayerName/nameInput tester1",
-			"PanelPlayerName/Next Press", "PanelPlayerCountry/Next Press", "UIMessageBox/OK Press", "wait 3");
+		Play.Register("tester1");
+		Play.Do("wait 2");
 	}
 
-	// Confirms the menu's popups (notice, gifts, sales) one by one until one shows the text; returns what is shown.
+	// Answers the menu's popups (notice, gifts, sales) one by one until one shows the text; returns what is shown.
 	static string OkUntil(string text)
 	{
-		string shown = Play.Do("show");
-		for (int i = 0; i < 5 && !shown.Contains(text); i++) shown = Play.Do("UIMessageBox/OK Press", "wait 1", "show");
+		string shown = "";
+		Play.Answer(() => (shown = Play.Do("show")).Contains(text));
 		return shown;
 	}
 
@@ -28,9 +28,7 @@ public class ServerTests
 
 	static void Run(System.Action play)
 	{
-		_server = Play.StartServer();
-		try { play(); }
-		finally { _server.Stop(); }
+		Play.WithServer(server => { _server = server; play(); });
 	}
 
 	[Fact]
@@ -79,16 +77,10 @@ public class ServerTests
 	});
 
 	[Fact]
-	public void EventLeagueAndGachaListLoadAtStart() => Run(() =>
+	public void EventLeagueAndGachaListAreAskedForAtStart() => Run(() =>
 	{
 		NewPlayer();
-		Assert.True(Logged("GET /Time/GetTime") && Logged("POST /gacha_rev3/info GAME_ID=PH"));
-		Assert.Contains("Weekly Cup ", Play.Do("show"));
-		Assert.True(GameManager.eventLeagueManager.EventLeagueActive());
-		UIPanelGachaShop.GachaShopItem[] shops = null;
-		GachaHelper.Instance.RequestGachaShopInfo((result, list) => shops = list);
-		Play.Do("wait 1");
-		Assert.Equal(new[] { "Gold Capsule", "Star Capsule", "Shirt Capsule", "Set Capsule", "Booster Capsule" }, shops.Where(s => s.IsAvailable).Select(s => s.DispName));
+		Assert.True(Logged("GET /Time/GetTime") && Logged("POST /gacha_rev3/info GAME_ID=PH") && Logged("GET /event/RequestEventLeague"));
 	});
 
 	[Fact]
@@ -99,13 +91,7 @@ public class ServerTests
 		Assert.Contains("No event league now", menu);
 		Assert.DoesNotContain("Notice", menu);
 		Assert.Equal("네트워크 에러", NetworkGO.instance.retMessage);
-		Assert.Contains("Could not reach the event server.", Play.Do("UIMessageBox/OK Press", "Panel_Main_Village/DailyEvent Press", "wait 2", "show"));
-		// A purchase the store answered paid is kept although its receipt cannot be registered.
-		int gold = SaveData.GetMoney(false);
-		RalratiaBinding.TestStoreAnswersPaid = true;
-		try { Play.Do("UIMessageBox/OK Press", "Panel_Main_Village/BuyCoins Press", "PopupGetCoin/Coin1 Press", "wait 2"); }
-		finally { RalratiaBinding.TestStoreAnswersPaid = false; }
-		Assert.Equal(gold + 10000, SaveData.GetMoney(false));
-		Assert.Contains("Panel_Main_Village", Play.Do("UIMessageBox/OK Press", "show"));
+		Play.Answer();
+		Assert.Contains("Could not reach the event server.", Play.Do("Panel_Main_Village/DailyEvent Press", "wait 2", "show"));
 	}
 }

@@ -8,14 +8,13 @@ using Xunit;
 // achievements and options, from the main menu of the start's scene; then the rules they rest on.
 public class ShopTests
 {
-	// A registered player on the main menu, with gold and stars set through the game's own SaveData.
-	static string Menu(int gold = 1000, int stars = 10, string prefs = null)
+	// A registered player on the main menu, with gold and stars set through the game's own SaveData; returns the save.
+	static string Menu(int gold = 1000, int stars = 10)
 	{
-		prefs = Play.Boot(prefs);
-		Play.Register();
+		Play.Menu();
 		SaveData.SetCoin(gold);
 		SaveData.SetTallenor(stars);
-		return prefs;
+		return Play.Prefs;
 	}
 
 	static string Show() { return Play.Do("show"); }

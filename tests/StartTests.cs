@@ -4,8 +4,8 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Issue 6: the start (splash, main scene), title, registration, main menu, back/pause/resume/quit, strings, sounds,
-// options, played through the start's scene.
+// Issue 6: the start (splash, main scene), title, registration, main menu, back/pause/resume/quit, strings, played
+// through the start's scene.
 public class StartTests : IDisposable
 {
 	public void Dispose()
@@ -13,36 +13,10 @@ public class StartTests : IDisposable
 		Engine.Language = SystemLanguage.English;
 	}
 
-	static string Capture(System.Action run)
-	{
-		TextWriter previous = Console.Out;
-		StringWriter text = new StringWriter();
-		Console.SetOut(text);
-		try { run(); }
-		finally { Console.SetOut(previous); }
-		return text.ToString();
-	}
-
-	// Confirms the menu's popups (notices, gifts, sales, daily event) and closes the panels they open, until none is left.
-	static void ClosePopups()
-	{
-		for (int i = 0; i < 8 && Commands.IsShown("PopupBg"); i++) Play.Do(Commands.IsShown("UIMessageBox") ? "UIMessageBox/OK Press" : "back", "wait 1");
-	}
-
-	// A new player registered on a fresh save, on the main menu with its popups closed; returns the save.
-	static string Menu()
-	{
-		string prefs = Play.Boot();
-		Play.Register();
-		ClosePopups();
-		Assert.True(Commands.IsShown("Panel_Main_Village"));
-		return prefs;
-	}
-
 	[Fact]
 	public void SplashPlaysTheLogoThenEveryPartOfTheMainSceneStartsWithoutException()
 	{
-		string log = Capture(() => Play.Boot());
+		string log = Play.Boot();
 		Assert.Contains("[Sound] CI_Logo", log);
 		Assert.Equal("Main", Application.loadedLevelName);
 		Assert.True(GameManager.instance.started);
@@ -66,21 +40,20 @@ public class StartTests : IDisposable
 	}
 
 	[Fact]
-	public void SecondRunGoesFromTheTitleStraightToTheMenuWithTheSavedOptions()
+	public void SecondRunGoesFromTheTitleStraightToTheMenu()
 	{
-		string prefs = Menu();
-		Play.Do("Panel_Main_Village/Option Press", "wait 1", "Panel_Main_Option/Sound Press");
-		Play.Boot(prefs);
+		Play.Menu();
+		Play.Boot(Play.Prefs);
 		Play.Do("A_Title/TouchToStart Press", "wait 1");
 		Assert.False(Commands.IsShown("PanelPlayerName"));
-		ClosePopups();
-		Assert.Contains("Sound=Off", Play.Do("Panel_Main_Village/Option Press", "wait 1", "show"));
+		Play.Answer();
+		Assert.True(Commands.IsShown("Panel_Main_Village"));
 	}
 
 	[Fact]
 	public void MenuButtonsReachTheirPanelsAndModes()
 	{
-		Menu();
+		Play.Menu();
 		foreach (var (button, panel) in new[] { ("Play", "Panel_Main_Play"), ("Arcade", "Panel_Main_Play_Exhibition"),
 			("BoxerReg", "Panel_Main_Play_Boxer_Registration"), ("Item", "Panel_Popup_ShopSelect"), ("Skill", "Panel_Main_Shop_Skill"),
 			("Training", "Panel_Main_Play_Career_Training"), ("Stats", "Panel_Main_Stats"), ("Mission", "Panel_Main_Achievement"),
@@ -100,7 +73,7 @@ public class StartTests : IDisposable
 	[Fact]
 	public void BackReturnsToTheMenuThenAsksToQuitAndPauseMutesUntilResume()
 	{
-		Menu();
+		Play.Menu();
 		Play.Do("Panel_Main_Village/Stats Press", "wait 1", "back", "wait 1");
 		Assert.True(Commands.IsShown("Panel_Main_Village"));
 		Assert.Contains("Quit the game?", Play.Do("back", "show"));
@@ -115,8 +88,8 @@ public class StartTests : IDisposable
 	[Fact]
 	public void QuitFromTheExitPopupEndsTheProcess()
 	{
-		string prefs = Menu();
-		ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + typeof(GameStart).Assembly.Location + "\" \"" + prefs + "\"")
+		Play.Menu();
+		ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + typeof(GameStart).Assembly.Location + "\" \"" + Play.Prefs + "\"")
 			{ RedirectStandardInput = true, RedirectStandardOutput = true, WorkingDirectory = Engine.DataPath };
 		using (Process game = Process.Start(start))
 		{

@@ -30,14 +30,15 @@ public sealed class ServerStub
 
 	ServerStub() { _services = new HttpServices(this); }
 
+	/// <summary>A TCP port 0 is any free one; the properties tell which.</summary>
 	public static ServerStub Start(int httpPort = 8090, int publisherPort = 8091, int receiptPort = 8092)
 	{
-		var s = new ServerStub { HttpPort = httpPort, PublisherPort = publisherPort, ReceiptPort = receiptPort };
+		var s = new ServerStub { HttpPort = httpPort };
 		s._http.Prefixes.Add("http://127.0.0.1:" + httpPort + "/");
 		s._http.Start();
 		new Thread(s.HttpLoop) { IsBackground = true }.Start();
-		s.Listen(publisherPort, c => new PublisherSession(s, c).Run());
-		s.Listen(receiptPort, c => new ReceiptSession(s, c).Run());
+		s.PublisherPort = s.Listen(publisherPort, c => new PublisherSession(s, c).Run());
+		s.ReceiptPort = s.Listen(receiptPort, c => new ReceiptSession(s, c).Run());
 		return s;
 	}
 
@@ -82,7 +83,7 @@ public sealed class ServerStub
 		Console.WriteLine(line);
 	}
 
-	void Listen(int port, Action<TcpClient> session)
+	int Listen(int port, Action<TcpClient> session)
 	{
 		var l = new TcpListener(IPAddress.Loopback, port);
 		l.Start();
@@ -94,6 +95,7 @@ public sealed class ServerStub
 				new Thread(() => { using (c) { try { session(c); } catch (Exception e) when (e is IOException || e is SocketException) { } } }) { IsBackground = true }.Start();
 			}
 		}) { IsBackground = true }.Start();
+		return ((IPEndPoint)l.LocalEndpoint).Port;
 	}
 
 	void HttpLoop()
