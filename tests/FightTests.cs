@@ -64,6 +64,22 @@ public class FightTests
 		Assert.Contains("\"Kenji\"", Play.Do("show"));
 	}
 
+	// Issue 16: the selector names each stat over its value, and the player; the round opens with the fight music, then
+	// the round number and the fight call while the ROUND state lasts (2 s), and then the fight.
+	[Fact]
+	public void TheSelectorShowsTheStatsAndThePlayerAndTheRoundOpensWithMusicNumberAndFightCall()
+	{
+		Play.Boot();
+		Play.Register();
+		Assert.Contains("\"rocky77\" 1P/Flag=kr \"Health\" \"0\" \"Stamina\" \"0\" \"Jab\" \"0\" \"Hook\" \"0\" \"Uppercut\" \"0\"",
+			Play.Do("Panel_Main_Village/Arcade Press", "UIMessageBox/OK Press", "show"));
+		string intro = Play.Do("Panel_Main_Play_Exhibition/Start Press", "Panel_AD/Next Press", "wait 2", "PopupTutorial/Next Press");
+		Assert.True(Gm.CheckGameState(GameManager.GameStateID.ROUND));
+		intro += Play.Do("wait 2");
+		Assert.Matches(@"\[Sound\] Fight\r?\n[\s\S]*\[Sound\] Round1[\s\S]*\[Sound\] RoundFight", intro);
+		Assert.True(Gm.CheckGameState(GameManager.GameStateID.FIGHTING));
+	}
+
 	[Fact]
 	public void DoingNothingLetsTheEnemyKnockThePlayerOutAndRetryStartsTheMatchAgain()
 	{

@@ -48,7 +48,7 @@ public class LeagueTests
 			if (s.Contains("[GUICamera/UIMessageBox]")) Play.Do(s.Contains("Cancel") ? "UIMessageBox/Cancel Press" : "UIMessageBox/OK Press");
 			else if (s.Contains("PopupStatusUpgrade]") || s.Contains("PopupAchievementComplete]")) Play.Do((s.Contains("PopupStatusUpgrade]") ? "PopupStatusUpgrade" : "PopupAchievementComplete") + "/Close Press");
 			else if (s.Contains("Panel_Popup_DailyEvent_Reward]")) Play.Do("Panel_Popup_DailyEvent_Reward/OK Press");
-			else if (s.Contains("Panel_Result]")) return Play.Do("Panel_Result/Next Press", "Panel_AD/Next Press", "wait 2", "show");
+			else if (s.Contains("Panel_Result]")) return s + Play.Do("Panel_Result/Next Press", "Panel_AD/Next Press", "wait 2", "show");
 			else Play.Do("wait 1");
 		}
 		throw new Exception("no result");
@@ -84,10 +84,12 @@ public class LeagueTests
 	{
 		Run(_ =>
 		{
+			SaveData.SetMatchCountNoMission(3); // the new league's first bout has a mission
 			LeagueManager league = StartSilver();
 			string rival = league.enemy.name;
 			Assert.Contains("\"" + rival + "\"", Play.Do(Ranking + "/NextMatch Press", "show"));
 			string table = Win("wait 0");
+			Assert.Matches("\"Mission (complete!|failed)\"", table); // its card on the result
 			Assert.Contains("\"1 / 3\"", table);
 			Assert.Equal(1, league.player.ko);
 			Assert.Equal(1, league.GetEntryByName(rival).lose);

@@ -41,7 +41,7 @@ public class ServerTests
 		Assert.Contains("Daily attendance: come every day", OkUntil("Daily attendance: come every day"));
 		Play.Do("UIMessageBox/Close Press", "Panel_Main_Village/DailyEvent Press", "wait 1", "UIMessageBox/OK Press", "wait 1");
 		int gold = SaveData.GetMoney(false);
-		Assert.Contains("You received Gold.", Play.Do("Panel_DailyEvent/Attend Press", "wait 1", "show"));
+		Assert.Contains("You received 500 Gold.", Play.Do("Panel_DailyEvent/Attend Press", "wait 1", "show"));
 		Assert.Equal(gold + 500, SaveData.GetMoney(false));
 		Play.Do("Panel_Popup_DailyEvent_Reward/OK Press", "wait 6");
 		Assert.True(Logged("ItemRecvComplete attendIdx=1"));

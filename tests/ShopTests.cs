@@ -141,6 +141,17 @@ public class ShopTests
 		Assert.Contains("\"Skill unlocked!\" \"Regeneration\"", trained);
 	}
 
+	// Issue 16: Double Jab is priced in gold as the other skills, so that it can be upgraded.
+	[Fact]
+	public void DoubleJabIsBoughtAndUpgradedWithGold()
+	{
+		Menu(1050, 0);
+		Play.Do("Panel_Main_Village/Skill Press", "UIMessageBox/OK Press", "wait 1", "Panel_Main_Shop_Skill/Skills Press", "wait 1",
+			"Panel_Main_Shop_Skill_Sub/List/DoubleJabIcon Press", "Panel_Main_Shop_Skill_Sub/Buy Press", "UIMessageBox/OK Press",
+			"Panel_Main_Shop_Skill_Sub/Buy Press", "PopupSkillUpgrade/BuyBtn Press");
+		Assert.Equal(new[] { 2, 0 }, new[] { SaveData.GetSkillLevel(3), SaveData.GetCoin() });
+	}
+
 	[Fact]
 	public void TheChosenMegaPunchIsKeptForTheNextFight()
 	{

@@ -74,7 +74,9 @@ public class StartTests : IDisposable
 		Play.Do("A_Title/TouchToStart Press", "wait 1");
 		Assert.False(Commands.IsShown("PanelPlayerName"));
 		ClosePopups();
-		Assert.Contains("Sound=Off", Play.Do("Panel_Main_Village/Option Press", "wait 1", "show"));
+		string options = Play.Do("Panel_Main_Village/Option Press", "wait 1", "show");
+		Assert.Contains("Sound=Off", options);
+		Assert.Contains("\"Version 1.0.0\" \"Build 1\" \"CS code " + RalratiaHelper.getCSCode().ToLower() + "\"", options);
 	}
 
 	[Fact]
@@ -99,6 +101,22 @@ public class StartTests : IDisposable
 		Play.Do("GUIEventHandler GotoMainMenu", "wait 1");
 		Assert.Contains("privacy policy shown", Play.Do("Panel_Main_Village/PrivacyPolicy Press"));
 		Assert.Contains("offer wall opened", Play.Do("Panel_Main_Village/CPI Press"));
+	}
+
+	// Issue 16: the shop choice and the purchase popups are plain panels, which Back closes.
+	[Fact]
+	public void BackClosesTheShopChoiceAndThePurchasePopups()
+	{
+		Menu();
+		SaveData.SetTallenor(0);
+		foreach (var (popup, open) in new[] { ("Panel_Popup_ShopSelect", "Item Press|UIMessageBox/OK Press"), ("PopupGetCoin", "BuyCoins Press"),
+			("PopupBoostCoin", "CoinBoost Press"), ("PopupBoostXp", "XpBoost Press"), ("PopupGetCash", "XpBoost Press|PopupBoostXp/Buy Press|UIMessageBox/Yes Press") })
+		{
+			Play.Do(("Panel_Main_Village/" + open).Split('|'));
+			Assert.True(Commands.IsShown(popup), popup);
+			Play.Do("back");
+			Assert.False(Commands.IsShown(popup), popup);
+		}
 	}
 
 	[Fact]

@@ -99,7 +99,9 @@ public class Athlete : MonoBehaviour
 	public NewActionID curAction = NewActionID.IDLE;
 
 	public string curAnimName = string.Empty;
-	public string displayName = string.Empty;
+	// An enemy's shown name is set with its data; the player's is its name (the player ID), as the selectors show it.
+	public string displayName { get { return 0 < _displayName.Length ? _displayName : name; } set { _displayName = value; } }
+	string _displayName = string.Empty;
 	public string country = string.Empty;
 
 	public float maxHP = 100f;

@@ -4,6 +4,7 @@
 //                          one a frame from the next Update on; "Path/Method" sends to the active GameObject at that
 //                          path (GameObject.Find) instead; "[Path/]=event" raises that event on the FSM there, and
 //                          "[Path/]=var?eventIfTrue:eventIfFalse" raises one of two by that FSM's FsmBool var;
+//                          "wait seconds" holds the next messages that long (Wait);
 //   EventStates[event]   = the state the event leads to (ActiveStateName), entered at once.
 //   StateActions[state]  = the full type names of the state's actions (FsmStateAction), made when it is first entered,
 //                          as PlayMaker keeps an action by its type name.
@@ -24,6 +25,7 @@ public class PlayMakerFSM : MonoBehaviour
 	public readonly Fsm Fsm;
 
 	internal readonly List<string> pending = new List<string>();
+	float waitUntil;
 
 	public PlayMakerFSM()
 	{
@@ -52,7 +54,7 @@ public class PlayMakerFSM : MonoBehaviour
 
 	void Update()
 	{
-		if (0 == pending.Count)
+		if (0 == pending.Count || Time.time < waitUntil)
 			return;
 		string message = pending[0];
 		pending.RemoveAt(0);
@@ -62,6 +64,12 @@ public class PlayMakerFSM : MonoBehaviour
 		if (null == target)
 			return;
 		string name = message.Substring(slash + 1);
+		string[] call = name.Split(' ');
+		if ("wait" == call[0])
+		{
+			waitUntil = Time.time + float.Parse(call[1], System.Globalization.CultureInfo.InvariantCulture);
+			return;
+		}
 		if (!name.StartsWith("="))
 		{
 			target.SendMessage(name, SendMessageOptions.DontRequireReceiver);
