@@ -18,12 +18,14 @@ public class FightTests
 		Assert.True(Gm.CheckGameState(GameManager.GameStateID.FIGHTING));
 	}
 
-	// Runs the player's command (skipping the corner between rounds) until the match has a winner.
-	static void PlayUntilResult(params string[] commands)
+	// Runs the player's command (skipping the corner between rounds) until the match has a winner; returns the log.
+	static string PlayUntilResult(params string[] commands)
 	{
+		string log = "";
 		for (int i = 0; i < 300 && Gm.winner == null; i++)
-			Play.Do(Commands.IsShown("Panel_InGame_Corner") ? new[] { "Panel_InGame_Corner/Skip Press" } : commands);
+			log += Play.Do(Commands.IsShown("Panel_InGame_Corner") ? new[] { "Panel_InGame_Corner/Skip Press" } : commands);
 		Assert.NotNull(Gm.winner);
+		return log;
 	}
 
 	// The money of the four reward parts as GameManager's formulas give them from the match's numbers.
@@ -53,7 +55,7 @@ public class FightTests
 	{
 		StartQuickMatch();
 		int money = SaveData.GetMoney(false);
-		PlayUntilResult("tap 300 320", "swipe 300 300 700 300");
+		Assert.Contains("[Sound] PhotoFlash", PlayUntilResult("tap 300 320", "swipe 300 300 700 300")); // the knock-down's flashes
 		Assert.True(Gm.wonMatch && Gm.wonKO && Gm.enemy.downCount > 0);
 		int reward = RewardMoney();
 		Assert.Equal(money + reward, SaveData.GetMoney(false));

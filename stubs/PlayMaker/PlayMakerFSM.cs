@@ -4,14 +4,18 @@
 //                          one a frame from the next Update on; "Path/Method" sends to the active GameObject at that
 //                          path (GameObject.Find) instead; "[Path/]=event" raises that event on the FSM there, and
 //                          "[Path/]=var?eventIfTrue:eventIfFalse" raises one of two by that FSM's FsmBool var;
-//                          "wait seconds" holds the next messages that long (Wait);
+//                          "[Path/]Method arg..." calls that method of a component there with its arguments (Call
+//                          Method); "wait seconds" holds the next messages that long (Wait);
 //   EventStates[event]   = the state the event leads to (ActiveStateName), entered at once.
 //   StateActions[state]  = the full type names of the state's actions (FsmStateAction), made when it is first entered,
 //                          as PlayMaker keeps an action by its type name.
 // A key "State/event" in either table applies in that active state only, before the plain "event".
+// An FSM on a prefab keeps its EventMessages in an FsmTemplate, which the prefab's copies share; a copy gets "START" when it
+// starts, as the scene's FSMs get it once the scene has woken.
 // Fsm.Event(name) and ChangeState(name) send an event; LastEvent keeps the last one's name.
 // EnterState(name) enters a state (its actions' OnEnter run).
 using System.Collections.Generic;
+using System.Linq;
 using HutongGames.PlayMaker;
 using UnityEngine;
 
@@ -21,6 +25,7 @@ public class PlayMakerFSM : MonoBehaviour
 	public Dictionary<string, string> EventStates = new Dictionary<string, string>();
 	public Dictionary<string, List<string>> StateActions = new Dictionary<string, List<string>>();
 	public string LastEvent = "";
+	public FsmTemplate FsmTemplate;
 
 	public readonly Fsm Fsm;
 
@@ -52,6 +57,18 @@ public class PlayMakerFSM : MonoBehaviour
 		Fsm.EnterState(stateName);
 	}
 
+	void Awake()
+	{
+		if (null != FsmTemplate)
+			EventMessages = FsmTemplate.EventMessages;
+	}
+
+	void Start()
+	{
+		if (0 == LastEvent.Length)
+			Fsm.Event("START");
+	}
+
 	void Update()
 	{
 		if (0 == pending.Count || Time.time < waitUntil)
@@ -68,6 +85,18 @@ public class PlayMakerFSM : MonoBehaviour
 		if ("wait" == call[0])
 		{
 			waitUntil = Time.time + float.Parse(call[1], System.Globalization.CultureInfo.InvariantCulture);
+			return;
+		}
+		if (1 < call.Length && !name.StartsWith("="))
+		{
+			foreach (MonoBehaviour c in target.GetComponents<MonoBehaviour>())
+			{
+				System.Reflection.MethodInfo m = c.GetType().GetMethod(call[0]);
+				if (null == m || m.GetParameters().Length != call.Length - 1)
+					continue;
+				m.Invoke(c, m.GetParameters().Select((p, i) => System.Convert.ChangeType(call[i + 1], p.ParameterType, System.Globalization.CultureInfo.InvariantCulture)).ToArray());
+				return;
+			}
 			return;
 		}
 		if (!name.StartsWith("="))
