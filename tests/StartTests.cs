@@ -160,5 +160,7 @@ public class StartTests : IDisposable
 		Engine.Language = SystemLanguage.Korean;
 		Play.Boot();
 		Assert.Equal(StringTable.LangId.ko_KR, StringTable.instance.curLangId);
+		Assert.Contains("\"Touch to start\"", Play.Do("show")); // the table's texts are every language's
+		Assert.Contains("\"Welcome! Enter your player ID and your country to start.\"", Play.Do("A_Title/TouchToStart Press", "show"));
 	}
 }

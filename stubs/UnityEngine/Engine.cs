@@ -16,7 +16,7 @@
 //   Engine.PersistentDataPath           Application.persistentDataPath
 //   Engine.PrefsPath                    the PlayerPrefs file (default <PersistentDataPath>/PlayerPrefs.txt)
 //   Engine.Platform                     Application.platform (Android; env GAME_PLATFORM=IPhonePlayer overrides)
-//   Engine.Language                     Application.systemLanguage (English)
+//   Engine.Language                     Application.systemLanguage (English; env GAME_LANGUAGE=Korean overrides)
 //   Engine.OnQuit                       called by Application.Quit instead of ending the process, when set
 //   Engine.ApplicationPause(bool)       sends OnApplicationPause to every running script
 // Touch input: fill Engine.Touches (or call Engine.SetTouches(touch, ...)) before Engine.Frame(); during that frame
@@ -40,7 +40,7 @@ namespace UnityEngine
 		public static string DataPath = FindDataPath();
 		public static string PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-standin-persistent");
 		public static RuntimePlatform Platform = Enum.TryParse(Environment.GetEnvironmentVariable("GAME_PLATFORM"), out RuntimePlatform p) ? p : RuntimePlatform.Android;
-		public static SystemLanguage Language = SystemLanguage.English;
+		public static SystemLanguage Language = Enum.TryParse(Environment.GetEnvironmentVariable("GAME_LANGUAGE"), out SystemLanguage l) ? l : SystemLanguage.English;
 		public static Action OnQuit;
 		public static readonly List<Touch> Touches = new List<Touch>();
 		public static readonly List<KeyCode> Keys = new List<KeyCode>();
