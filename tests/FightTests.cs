@@ -17,12 +17,14 @@ public class FightTests
 		Assert.True(Gm.CheckGameState(GameManager.GameStateID.FIGHTING));
 	}
 
-	// Runs the player's command (skipping the corner between rounds) until the match has a winner.
-	static void PlayUntilResult(params string[] commands)
+	// Runs the player's command (skipping the corner between rounds) until the match has a winner; returns the log.
+	static string PlayUntilResult(params string[] commands)
 	{
+		string log = "";
 		for (int i = 0; i < 300 && Gm.winner == null; i++)
-			Play.Do(Commands.IsShown("Panel_InGame_Corner") ? new[] { "Panel_InGame_Corner/Skip Press" } : commands);
+			log += Play.Do(Commands.IsShown("Panel_InGame_Corner") ? new[] { "Panel_InGame_Corner/Skip Press" } : commands);
 		Assert.NotNull(Gm.winner);
+		return log;
 	}
 
 	// The money of the four reward parts as GameManager's formulas give them from the match's numbers.
@@ -42,7 +44,7 @@ public class FightTests
 	{
 		StartQuickMatch();
 		int money = SaveData.GetMoney(false);
-		PlayUntilResult("tap 300 320", "swipe 300 300 700 300");
+		Assert.Contains("[Sound] PhotoFlash", PlayUntilResult("tap 300 320", "swipe 300 300 700 300")); // the knock-down's flashes
 		Assert.True(Gm.wonMatch && Gm.wonKO && Gm.enemy.downCount > 0);
 		int reward = RewardMoney();
 		Assert.Equal(money + reward, SaveData.GetMoney(false));
@@ -51,6 +53,21 @@ public class FightTests
 		Play.Do("Panel_Result/Next Press", "wait 1", "Panel_AD/Next Press");
 		Assert.True(SaveData.GetBoxerUnlocked("Kenji") && SaveData.GetArcadeCompleteGrade("Rocky") > 0);
 		Assert.Contains("\"Kenji\"", Play.Do("show"));
+	}
+
+	// Issue 16: the selector names each stat over its value, and the player; the round opens with the fight music, then
+	// the round number and the fight call while the ROUND state lasts (2 s), and then the fight.
+	[Fact]
+	public void TheSelectorShowsTheStatsAndThePlayerAndTheRoundOpensWithMusicNumberAndFightCall()
+	{
+		Play.Menu();
+		Assert.Contains("\"rocky77\" 1P/Flag=kr \"Health\" \"0\" \"Stamina\" \"0\" \"Jab\" \"0\" \"Hook\" \"0\" \"Uppercut\" \"0\"",
+			Play.Do("Panel_Main_Village/Arcade Press", "UIMessageBox/OK Press", "show"));
+		string intro = Play.Do("Panel_Main_Play_Exhibition/Start Press", "wait 1", "Panel_AD/Next Press", "wait 4", "PopupTutorial/Next Press");
+		Assert.True(Gm.CheckGameState(GameManager.GameStateID.ROUND));
+		intro += Play.Do("wait 2");
+		Assert.Matches(@"\[Sound\] Fight\r?\n[\s\S]*\[Sound\] Round1[\s\S]*\[Sound\] RoundFight", intro);
+		Assert.True(Gm.CheckGameState(GameManager.GameStateID.FIGHTING));
 	}
 
 	[Fact]

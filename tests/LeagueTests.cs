@@ -39,7 +39,7 @@ public class LeagueTests
 		for (int i = 0; i < 60 && !Play.Do("tap 300 320", "swipe 300 300 700 300", "swipe 300 200 400 500").Contains("GameResult"); i++) ;
 		Play.Do("wait 3");
 		Play.Answer(() => Commands.IsShown("Panel_Result"));
-		return Play.Do("Panel_Result/Next Press", "wait 1", "Panel_AD/Next Press", "wait 2", "show");
+		return Play.Do("show", "Panel_Result/Next Press", "wait 1", "Panel_AD/Next Press", "wait 2", "show");
 	}
 
 	[Fact]
@@ -72,10 +72,12 @@ public class LeagueTests
 	{
 		Run(_ =>
 		{
+			SaveData.SetMatchCountNoMission(3); // the new league's first bout has a mission
 			LeagueManager league = StartSilver();
 			string rival = league.enemy.name;
 			Assert.Contains("\"" + rival + "\"", Play.Do(Ranking + "/NextMatch Press", "show"));
 			string table = Win("wait 0");
+			Assert.Matches("\"Mission (complete!|failed)\"", table); // its card on the result
 			Assert.Contains("\"1 / 3\"", table);
 			Assert.Equal(1, league.player.ko);
 			Assert.Equal(1, league.GetEntryByName(rival).lose);

@@ -120,14 +120,13 @@ public class ShopTests
 	{
 		Menu(5000);
 		Play.Do("Panel_Main_Village/Skill Press", "UIMessageBox/OK Press", "wait 1", "Panel_Main_Shop_Skill/Skills Press", "wait 1",
-			"Panel_Main_Shop_Skill_Sub/List/SkillIcon#1 Press", "Panel_Main_Shop_Skill_Sub/Buy Press",
+			"Panel_Main_Shop_Skill_Sub/List/SkillIcon#4 Press", "Panel_Main_Shop_Skill_Sub/Buy Press",
 			"UIMessageBox/OK Press", "Panel_Main_Shop_Skill_Sub/Buy Press");
-		Assert.Contains("\"Early Rage\" \"LV 1\"", Show());
-		Play.Do("PopupSkillUpgrade/BuyBtn Press", "UIMessageBox/OK Press");
-		Assert.Equal(2, SaveData.GetSkillLevel(0));
-		Assert.Equal(5000 - 1000 - 2000, SaveData.GetCoin());
+		Assert.Contains("\"Double Jab\" \"LV 1\"", Show());
+		Play.Do("PopupSkillUpgrade/BuyBtn Press", "UIMessageBox/OK Press", "wait 2");
+		Assert.Equal(2, SaveData.GetSkillLevel(3));
+		Assert.Equal(5000 - 1000 - 50, SaveData.GetCoin()); // Double Jab in gold: its upgrade priced as the other skills'
 
-		Play.Do("Panel_Main_Shop_Skill_Sub/List/SkillIcon#4 Press", "wait 2");
 		Assert.True(GameManager.instance.player.CheckState(Athlete.StateID.IDLE));
 		Play.Do("Panel_Main_Shop_Skill_Sub/Preview Press");
 		Assert.True(GameManager.instance.player.CheckState(Athlete.StateID.ATTACK)); // the double jab plays on the player
@@ -138,6 +137,16 @@ public class ShopTests
 		string trained = Play.Do("UIMessageBox/Yes Press", "wait 1", "Panel_Main_Play_Career_Training/List/IconTrainHealth Press",
 			"Panel_Main_Play_Career_Training/Buy Press", "wait 1", "show");
 		Assert.Contains("\"Skill unlocked!\" \"Regeneration\"", trained);
+	}
+
+	[Fact]
+	public void DoubleJabIsBoughtAndUpgradedWithGold()
+	{
+		Menu(1050, 0);
+		Play.Do("Panel_Main_Village/Skill Press", "UIMessageBox/OK Press", "wait 1", "Panel_Main_Shop_Skill/Skills Press", "wait 1",
+			"Panel_Main_Shop_Skill_Sub/List/SkillIcon#4 Press", "Panel_Main_Shop_Skill_Sub/Buy Press", "UIMessageBox/OK Press",
+			"Panel_Main_Shop_Skill_Sub/Buy Press", "PopupSkillUpgrade/BuyBtn Press");
+		Assert.Equal(new[] { 2, 0 }, new[] { SaveData.GetSkillLevel(3), SaveData.GetCoin() });
 	}
 
 	[Fact]
@@ -223,7 +232,9 @@ public class ShopTests
 
 		Play.Boot(prefs);
 		Play.Do("A_Title/TouchToStart Press", "wait 2", "Panel_Main_Village/Option Press", "wait 1");
-		Assert.Contains("Bgm=Off \"Sound\" Sound=Off \"Vibration\" Vibration=Off \"Tutorial\" Tutorial=Off \"LocalPush\" LocalPush=Off", Show());
+		string options = Show();
+		Assert.Contains("Bgm=Off \"Sound\" Sound=Off \"Vibration\" Vibration=Off \"Tutorial\" Tutorial=Off \"LocalPush\" LocalPush=Off", options);
+		Assert.Contains("\"Version 1.0.0\" \"Build 1\" \"CS code " + RalratiaHelper.getCSCode().ToLower() + "\"", options);
 		Assert.Equal(0f, AudioListener.volume);
 		Assert.False(SaveData.IsShowTutorial());
 		Play.Do("Panel_Main_Option/Tutorial Press", "Panel_Main_Option/Sound Press", "Panel_Main_Option/Back Press", "wait 1",

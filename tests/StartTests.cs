@@ -70,6 +70,22 @@ public class StartTests : IDisposable
 		Assert.True(Commands.IsShown("Panel_Popup_LeagueSelect"));
 	}
 
+	// Issue 16: the shop choice and the purchase popups are plain panels, which Back closes.
+	[Fact]
+	public void BackClosesTheShopChoiceAndThePurchasePopups()
+	{
+		Play.Menu();
+		SaveData.SetTallenor(0);
+		foreach (var (popup, open) in new[] { ("Panel_Popup_ShopSelect", "Item Press|UIMessageBox/OK Press"), ("PopupGetCoin", "BuyCoins Press"),
+			("PopupBoostCoin", "CoinBoost Press"), ("PopupBoostXp", "XpBoost Press"), ("PopupGetCash", "XpBoost Press|PopupBoostXp/Buy Press|UIMessageBox/Yes Press") })
+		{
+			Play.Do(("Panel_Main_Village/" + open).Split('|'));
+			Assert.True(Commands.IsShown(popup), popup);
+			Play.Do("back");
+			Assert.False(Commands.IsShown(popup), popup);
+		}
+	}
+
 	[Fact]
 	public void BackReturnsToTheMenuThenAsksToQuitAndPauseMutesUntilResume()
 	{
@@ -110,5 +126,7 @@ public class StartTests : IDisposable
 		Engine.Language = SystemLanguage.Korean;
 		Play.Boot();
 		Assert.Equal(StringTable.LangId.ko_KR, StringTable.instance.curLangId);
+		Assert.Contains("\"Touch to start\"", Play.Do("show")); // the table's texts are every language's
+		Assert.Contains("\"Welcome! Enter your player ID and your country to start.\"", Play.Do("A_Title/TouchToStart Press", "show"));
 	}
 }
