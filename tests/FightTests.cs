@@ -185,4 +185,25 @@ public class FightTests
 		Play.Do("wait 1");
 		Assert.True(p.isRage && p.rageGauge == 1f && Gm.CheckGameState(GameManager.GameStateID.FIGHTING));
 	}
+
+	// Issue 17: a mega punch whose opening punch misses (the enemy weaves) ends with it; a punch queued meanwhile that
+	// lands is a plain jab, not the start of the combo.
+	[Fact]
+	public void AMissedMegaPunchEndsAndAPunchQueuedMeanwhileLandsPlain()
+	{
+		StartQuickMatch(() => { SaveData.SetCoin(3000); Gm.BuySkill(4); Play.Do("UIMessageBox/OK Press"); });
+		Athlete p = Gm.player, e = Gm.enemy;
+		for (int i = 0; i < 100 && !p.isRage; i++)
+			Play.Do("wait 0.5");
+		e.runAI = false;
+		Play.Do("PopupTutorial/Next Press", "PopupTutorial/Next Press", "wait 1");
+		e.DoAction(Athlete.NewActionID.WEAVING_L);
+		Play.Do("wait 0.7");
+		Gm.DoMegaPunch();
+		Play.Do("wait 0.1");
+		Gm.DoAttack(Athlete.NewActionID.JAB_RIGHT);
+		Play.Do("wait 3");
+		Assert.Equal(new[] { 2, 0, 0 }, new[] { p.record.GetAttackCount(0), p.record.GetAttackCount(1), p.record.GetAttackCount(2) });
+		Assert.False(p.megaPunch);
+	}
 }

@@ -96,7 +96,7 @@ public class ModeTests
 	{
 		return Play.Do("Panel_Main_Village/BoxerReg Press", "UIMessageBox/OK Press", "wait 1", "Panel_Main_Play_Boxer_Registration/Photo Press",
 			"Panel_Main_Play_Boxer_Registration/Next Press", "wait 1", "type BoxerName " + name, "Panel_Main_Play_Boxer_Registration_Name/Next Press",
-			"wait 1", "Panel_Main_Play_Boxer_Registration_Skin/Register Press", "show");
+			"wait 1", "Skins/IconLightSkin(Clone) Press", "Panel_Main_Play_Boxer_Registration_Skin/Register Press", "show");
 	}
 
 	[Fact]
@@ -112,6 +112,7 @@ public class ModeTests
 				Assert.Contains("\"Register this boxer?\"", Register("IronJoe"));
 				Assert.Contains("\"Boxer registered. Fight it now?\"", Play.Do("UIMessageBox/OK Press", "wait 1", "show"));
 				Assert.True(File.Exists(PlayerPrefs.GetString("BoxerAssociation/CustomBoxers/IronJoe/Face")));
+				Assert.Equal(7, PlayerPrefs.GetInt("BoxerAssociation/CustomBoxers/IronJoe/Skin")); // LightSkin, the skin chosen
 				Assert.Contains("\"IronJoe\"", Play.Do("UIMessageBox/Yes Press", "wait 1", "show"));
 				Assert.Equal(GameModeID.QUICK_MATCH, GameManager.instance.curGameMode.modeID);
 
@@ -175,6 +176,23 @@ public class ModeTests
 			Assert.Equal(coins + UIGravesResult.gold, SaveData.GetCoin()); // the random reward's gold
 			Play.Do("GravesResult(Clone)/Next Press", "wait 1", "Panel_AD/Next Press", "wait 2");
 			Assert.Contains(server.Requests, r => r.Contains("board=graves") && r.Contains("score=100"));
+		});
+	}
+
+	// Issue 17: after a graveyard run left with one zombie down, the arcade's enemy fights again.
+	[Fact]
+	public void AfterAGraveyardRunWithOneDownTheArcadeEnemyAttacks()
+	{
+		Run(server =>
+		{
+			SaveData.EnableGameCenter(true); // as the register step's Game Center switch leaves it; the menu shows it again
+			Play.Do("Panel_Main_Village/Option Press", "Panel_Main_Option/Back Press", "wait 1", "Panel_Main_Village/Graveyard Press",
+				"UIMessageBox/OK Press", "wait 2", "Panel_Main_Play_Zombie/Start Press", "wait 1", "Panel_AD/Next Press", "wait 3");
+			Athlete first = GameManager.instance.enemy;
+			for (int i = 0; i < 20 && GameManager.instance.enemy == first; i++) Play.Do("tap 300 320 10");
+			Play.Do("wait 2", "back", "UIMessageBox/Yes Press", "wait 2", "Panel_Main_Village/Arcade Press", "UIMessageBox/OK Press",
+				"Panel_Main_Play_Exhibition/Start Press", "Panel_AD/Next Press", "wait 2", "PopupTutorial/Next Press", "wait 20");
+			Assert.True(GameManager.instance.player.curHP < GameManager.instance.player.maxHP);
 		});
 	}
 

@@ -125,8 +125,18 @@ public class PlatformTests : IDisposable
 		string shown = Play.Do("Panel_Main_Village/DailyEvent Press", "wait 2", "UIMessageBox/OK Press", "wait 1", "Panel_DailyEvent/Attend Press");
 		Assert.Contains("local push 12341 in", shown);
 		Play.Do("Panel_Popup_DailyEvent_Reward/OK Press", "Panel_Main_Village/Option Press");
+		PlayerPrefsX.SetLong("NotificationLeage", DateTime.UtcNow.AddHours(1).ToBinary()); // as an event league's award leaves it
 		Assert.Contains("local push 12341 cancelled", Play.Do("Panel_Main_Option/LocalPush Press"));
-		Assert.Contains("local push 12341 in", Play.Do("Panel_Main_Option/LocalPush Press"));
+		shown = Play.Do("Panel_Main_Option/LocalPush Press"); // both come back, each under its own id (issue 17)
+		Assert.True(shown.Contains("local push 12341 in") && shown.Contains("local push 12342 in"), shown);
+	}
+
+	// Issue 17: the Stats panel's Game Center button shows the leaderboards.
+	[Fact]
+	public void StatsGameCenterButtonShowsTheLeaderboardsOnIos()
+	{
+		Menu(RuntimePlatform.IPhonePlayer);
+		Assert.Contains("[GameCenter] leaderboards shown and closed", Play.Do("Panel_Main_Village/Stats Press", "wait 1", "Panel_Main_Stats/GameCenter Press"));
 	}
 
 	[Fact]

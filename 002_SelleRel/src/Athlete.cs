@@ -388,6 +388,8 @@ public class Athlete : MonoBehaviour
 			return;
 		}
 
+		if( !_forceAction )
+			megaPunch = false;
 		Execute( _reserved.Dequeue() );
 	}
 

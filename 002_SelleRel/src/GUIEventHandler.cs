@@ -2446,6 +2446,7 @@ public class GUIEventHandler : MonoBehaviour
 
 	public void ShowLeaderBoard()
 	{
+		GameCenterHelper.ShowLeaderboard(string.Empty);
 	}
 
 	public void UseGameCenter()

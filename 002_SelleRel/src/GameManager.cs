@@ -1608,7 +1608,7 @@ public class GameManager : MonoBehaviour
 	{
 		Athlete		enemy		= instance.enemy;
 		string		faceFileName	= Constants.instance.GetEnemyNameByRandom();
-		int			headgear	= -1;
+		int			skin		= -1;
 		int[]		wearings	= ShopData.instance.currentWearings;
 
 		if (null != wearings)
@@ -1617,9 +1617,9 @@ public class GameManager : MonoBehaviour
 			{
 				ShopItemInfo aItem = ShopData.instance.GetItemInfo(wearings[i]);
 
-				if (null != aItem && ShopItemInfo.ItemType.HEAD == aItem.itemType)
+				if (null != aItem && ShopItemInfo.ItemType.SKIN == aItem.itemType)
 				{
-					headgear = wearings[i];
+					skin = wearings[i];
 					break;
 				}
 			}
@@ -1627,7 +1627,7 @@ public class GameManager : MonoBehaviour
 
 		StatUpgradeInfo upgrade = enemy.upgrades.Clone();
 		  
-		theAssociation.Register(name, faceFileName, headgear, upgrade);
+		theAssociation.Register(name, faceFileName, skin, upgrade);
 
 		if (null == theAssociation.challenger)
 		{

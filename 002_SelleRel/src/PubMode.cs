@@ -287,6 +287,7 @@ public class PubMode : GameMode
         _spare = GameManager.instance.enemy;
         GameManager.instance.SwitchBoxer(_original);
         _original.Reset();
+        _original.runAI = true;
     }
 
     public override void TryToHit(Athlete hitter)

@@ -586,7 +586,7 @@ public class ShopData : MonoBehaviour
 				parts[type] = true;
 			}
 
-			// The FACECOVER element is the one that receives a requested face texture. If several
+			// The FACE element is the one that receives a requested face texture. If several
 			// are worn, the last one wins.
 			if (type == (int)ShopItemInfo.ItemType.FACE)
 			{

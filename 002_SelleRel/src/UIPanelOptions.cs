@@ -140,7 +140,7 @@ public class UIPanelOptions : UIPanel
 			RegisterLocalPush(nextPushTime, RalratiaHelper.LocalPushIDType.DAILY);
 			
 			nextPushTime = PlayerPrefsX.GetLong("NotificationLeage", 0);
-			RegisterLocalPush(nextPushTime, RalratiaHelper.LocalPushIDType.DAILY);
+			RegisterLocalPush(nextPushTime, RalratiaHelper.LocalPushIDType.EVENTLEAGUE);
 		}
 		else
 		{
