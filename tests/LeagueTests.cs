@@ -15,12 +15,14 @@ public class LeagueTests
 	static string ToLeague(params string[] more) { return Play.Do(new[] { "Panel_Main_Village/Play Press", "Panel_Main_Play/League Press" }.Concat(more).ToArray()); }
 	static string ToEvent(params string[] more) { return Play.Do(new[] { "Panel_Main_Village/Play Press", "Panel_Main_Play/EventLeague Press" }.Concat(more).ToArray()); }
 
+	static string Prefs;
+
 	static void Run(Action<ServerStub> job)
 	{
 		ServerStub server = Play.StartServer();
 		try
 		{
-			Play.Boot();
+			Prefs = Play.Boot();
 			Play.Register("tester");
 			Play.Do("UIMessageBox/OK Press", "wait 1", "UIMessageBox/OK Press", "wait 1", "UIMessageBox/OK Press"); // notice, daily event
 			job(server);
@@ -93,9 +95,11 @@ public class LeagueTests
 			Assert.Equal(1, league.GetEntryByName(rival).lose);
 			Assert.Equal(2, Enumerable.Range(0, 4).Sum(i => league.GetEntryByIndex(i).lose)); // the other bout of the round too
 
+			int earned = league.earnedMoney;
 			Play.Do(Ranking + "/NextMatch Press", "Panel_Main_Play_Career_NextMatch/Start Press", "Panel_AD/Next Press", "wait 1", "back");
 			Assert.Contains("Leaves so far: 0 (at 3 the prize is lost)", Play.Do("show"));
 			Play.Do("UIMessageBox/Yes Press", "wait 2");
+			Assert.Equal(earned, league.earnedMoney); // a bout left earns nothing (issue 17)
 			Assert.Equal(1, SaveData.GetMatchLeaveCount());
 			Assert.Equal(1, league.player.lose);
 			Assert.Equal(2, league.curRound);
@@ -178,6 +182,46 @@ public class LeagueTests
 			Assert.Contains("\"Prize 1/1\"", prize);
 			Assert.Contains(server.Requests, r => r.Contains("/buyitem") && r.Contains("GACHA_ID=GOLD_CAPSULE"));
 			Assert.Null(SaveData.GetChampionReward());
+		});
+	}
+
+	// Issue 17: the event league's final is against the other of the top two; an abandoned league's cooldown outlasts a
+	// restart.
+	[Fact]
+	public void EventFinalMeetsTheOtherOfTheTopTwoAndAnAbandonedLeaguesCooldownOutlastsARestart()
+	{
+		Run(_ =>
+		{
+			ToEvent("Panel_PopUp_EventLeague/Regulator/Next Press", "Panel_PopUp_EventLeague/StartBtn/NormalStart Press", "wait 2");
+			EventLeagueManager league = GameManager.eventLeagueManager;
+			for (int i = 0; i < 9 && !league.isChampionship; i++) league.OnGameOver(true, false); // the rounds, won
+			string final = Play.Do(Ranking + "/NextMatch Press", "show");
+			Assert.Contains("\"" + league.GetEntryByRanking(1 - league.player.rankingIndex).name + "\"", final);
+			Play.Do("Panel_Main_Play_Career_NextMatch/Back Press", "wait 1", Ranking + "/Abandon Press", "UIMessageBox/Yes Press", "wait 2");
+			Play.Boot(Prefs);
+			Play.Do("A_Title/TouchToStart Press", "wait 2", "UIMessageBox/OK Press", "wait 1", "UIMessageBox/OK Press", "wait 1", "UIMessageBox/OK Press");
+			Assert.Contains("\"Next entry in 00:", ToEvent("show"));
+		});
+	}
+
+	// Issue 17: the boxer fought takes the bout's result; a bout left adds nothing to the league's earnings.
+	[Fact]
+	public void EventBoutsCreditTheBoxerFoughtAndALeftBoutEarnsNothing()
+	{
+		Run(_ =>
+		{
+			ToEvent("Panel_PopUp_EventLeague/StartBtn/NormalStart Press", "wait 2");
+			EventLeagueManager league = GameManager.eventLeagueManager;
+			string rival = league.enemy.name;
+			Assert.Contains("\"" + rival + "\"", Play.Do(Ranking + "/NextMatch Press", "show"));
+			Win("wait 0");
+			Assert.Equal(1, league.GetEntryByName(rival).lose);
+			int earned = league.earnedMoney;
+			rival = league.enemy.name;
+			Play.Do(Ranking + "/NextMatch Press", "Panel_Main_Play_Career_NextMatch/Start Press", "Panel_AD/Next Press", "wait 1", "back",
+				"UIMessageBox/Yes Press", "wait 2");
+			Assert.Equal(1, league.GetEntryByName(rival).tko);
+			Assert.True(earned > 0 && league.earnedMoney == earned, earned + " " + league.earnedMoney);
 		});
 	}
 

@@ -157,6 +157,7 @@ public class CareerMode : GameMode
 
         GameManager.instance.matchMission.OnGameOver();
         GameManager.instance.ConsumeCondition();
+        System.Array.Clear(_rewardMoney, 0, _rewardMoney.Length); // a bout left earns nothing
         GameManager.leagueManager.OnGameOver(false, false);
         SaveData.SetLeagueLosingStreaks(SaveData.GetLeagueLosingStreaks() + 1);
 

@@ -320,6 +320,8 @@ public class EventLeagueManager
 
         FlurryHelper.OnLeagueAbandon(leagueID, leagueLevel);
         Reset();
+        // Saved as finished: the league's id stays saved, so a restart keeps its cooldown and points.
+        _Finished = true;
         Save();
     }
 
@@ -546,16 +548,14 @@ public class EventLeagueManager
         _CurRound = r;
 
         // Before the last round, the current period's matches are loaded and the enemy is the
-        // entry at index r.
+        // away side of match 0, the player's.
         if (r < numRound)
         {
             _CurPeriodInfo = new LeaguePeriod();
             _CurPeriodInfo.Load(keyPeriod, _CurRound);
-            _Enemy = GetEntryByIndex(_CurRound);
+            _Enemy = GetEntryByIndex(_CurPeriodInfo.matches[0].away);
             return;
         }
-
-        _Enemy = GetEntryByIndex(_CurRound);
 
         if (player == null)
         {
@@ -569,6 +569,8 @@ public class EventLeagueManager
             _Championship = true;
             return;
         }
+
+        _Enemy = GetEntryByRanking(player.rankingIndex == 1 ? 0 : 1);
     }
 
     protected void ResetPrevLeague()

@@ -128,7 +128,8 @@ public class EventLeagueMode : GameMode {
 		GameManager.instance.matchMission.OnGameOver();
 		GameManager.instance.ConsumeCondition();
 		// A quit is reported as a loss that was not by KO; no match record or result screen is
-		// produced.
+		// produced, and it earns nothing.
+		System.Array.Clear( _rewardMoney, 0, _rewardMoney.Length );
 		GameManager.eventLeagueManager.OnGameOver( false, false );
 		
 		// 매치 이벤트 전용 시즌용 연속 패배. 패배하면 +1
