@@ -20,7 +20,7 @@ public static class Play
 	}
 
 	// The server stand-in in-process on free loopback ports; the game's settings (in a copy of Resources/) point at it.
-	public static ServerStub StartServer()
+	public static ServerStub StartServer(string state = null)
 	{
 		System.Net.Sockets.TcpListener[] free = Enumerable.Range(0, 3).Select(_ => new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0)).ToArray();
 		foreach (var l in free) l.Start();
@@ -36,7 +36,7 @@ public static class Play
 		string settings = Path.Combine(data, "Resources", "setting.xml");
 		File.WriteAllText(settings, File.ReadAllText(settings).Replace(":8090", ":" + ports[0]).Replace(">8091<", ">" + ports[1] + "<").Replace(">8092<", ">" + ports[2] + "<"));
 		Engine.DataPath = data;
-		return ServerStub.Start(ports[0], ports[1], ports[2]);
+		return ServerStub.Start(ports[0], ports[1], ports[2], state);
 	}
 
 	static readonly string RepoData = Engine.DataPath;

@@ -7,11 +7,12 @@ using Xunit;
 public class ServerTests
 {
 	// A new player registered through the start's panels; the menu then shows the notices that follow.
-	static void NewPlayer()
+	static string NewPlayer()
 	{
-		Play.Boot();
+		string prefs = Play.Boot();
 		Play.Do("A_Title/TouchToStart Press", "wait 1", "UIMessageBox/OK Press", "type PanelPlayerName/nameInput tester1",
 			"PanelPlayerName/Next Press", "PanelPlayerCountry/Next Press", "UIMessageBox/OK Press", "wait 3");
+		return prefs;
 	}
 
 	// Confirms the menu's popups (notice, gifts, sales) one by one until one shows the text; returns what is shown.
@@ -26,9 +27,9 @@ public class ServerTests
 
 	static bool Logged(string text) { return _server.Requests.Any(r => r.Contains(text)); }
 
-	static void Run(System.Action play)
+	static void Run(System.Action play, string state = null)
 	{
-		_server = Play.StartServer();
+		_server = Play.StartServer(state);
 		try { play(); }
 		finally { _server.Stop(); }
 	}
@@ -49,6 +50,23 @@ public class ServerTests
 		Assert.True(Logged("UserAttend attendIdx=2 uuid=" + RalratiaHelper.getCSCode() + " result=1"));
 		Assert.Equal(gold + 500, SaveData.GetMoney(false));
 	});
+
+	// Issue 17: the server stand-in started again from its state file remembers the day's check-in.
+	[Fact]
+	public void TheDaysCheckInOutlastsARestartOfTheServer()
+	{
+		string state = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N") + ".json"), prefs = null;
+		Func<string> checkIn = () => Play.Do("UIMessageBox/Close Press", "Panel_Main_Village/DailyEvent Press", "wait 1", "UIMessageBox/OK Press", "wait 1",
+			"Panel_DailyEvent/Attend Press", "wait 1", "show");
+		Run(() => { prefs = NewPlayer(); OkUntil("Daily attendance"); Assert.Contains("You received Gold.", checkIn()); }, state);
+		Run(() =>
+		{
+			Play.Boot(prefs);
+			Play.Do("A_Title/TouchToStart Press", "wait 2");
+			OkUntil("Daily attendance");
+			Assert.Contains("Come back tomorrow.", checkIn());
+		}, state);
+	}
 
 	[Fact]
 	public void NoticeShowsOnceAndNoGiftShowsNothing() => Run(() =>

@@ -16,20 +16,20 @@ sealed class HttpServices
 	const int OK = 0, ERROR_UNKNOWN = -1, EMPTY_EVENT = 3, HISTORY_INVALID_EVENT = 1, NOT_YET = 1, ATTEND_INVALID_EVENT = 2;
 
 	readonly ServerStub _server;
-	readonly object _lock = new object();
+	readonly object _lock;
 	readonly Random _random = new Random();
 
-	// Daily attendance: one event from three days ago to three weeks ahead, a reward per attend index.
-	readonly DateTime _eventStart = DateTime.UtcNow.Date.AddDays(-3), _eventEnd = DateTime.UtcNow.Date.AddDays(21);
+	// Daily attendance: one event from three days before the first start to three weeks ahead, a reward per attend index.
+	readonly DateTime _eventStart, _eventEnd;
 	readonly string[] _attendRewards = { "G500", "C2", "B3", "G1000", "X3", "C5", "G3000" };
-	readonly Dictionary<string, int> _attendCount = new Dictionary<string, int>();
-	readonly Dictionary<string, DateTime> _nextAttend = new Dictionary<string, DateTime>();
+	readonly Dictionary<string, int> _attendCount;
+	readonly Dictionary<string, DateTime> _nextAttend;
 	string EventCode { get { return "DAILY" + _eventStart.ToString("yyyyMMdd"); } }
 
 	// Event league: a week-long league that started on this week's Monday, 00:00 UTC.
 	readonly DateTime _leagueStart = DateTime.UtcNow.Date.AddDays(-(((int)DateTime.UtcNow.DayOfWeek + 6) % 7));
-	readonly Dictionary<string, int> _rankingPts = new Dictionary<string, int>();   // "league/user" -> points
-	readonly HashSet<string> _rewarded = new HashSet<string>();
+	readonly Dictionary<string, int> _rankingPts;   // "league/user" -> points
+	readonly HashSet<string> _rewarded;
 	static readonly object[][] LeagueRewards = { new object[] { 1000, 500, "GOLD" }, new object[] { 3000, 5, "STAR" } };
 	string LeagueId { get { return "EL" + _leagueStart.ToString("yyyyMMdd"); } }
 
@@ -46,10 +46,22 @@ sealed class HttpServices
 	int _purchaseSeq;
 
 	// Ranking: best score per board and player id, and each player's name.
-	readonly Dictionary<string, Dictionary<string, long>> _scores = new Dictionary<string, Dictionary<string, long>>();
-	readonly Dictionary<string, string> _names = new Dictionary<string, string>();
+	readonly Dictionary<string, Dictionary<string, long>> _scores;
+	readonly Dictionary<string, string> _names;
 
-	public HttpServices(ServerStub server) { _server = server; }
+	public HttpServices(ServerStub server, ServerState s)
+	{
+		_server = server;
+		_lock = s;
+		_eventStart = s.EventStart;
+		_eventEnd = s.EventStart.AddDays(24);
+		_attendCount = s.AttendCount;
+		_nextAttend = s.NextAttend;
+		_rankingPts = s.RankingPts;
+		_rewarded = s.Rewarded;
+		_scores = s.Scores;
+		_names = s.Names;
+	}
 
 	public byte[] Answer(string name, HttpRequest r)
 	{
@@ -74,6 +86,7 @@ sealed class HttpServices
 			case "installs": r.Note = "appid=" + r.Query["appid"] + " device_id=" + r.Query["device_id"]; r.ContentType = "text/plain"; text = "OK"; break;
 			default: return null;
 			}
+			_server.SaveState();
 		}
 		return Encoding.UTF8.GetBytes(text);
 	}

@@ -17,7 +17,9 @@ public sealed class ServerStub
 	readonly HttpListener _http = new HttpListener();
 	readonly List<TcpListener> _tcp = new List<TcpListener>();
 	readonly List<string> _log = new List<string>();
-	readonly Dictionary<string, List<int[]>> _gifts = new Dictionary<string, List<int[]>>();
+	readonly Dictionary<string, List<int[]>> _gifts;
+	readonly ServerState _state = new ServerState();
+	readonly string _stateFile;
 	readonly HttpServices _services;
 	volatile bool _stopped;
 
@@ -28,11 +30,18 @@ public sealed class ServerStub
 	/// <summary>Every request answered so far, one line each, in order.</summary>
 	public string[] Requests { get { lock (_log) return _log.ToArray(); } }
 
-	ServerStub() { _services = new HttpServices(this); }
-
-	public static ServerStub Start(int httpPort = 8090, int publisherPort = 8091, int receiptPort = 8092)
+	ServerStub(string stateFile)
 	{
-		var s = new ServerStub { HttpPort = httpPort, PublisherPort = publisherPort, ReceiptPort = receiptPort };
+		_stateFile = stateFile;
+		if (stateFile != null && File.Exists(stateFile)) _state = JsonSerializer.Deserialize<ServerState>(File.ReadAllText(stateFile));
+		_gifts = _state.Gifts;
+		_services = new HttpServices(this, _state);
+	}
+
+	/// <summary>Starts the servers; with a state file, what they keep is read from it and written back as it changes.</summary>
+	public static ServerStub Start(int httpPort = 8090, int publisherPort = 8091, int receiptPort = 8092, string stateFile = null)
+	{
+		var s = new ServerStub(stateFile) { HttpPort = httpPort, PublisherPort = publisherPort, ReceiptPort = receiptPort };
 		s._http.Prefixes.Add("http://127.0.0.1:" + httpPort + "/");
 		s._http.Start();
 		new Thread(s.HttpLoop) { IsBackground = true }.Start();
@@ -58,22 +67,41 @@ public sealed class ServerStub
 		}
 	}
 
+	/// <summary>Queues a gift, unless the user already has or had the same one (a restart given the same options).</summary>
 	public void QueueGift(string uuid, int type, int count)
 	{
-		lock (_gifts) {
+		lock (_state) {
+			if (Has(_gifts, uuid, type, count) || Has(_state.Given, uuid, type, count)) return;
 			if (!_gifts.TryGetValue(uuid, out List<int[]> list)) _gifts[uuid] = list = new List<int[]>();
 			list.Add(new[] { type, count });
+			SaveState();
 		}
+	}
+
+	static bool Has(Dictionary<string, List<int[]>> gifts, string uuid, int type, int count)
+	{
+		return gifts.TryGetValue(uuid, out List<int[]> list) && list.Exists(g => g[0] == type && g[1] == count);
 	}
 
 	/// <summary>Hands out and removes every gift queued for the user.</summary>
 	internal List<int[]> TakeGifts(string uuid)
 	{
-		lock (_gifts) {
+		lock (_state) {
 			_gifts.TryGetValue(uuid, out List<int[]> list);
 			_gifts.Remove(uuid);
+			if (list != null) {
+				if (!_state.Given.TryGetValue(uuid, out List<int[]> given)) _state.Given[uuid] = given = new List<int[]>();
+				given.AddRange(list);
+				SaveState();
+			}
 			return list ?? new List<int[]>();
 		}
+	}
+
+	internal void SaveState()
+	{
+		if (_stateFile != null)
+			lock (_state) File.WriteAllText(_stateFile, JsonSerializer.Serialize(_state));
 	}
 
 	internal void Log(string line)
@@ -134,6 +162,23 @@ public sealed class ServerStub
 	static readonly JsonSerializerOptions JsonOptions = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
 	internal static string Json(object value) { return JsonSerializer.Serialize(value, JsonOptions); }
+}
+
+/// <summary>
+/// What the servers keep across a restart: the attendance event's start and each user's check-ins, the gifts queued
+/// and given, the league points and rewards given, the best scores and names.
+/// </summary>
+public sealed class ServerState
+{
+	public DateTime EventStart { get; set; } = DateTime.UtcNow.Date.AddDays(-3);
+	public Dictionary<string, int> AttendCount { get; set; } = new Dictionary<string, int>();
+	public Dictionary<string, DateTime> NextAttend { get; set; } = new Dictionary<string, DateTime>();
+	public Dictionary<string, int> RankingPts { get; set; } = new Dictionary<string, int>();
+	public HashSet<string> Rewarded { get; set; } = new HashSet<string>();
+	public Dictionary<string, Dictionary<string, long>> Scores { get; set; } = new Dictionary<string, Dictionary<string, long>>();
+	public Dictionary<string, string> Names { get; set; } = new Dictionary<string, string>();
+	public Dictionary<string, List<int[]>> Gifts { get; set; } = new Dictionary<string, List<int[]>>();
+	public Dictionary<string, List<int[]>> Given { get; set; } = new Dictionary<string, List<int[]>>();
 }
 
 /// <summary>One HTTP request: its query, body, the reply's content type and the note written to the log.</summary>
