@@ -167,15 +167,22 @@ public class FightTests
 	// With the mega punch Hurricane bought (the first one bought is the one chosen): the hits taken fill the rage gauge;
 	// the full gauge drains with the match clock (1 / CalcRageTime(mental) a second); the mega-punch button spends it and
 	// throws Hurricane's four punches, then its finish damage (CalcMegaPunchDamage); below half HP the gauge stays full.
+	// A quick match with the Hurricane mega punch bought, played until hits taken fill the rage gauge and the rage and
+	// mega-punch tutorials are read; the enemy's AI is then stopped.
+	static void UntilRage()
+	{
+		StartQuickMatch(() => { SaveData.SetCoin(3000); Gm.BuySkill(4); Play.Do("UIMessageBox/OK Press"); });
+		for (int i = 0; i < 100 && !Gm.player.isRage; i++)
+			Play.Do("wait 0.5");
+		Gm.enemy.runAI = false;
+		Play.Do("wait 4", "PopupTutorial/Next Press", "wait 4", "PopupTutorial/Next Press", "wait 1");
+	}
+
 	[Fact]
 	public void RageDrainsWithTheClockTheMegaPunchEndsInItsFinishDamageAndBelowHalfHpRageStays()
 	{
-		StartQuickMatch(() => { SaveData.SetCoin(3000); Gm.BuySkill(4); Play.Do("UIMessageBox/OK Press"); });
+		UntilRage();
 		Athlete p = Gm.player, e = Gm.enemy;
-		for (int i = 0; i < 100 && !p.isRage; i++)
-			Play.Do("wait 0.5");
-		e.runAI = false;
-		Play.Do("wait 4", "PopupTutorial/Next Press", "wait 4", "PopupTutorial/Next Press", "wait 1");
 		float gauge = p.rageGauge, dp = e.curDP, hp = e.curHP, damageDP = 0, damageHP = 0;
 		Play.Do("wait 1");
 		Assert.Equal(gauge - 1f / GameEventHandler.CalcRageTime(p.upgrades.mental), p.rageGauge, 3);
@@ -190,5 +197,22 @@ public class FightTests
 		e.runAI = false;
 		Play.Do("wait 1");
 		Assert.True(p.isRage && p.rageGauge == 1f && Gm.CheckGameState(GameManager.GameStateID.FIGHTING));
+	}
+
+	// Issue 17: a mega punch whose opening punch misses (the enemy weaves) ends with it; a punch queued meanwhile that
+	// lands is a plain jab, not the start of the combo.
+	[Fact]
+	public void AMissedMegaPunchEndsAndAPunchQueuedMeanwhileLandsPlain()
+	{
+		UntilRage();
+		Athlete p = Gm.player, e = Gm.enemy;
+		e.DoAction(Athlete.NewActionID.WEAVING_L);
+		Play.Do("wait 0.7");
+		Gm.DoMegaPunch();
+		Play.Do("wait 0.1");
+		Gm.DoAttack(Athlete.NewActionID.JAB_RIGHT);
+		Play.Do("wait 3");
+		Assert.Equal(new[] { 2, 0, 0 }, new[] { p.record.GetAttackCount(0), p.record.GetAttackCount(1), p.record.GetAttackCount(2) });
+		Assert.False(p.megaPunch);
 	}
 }

@@ -65,8 +65,9 @@ public static class Play
 		return data;
 	}
 
-	// The server stand-in in-process on free loopback ports, until StopServer; the starts made meanwhile point at it.
-	public static ServerStub StartServer()
+	// The server stand-in in-process on free loopback ports (keeping its state in the given file), until StopServer;
+	// the starts made meanwhile point at it.
+	public static ServerStub StartServer(string state = null)
 	{
 		for (int i = 0; server == null; i++)
 		{
@@ -74,7 +75,7 @@ public static class Play
 			free.Start();
 			int port = ((IPEndPoint)free.LocalEndpoint).Port;
 			free.Stop();
-			try { server = ServerStub.Start(port, 0, 0); }
+			try { server = ServerStub.Start(port, 0, 0, state); }
 			catch (HttpListenerException) when (i < 9) { } // taken meanwhile by another program: another port
 		}
 		return server;
@@ -87,9 +88,9 @@ public static class Play
 		server = null;
 	}
 
-	public static void WithServer(Action<ServerStub> job)
+	public static void WithServer(Action<ServerStub> job, string state = null)
 	{
-		StartServer();
+		StartServer(state);
 		try { job(server); }
 		finally { StopServer(); }
 	}

@@ -7,11 +7,12 @@ using Xunit;
 public class ServerTests
 {
 	// A new player registered through the start's panels; the menu then shows the notices that follow.
-	static void NewPlayer()
+	static string NewPlayer()
 	{
 		Play.Boot();
 		Play.Register("tester1");
 		Play.Do("wait 2");
+		return Play.Prefs;
 	}
 
 	// Answers the menu's popups (notice, gifts, sales) one by one until one shows the text; returns what is shown.
@@ -26,28 +27,45 @@ public class ServerTests
 
 	static bool Logged(string text) { return _server.Requests.Any(r => r.Contains(text)); }
 
-	static void Run(System.Action play)
+	static void Run(System.Action play, string state = null)
 	{
-		Play.WithServer(server => { _server = server; play(); });
+		Play.WithServer(server => { _server = server; play(); }, state);
 	}
 
+	// The day's check-in pays once and is confirmed; the same device, on a new save and with the server stand-in
+	// started again from its state file (issue 17), is told when it may check in next and has no Attend button.
 	[Fact]
-	public void DailyAttendanceGivesTheDaysRewardOnceAndConfirmsIt() => Run(() =>
+	public void DailyAttendanceGivesTheDaysRewardOnceAndConfirmsIt()
 	{
-		NewPlayer();
-		// The check armed after the title shows the event's message by itself.
-		Assert.Contains("Daily attendance: come every day", OkUntil("Daily attendance: come every day"));
-		Play.Do("UIMessageBox/Close Press", "Panel_Main_Village/DailyEvent Press", "wait 1", "UIMessageBox/OK Press", "wait 1");
-		int gold = SaveData.GetMoney(false);
-		Assert.Contains("You received 500 Gold.", Play.Do("Panel_DailyEvent/Attend Press", "wait 1", "show"));
-		Assert.Equal(gold + 500, SaveData.GetMoney(false));
-		Play.Do("Panel_Popup_DailyEvent_Reward/OK Press", "wait 6");
-		Assert.True(Logged("ItemRecvComplete attendIdx=1"));
-		string again = Play.Do("Panel_Main_Village/DailyEvent Press", "wait 1", "UIMessageBox/OK Press", "wait 1", "show");
-		Assert.Contains("\"Next check-in in ", again);
-		Assert.DoesNotContain("Attend,", again);
-		Assert.Equal(gold + 500, SaveData.GetMoney(false));
-	});
+		string state = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N") + ".json"), device = null;
+		Func<string> daily = () => Play.Do("Panel_Main_Village/DailyEvent Press", "wait 1", "UIMessageBox/OK Press", "wait 1", "show");
+		Run(() =>
+		{
+			NewPlayer();
+			device = RalratiaADBinding.getUUID();
+			// The check armed after the title shows the event's message by itself.
+			Assert.Contains("Daily attendance: come every day", OkUntil("Daily attendance: come every day"));
+			Play.Do("UIMessageBox/Close Press");
+			daily();
+			int gold = SaveData.GetMoney(false);
+			Assert.Contains("You received 500 Gold.", Play.Do("Panel_DailyEvent/Attend Press", "wait 1", "show"));
+			Assert.Equal(gold + 500, SaveData.GetMoney(false));
+			Play.Do("Panel_Popup_DailyEvent_Reward/OK Press", "wait 6");
+			Assert.True(Logged("ItemRecvComplete attendIdx=1"));
+			Assert.Contains("\"Next check-in in ", daily());
+		}, state);
+		Run(() =>
+		{
+			string prefs = System.IO.Path.GetTempFileName();
+			System.IO.File.WriteAllText(prefs, "s\tRalratia/DeviceUUID\t" + device + "\n");
+			Play.Boot(prefs);
+			Play.Register("tester1");
+			OkUntil("Daily attendance");
+			string shown = Play.Do("UIMessageBox/Close Press") + daily();
+			Assert.Contains("\"Next check-in in ", shown);
+			Assert.DoesNotContain("Attend,", shown);
+		}, state);
+	}
 
 	[Fact]
 	public void NoticeShowsOnceAndNoGiftShowsNothing() => Run(() =>
