@@ -53,6 +53,7 @@ public class FightTests
 		Play.Do("Panel_Result/Next Press", "wait 1", "Panel_AD/Next Press");
 		Assert.True(SaveData.GetBoxerUnlocked("Kenji") && SaveData.GetArcadeCompleteGrade("Rocky") > 0);
 		Assert.Contains("\"Kenji\"", Play.Do("show"));
+		Assert.Matches(@"\[Sound\] Ready_Menu(?![\s\S]*\[Sound\] Fight)", Play.Do("back", "wait 2")); // the menu's music again (issue 21)
 	}
 
 	// Issue 16: the selector names each stat over its value, and the player; the round opens with the fight music, then
@@ -129,6 +130,7 @@ public class FightTests
 
 		Play.Do("wait 1.5");
 		dp = e.curDP;
+		UnityEngine.Random.seed = 7; // the stun is a roll (GameEventHandler.CheckGroggy): this one succeeds
 		Gm.DoAttack(Athlete.NewActionID.UPPERCUT_LEFT);
 		Play.Do("wait 0.06");
 		e.DoAction(Athlete.NewActionID.UPPERCUT_LEFT);
@@ -199,20 +201,30 @@ public class FightTests
 		Assert.True(p.isRage && p.rageGauge == 1f && Gm.CheckGameState(GameManager.GameStateID.FIGHTING));
 	}
 
-	// Issue 17: a mega punch whose opening punch misses (the enemy weaves) ends with it; a punch queued meanwhile that
-	// lands is a plain jab, not the start of the combo.
+	// Issues 17 and 21: a mega punch whose opening punch misses (the enemy weaves) ends with it; a tap while it flies
+	// queues a punch, a tap in its recovery throws one at once (the rage filled again by the enemy's hits): each lands as
+	// a plain jab, not the start of the combo.
 	[Fact]
-	public void AMissedMegaPunchEndsAndAPunchQueuedMeanwhileLandsPlain()
+	public void AMissedMegaPunchEndsAndTheNextPunchQueuedOrThrownLandsPlain()
 	{
 		UntilRage();
 		Athlete p = Gm.player, e = Gm.enemy;
-		e.DoAction(Athlete.NewActionID.WEAVING_L);
-		Play.Do("wait 0.7");
-		Gm.DoMegaPunch();
-		Play.Do("wait 0.1");
-		Gm.DoAttack(Athlete.NewActionID.JAB_RIGHT);
-		Play.Do("wait 3");
-		Assert.Equal(new[] { 2, 0, 0 }, new[] { p.record.GetAttackCount(0), p.record.GetAttackCount(1), p.record.GetAttackCount(2) });
-		Assert.False(p.megaPunch);
+		foreach (string beforeTap in new[] { "wait 0.1", "wait 0.35" })
+		{
+			for (int i = 0; i < 200 && !p.isRage; i++)
+				Play.Do(Commands.IsShown("Panel_InGame_Down") ? "tap 480 320 80" : Commands.IsShown("Panel_InGame_Corner") ? "Panel_InGame_Corner/Skip Press" : "wait 0.5");
+			e.runAI = false;
+			Play.Do("wait 1.5");
+			int[] counts = { p.record.GetAttackCount(0) + 2, p.record.GetAttackCount(1), p.record.GetAttackCount(2) };
+			e.DoAction(Athlete.NewActionID.WEAVING_L);
+			Play.Do("wait 0.7");
+			Gm.DoMegaPunch();
+			Play.Do(beforeTap, "tap 300 320");
+			Assert.Equal(1, p.curAttackLevel);
+			Play.Do("wait 3");
+			Assert.Equal(counts, new[] { p.record.GetAttackCount(0), p.record.GetAttackCount(1), p.record.GetAttackCount(2) });
+			Assert.False(p.megaPunch);
+			e.runAI = true;
+		}
 	}
 }

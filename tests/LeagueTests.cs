@@ -72,12 +72,12 @@ public class LeagueTests
 	{
 		Run(_ =>
 		{
-			SaveData.SetMatchCountNoMission(3); // the new league's first bout has a mission
+			SaveData.SetMatchCountNoMission(3); // the new league's first bout has a mission: "Uppercuts" (the test's seed)
 			LeagueManager league = StartSilver();
 			string rival = league.enemy.name;
 			Assert.Contains("\"" + rival + "\"", Play.Do(Ranking + "/NextMatch Press", "show"));
 			string table = Win("wait 0");
-			Assert.Matches("\"Mission (complete!|failed)\"", table); // its card on the result
+			Assert.Contains("\"Mission complete!\" \"320 Gold\"", table); // its card on the result: the bout's uppercuts met it
 			Assert.Contains("\"1 / 3\"", table);
 			Assert.Equal(1, league.player.ko);
 			Assert.Equal(1, league.GetEntryByName(rival).lose);

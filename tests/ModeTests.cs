@@ -31,6 +31,7 @@ public class ModeTests
 			int coins = SaveData.GetCoin();
 			Assert.Contains("\"Gold Capsule\" \"x1\" \"5\" \"x5\" \"20\"", OpenGachaShop());
 			string prize = Play.Do("Shop/ItemDesc/BuyOnce Press", "wait 1", "tap 480 320", "wait 3", "show");
+			Assert.Matches(@"\[Sound\] Ready_VS(?![\s\S]*\[Sound\] Ready_Menu)", prize); // the punch's music, not the menu's
 			string item = server.Requests.Single(r => r.Contains("/buyitem")).Split("items=")[1]; // GOLD:n or STAR:n
 			int n = int.Parse(item.Split(':')[1]);
 			bool gold = item.StartsWith("GOLD:");

@@ -33,6 +33,7 @@ public static class Play
 		Prefs = prefs ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N") + ".txt");
 		Engine.OnQuit = () => { };
 		ResetStatics();
+		WWW2.instances.Clear(); // the last start's requests, still queued, would hold up this one's
 		Engine.DataPath = Settings(server != null ? new[] { server.HttpPort, server.PublisherPort, server.ReceiptPort }
 			: closedPorts.Select(s => ((IPEndPoint)s.LocalEndPoint).Port).ToArray());
 		TextWriter console = Console.Out;

@@ -18,6 +18,7 @@ public class StartTests : IDisposable
 	{
 		string log = Play.Boot();
 		Assert.Contains("[Sound] CI_Logo", log);
+		Assert.Contains("[Sound] Ready_Menu", log); // the title's music (issue 21)
 		Assert.Equal("Main", Application.loadedLevelName);
 		Assert.True(GameManager.instance.started);
 		Assert.DoesNotContain("[Exception]", log);

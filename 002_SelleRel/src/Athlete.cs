@@ -390,8 +390,6 @@ public class Athlete : MonoBehaviour
 			return;
 		}
 
-		if( !_forceAction )
-			megaPunch = false;
 		Execute( _reserved.Dequeue() );
 	}
 
@@ -418,6 +416,10 @@ public class Athlete : MonoBehaviour
 
 	protected void Execute( NewActionID command )
 	{
+		// Any action but the combo's forced ones ends a mega punch, so a missed one's next punch lands plain.
+		if( !_forceAction && NewActionID.MEGAPUNCH != command )
+			megaPunch = false;
+
 		switch( command )
 		{
 		case NewActionID.IDLE:
