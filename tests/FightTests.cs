@@ -180,6 +180,12 @@ public class FightTests
 		Play.Do("wait 4", "PopupTutorial/Next Press", "wait 4", "PopupTutorial/Next Press", "wait 1");
 	}
 
+	// The punches the boxer threw, by category (jab, hook, uppercut).
+	static int[] AttackCounts(Athlete boxer) { return new[] { boxer.record.GetAttackCount(0), boxer.record.GetAttackCount(1), boxer.record.GetAttackCount(2) }; }
+
+	// Half a second of the fight going on: the player gets up when down and skips the corner.
+	static void FightOn() { Play.Do(Commands.IsShown("Panel_InGame_Down") ? "tap 480 320 80" : Commands.IsShown("Panel_InGame_Corner") ? "Panel_InGame_Corner/Skip Press" : "wait 0.5"); }
+
 	[Fact]
 	public void RageDrainsWithTheClockTheMegaPunchEndsInItsFinishDamageAndBelowHalfHpRageStays()
 	{
@@ -191,11 +197,11 @@ public class FightTests
 		Play.Do("Panel_InGame_VS/Offline/MegaPunch Press", "wait 3");
 		GameEventHandler.CalcMegaPunchDamage(ref damageDP, ref damageHP, p, e);
 		Assert.Equal(new[] { dp - damageDP, hp - damageHP }, new[] { e.curDP, e.curHP });
-		Assert.Equal(new[] { 2, 1, 1 }, new[] { p.record.GetAttackCount(0), p.record.GetAttackCount(1), p.record.GetAttackCount(2) });
+		Assert.Equal(new[] { 2, 1, 1 }, AttackCounts(p));
 		Assert.False(p.isRage);
 
 		for (int i = 0; i < 200 && !(p.curHP < p.maxHP / 2 && Gm.CheckGameState(GameManager.GameStateID.FIGHTING)); i++)
-			Play.Do(Commands.IsShown("Panel_InGame_Down") ? "tap 480 320 80" : Commands.IsShown("Panel_InGame_Corner") ? "Panel_InGame_Corner/Skip Press" : "wait 0.5");
+			FightOn();
 		e.runAI = false;
 		Play.Do("wait 1");
 		Assert.True(p.isRage && p.rageGauge == 1f && Gm.CheckGameState(GameManager.GameStateID.FIGHTING));
@@ -212,17 +218,18 @@ public class FightTests
 		foreach (string beforeTap in new[] { "wait 0.1", "wait 0.35" })
 		{
 			for (int i = 0; i < 200 && !p.isRage; i++)
-				Play.Do(Commands.IsShown("Panel_InGame_Down") ? "tap 480 320 80" : Commands.IsShown("Panel_InGame_Corner") ? "Panel_InGame_Corner/Skip Press" : "wait 0.5");
+				FightOn();
 			e.runAI = false;
 			Play.Do("wait 1.5");
-			int[] counts = { p.record.GetAttackCount(0) + 2, p.record.GetAttackCount(1), p.record.GetAttackCount(2) };
+			int[] counts = AttackCounts(p);
+			counts[0] += 2;
 			e.DoAction(Athlete.NewActionID.WEAVING_L);
 			Play.Do("wait 0.7");
 			Gm.DoMegaPunch();
 			Play.Do(beforeTap, "tap 300 320");
 			Assert.Equal(1, p.curAttackLevel);
 			Play.Do("wait 3");
-			Assert.Equal(counts, new[] { p.record.GetAttackCount(0), p.record.GetAttackCount(1), p.record.GetAttackCount(2) });
+			Assert.Equal(counts, AttackCounts(p));
 			Assert.False(p.megaPunch);
 			e.runAI = true;
 		}
