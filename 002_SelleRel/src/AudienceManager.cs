@@ -120,7 +120,7 @@ public class AudienceManager : MonoBehaviour
         foreach (Audience audience in _audienceList)
         {
             // 높이 시작부터 다 다르게 하기 위해서
-            float targetY = maxY1 + (Random.value * (maxY2 - maxY1));
+            float targetY = audience.orgY + maxY1 + (Random.value * (maxY2 - maxY1));
 
             float duration = animDurationMin + (Random.value * (animDurationMax - animDurationMin));
             audience.SetAnim(audience.orgY + minYOffset, targetY, upTweenType, downTweenType, duration);
