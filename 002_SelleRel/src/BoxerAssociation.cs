@@ -68,12 +68,19 @@ public class BoxerAssociation
 	}
 	
 	/// <summary>
-	/// Cleared means at least one win. Custom fighters are left out of the total, so this assumes
-	/// every custom fighter is in the ranking list.
+	/// Cleared means at least one win. Custom fighters in the ranking list are left out of the total.
 	/// </summary>
 	public bool isClearAll
 	{
-		get{ return clearCount == boxerCount - customBoxerCount; }
+		get{ return clearCount == boxerCount - CountRankedCustomBoxers(); }
+	}
+	
+	private int CountRankedCustomBoxers()
+	{
+		int count = 0;
+		foreach( BoxerData boxer in _rankingList )
+			if( boxer.custom ) count++;
+		return count;
 	}
 	
 	public bool unlockAll
@@ -358,6 +365,8 @@ public class BoxerAssociation
 		}
 
 		string lowName = name.ToLower();
+		if( null != boxer && boxer.custom )
+			Delete( boxer.realName, true, false );
 		
 		// Built from the name as typed; only the dictionary key is lower-cased.
 		boxer = new BoxerData( name );
@@ -392,8 +401,8 @@ public class BoxerAssociation
 			boxer.SetItems( items );
 		}
 		
-		// Writing by key replaces a soft-deleted fighter of the same name. The name is still
-		// appended to _customboxers, so that list can then hold duplicates.
+		// Writing by key replaces a soft-deleted fighter of the same name. That fighter was
+		// removed above, so _customboxers holds the name only once.
 		_boxers[lowName] = boxer;
 		_customboxers.Add( name );
 		_rankingList.Add( boxer );
