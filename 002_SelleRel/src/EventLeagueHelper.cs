@@ -69,11 +69,11 @@ public class EventLeagueHelper : MonoBehaviour
             {
                 // The server reply is read as a tick count, for example 10,000,000 ticks is one
                 // second.
-                utcNow = new DateTime((long)ack);
+                utcNow = new DateTime((long)ack).AddSeconds(-Time.realtimeSinceStartup);
             }
             else
             {
-                utcNow = DateTime.UtcNow;
+                utcNow = DateTime.UtcNow.AddSeconds(-Time.realtimeSinceStartup);
             }
         });
     }
@@ -126,10 +126,16 @@ public class EventLeagueHelper : MonoBehaviour
             {
                 // The callback runs before Dispose, so it must read text and error synchronously
                 // and not keep the request object.
-                www.resultDelegate(www);
-                www.Dispose();
+                try
+                {
+                    www.resultDelegate(www);
+                }
+                finally
+                {
+                    www.Dispose();
 
-                requestQueue.Dequeue();
+                    requestQueue.Dequeue();
+                }
             }
         }
     }
