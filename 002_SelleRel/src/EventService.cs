@@ -499,11 +499,13 @@ public class EventService : MonoBehaviour
 		}
 
 		if (_eventReceiptWWW.error == null) {
-			Hashtable jsonObject = (Hashtable)MiniJSON.jsonDecode (_eventReceiptWWW.text);
+			Hashtable jsonObject = MiniJSON.jsonDecode (_eventReceiptWWW.text) as Hashtable;
 
 			// The result code is read but not used; any response without a network error deletes
 			// the cache.
-			EventServiceConsts.EventReceiptResultCode resultCode = (EventServiceConsts.EventReceiptResultCode)(int)(double)jsonObject["resultCode"];
+			if (jsonObject != null && jsonObject["resultCode"] is double) {
+				EventServiceConsts.EventReceiptResultCode resultCode = (EventServiceConsts.EventReceiptResultCode)(int)(double)jsonObject["resultCode"];
+			}
 			
 			// Removing the key ends the retries and unblocks the other requests.
 			PlayerPrefsX.DeleteKey (_receiptPlayerPrefsKey);
@@ -537,11 +539,11 @@ public class EventService : MonoBehaviour
 		// The callback reports through validItemCode whether the granted item is valid; only then
 		// is the receipt cached.
 		bool validItemCode;
-		if (_eventAttendWWW.error != null) {
-			_eventAttendCallback(null, _eventAttendWWW.error, out validItemCode);
+		Hashtable jsonObject = _eventAttendWWW.error == null ? MiniJSON.jsonDecode (_eventAttendWWW.text) as Hashtable : null;
+		if (jsonObject == null) {
+			_eventAttendCallback(null, _eventAttendWWW.error ?? "Invalid response.", out validItemCode);
 		} else {
 			
-			Hashtable jsonObject = (Hashtable)MiniJSON.jsonDecode (_eventAttendWWW.text);
 			EventAttendResult result = new EventAttendResult(jsonObject);
 			
 			// Attend count and next time are updated before the callback so it sees the new state.
@@ -585,11 +587,11 @@ public class EventService : MonoBehaviour
 			}
 		}
 
-		if (_eventHistoryWWW.error != null) {
-			_eventHistoryCallback(null, _eventHistoryWWW.error);
+		Hashtable jsonObject = _eventHistoryWWW.error == null ? MiniJSON.jsonDecode (_eventHistoryWWW.text) as Hashtable : null;
+		if (jsonObject == null) {
+			_eventHistoryCallback(null, _eventHistoryWWW.error ?? "Invalid response.");
 		} else {
 			
-			Hashtable jsonObject = (Hashtable)MiniJSON.jsonDecode (_eventHistoryWWW.text);
 			EventHistoryResult result = new EventHistoryResult(jsonObject);
 
 			_nextAttendTime = result._nextTime;
@@ -628,11 +630,11 @@ public class EventService : MonoBehaviour
 			}
 		}
 
-		if (_eventStatusWWW.error != null) {
-			_eventStatusCallback(null, _eventStatusWWW.error);
+		Hashtable jsonObject = _eventStatusWWW.error == null ? MiniJSON.jsonDecode (_eventStatusWWW.text) as Hashtable : null;
+		if (jsonObject == null) {
+			_eventStatusCallback(null, _eventStatusWWW.error ?? "Invalid response.");
 		} else {
 			
-			Hashtable jsonObject = (Hashtable)MiniJSON.jsonDecode (_eventStatusWWW.text);
 			EventStatusResult result = new EventStatusResult(jsonObject);
 			
 			_eventCode	= result.eventCode;
@@ -668,11 +670,11 @@ public class EventService : MonoBehaviour
 		
 		// parseAvailable is the only callback stored for this request, so a completed check always
 		// reaches it.
-		if ( _eventCheckWWW.error != null) {
-			_eventCheckCallback(null, _eventCheckWWW.error);
+		Hashtable jsonObject = _eventCheckWWW.error == null ? MiniJSON.jsonDecode (_eventCheckWWW.text) as Hashtable : null;
+		if (jsonObject == null) {
+			_eventCheckCallback(null, _eventCheckWWW.error ?? "Invalid response.");
 		} else {
 			
-			Hashtable jsonObject = (Hashtable)MiniJSON.jsonDecode (_eventCheckWWW.text);
 			EventCheckResult result = new EventCheckResult( jsonObject );
 			
 			_eventCheckCallback(result, null);
