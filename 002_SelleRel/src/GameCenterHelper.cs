@@ -231,9 +231,9 @@ public class GameCenterHelper : MonoBehaviour {
 
         int currentScore = -1;
         if (_scoresToReport.TryGetValue(identifier, out currentScore)) {
-            // Only a lower score replaces a pending one for the same leaderboard. With 50 pending,
-            // a new 80 is dropped and a new 30 replaces it. An equal score is also dropped.
-            if (currentScore <= score) { return; }
+            // Only a higher score replaces a pending one for the same leaderboard. With 50 pending,
+            // a new 30 is dropped and a new 80 replaces it. An equal score is also dropped.
+            if (currentScore >= score) { return; }
         }
         
         _scoresToReport[identifier] = (System.Int32)score;
