@@ -349,6 +349,8 @@ public class InputManager : MonoBehaviour {
 		if (!_inputEnabled) {
 			return;
 		}
+
+		AnaylizeKeyboardInputs();
 	}
 
 	public void ResetAimDir() {
