@@ -106,11 +106,9 @@ public class KnockOutState : GameState
 		GameManager.instance.curGameMode.ShowHideUI();
 		
 		Transform uiLeft = GUIEventHandler.instance._InGameDown.mainPanel.transform;
-		Transform fightingUI = GUIEventHandler.instance._InGameVS.mainPanel.transform;
 
-		uiLeft.position = fightingUI.position;
-		// The panel positions are swapped back, the reverse of what OnEnterState did.
-		fightingUI.position = _backupPos;
+		// The down panel is moved back to the place stored in OnEnterState.
+		uiLeft.position = _backupPos;
 
 		GameManager.instance.enemy.Relax();
 		
