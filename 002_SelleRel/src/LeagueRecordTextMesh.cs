@@ -157,7 +157,7 @@ public class LeagueRecordTextMesh : MonoBehaviour
 		float fval = Mathf.Clamp01((Time.time - _beginTime) / (_endTime - _beginTime));
 		// Value shown is start plus the delta scaled by progress, e.g. start 0, delta 1000,
 		// progress 0.25 gives 250.
-		int v = _startValue + (int)(_deltaValue * (ev_int)fval);
+		int v = _startValue + (int)((int)_deltaValue * fval);
 		string s = GetValueString(v);
 		SetMeshText(s);
 	}
