@@ -474,6 +474,9 @@ public class NetworkGO : MonoBehaviour
         if (_currentSocket == e.ID)
         {
             _retMessage = "네트워크 에러";
+            _packetEnded = true;
+            _packet = null;
+            _packetLength = 0;
             // Clearing the queue also drops the queued CloseSocket step. Errors from a socket that
             // is no longer current are ignored.
             _executableQueue.Clear();
@@ -487,6 +490,9 @@ public class NetworkGO : MonoBehaviour
         // makes OnError ignore that socket's later errors.
         _executableQueue.Clear();
         _done = true;
+        _packetEnded = true;
+        _packet = null;
+        _packetLength = 0;
         _sock = null;
         _currentSocket = -1;
         System.GC.Collect();
