@@ -388,6 +388,7 @@ public class QuickMatchMode : GameMode
 		if (!SaveData.DidRewardUnlockBoxerAll() && GameManager.theAssociation.isClearAll)
 		{
 			RewardClearAll();
+			_clearAll = true;
 			return;
 		}
 
@@ -541,7 +542,10 @@ public class QuickMatchMode : GameMode
 
 			foreach (GameObject iconObj in _itemIcons)
 			{
-				iconObj.transform.localPosition = iconOrigin;
+				if (null != iconObj)
+				{
+					iconObj.transform.localPosition = iconOrigin;
+				}
 
 				iconOrigin.x += itemWidth + iconMargin;
 			}
