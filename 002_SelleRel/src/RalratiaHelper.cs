@@ -628,7 +628,7 @@ public static float iOSVersion
 	get { 
 		float version = -1.0f;
 		string oldversion =  SystemInfo.operatingSystem.Replace("iPhone OS ", "");
-		float.TryParse( oldversion.Substring(0, 1 ), out version );
+		float.TryParse( oldversion.Split( '.' )[0], out version );
 		return version;
 	}
 }
