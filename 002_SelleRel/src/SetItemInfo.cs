@@ -138,6 +138,7 @@ public class SetItemInfo : ShopItemInfo
 		
 		int itemCount = _SetItems.Length;
 		_SetItemInfo = new ShopItemInfo[itemCount];
+		int foundCount = 0;
 		
 		for(int i=0; i<itemCount; ++i)
 		{
@@ -145,12 +146,14 @@ public class SetItemInfo : ShopItemInfo
 			if(null == itemInfo)
 				continue;
 			
-			_SetItemInfo[i] = itemInfo;
+			_SetItemInfo[foundCount] = itemInfo;
 			
 			// The set's level is its highest member level, e.g. members at 3 and 5 give 5.
-			_level = Mathf.Max(_level, _SetItemInfo[i].level);
+			_level = Mathf.Max(_level, itemInfo.level);
+			++foundCount;
 		}
 		
+		System.Array.Resize(ref _SetItemInfo, foundCount);
 		m_started = true;
 	}
 
