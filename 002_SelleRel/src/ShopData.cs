@@ -83,6 +83,7 @@ public class ShopData : MonoBehaviour
 			// Cloned so stat previews do not change the opponent's own upgrades.
 			_CustomerUpgrade = boxer.upgrades.Clone();
 			_CurrentWeaings = GetCustomBoxerItems(false);
+			_BackupWearings = (int[])_CurrentWeaings.Clone();
 		}
 	}
 
@@ -752,7 +753,7 @@ public class ShopData : MonoBehaviour
 	{
 		bool changed = set.purchased && this.isPlayer && isEquip;
 
-		// A set try-on starts from the backup, the wearings read from the save when the customer
+		// A set try-on starts from the backup, the wearings the customer had when it
 		// was set, so pieces of a previously tried set do not linger. When equipping, the restored
 		// slots are saved first and then the set's own slots overwrite them.
 		_BackupWearings.CopyTo(_CurrentWeaings, 0);
@@ -782,7 +783,7 @@ public class ShopData : MonoBehaviour
 
 	/// <summary>
 	/// After keeps every worn item and before drops the one in this type's slot. The slot is
-	/// cleared in currentWearings itself, so the shared wearing list loses that item. Types past
+	/// cleared in a copy of currentWearings, so the shared wearing list keeps that item. Types past
 	/// the array length compare against the saved wearing items instead.
 	/// </summary>
 	public void GetItemEffect(ShopItemInfo.ItemType type, ref StatUpgradeInfo before, ref StatUpgradeInfo after)
@@ -795,8 +796,9 @@ public class ShopData : MonoBehaviour
 		int j = (int)type;
 		if (j < currentWearings.Length)
 		{
-			currentWearings[j] = -1;
-			ApplyItemEffect(before, currentWearings);
+			int[] wearings = (int[])currentWearings.Clone();
+			wearings[j] = -1;
+			ApplyItemEffect(before, wearings);
 		}
 		else
 		{
