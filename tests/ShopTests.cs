@@ -88,7 +88,7 @@ public class ShopTests
 		league.WinningReward();
 		Assert.Contains("\"RedShirt is fully upgraded.\"", Show());
 		Assert.Equal(2, shirt.UpgradeCount);
-		Assert.Contains("Jab +2", shirt.GetItemMergedEffectString());
+		Assert.Contains("Jab +4(Upgrade+2)", shirt.GetItemMergedEffectString());
 	}
 
 	[Fact]

@@ -277,7 +277,7 @@ public class ShopItemInfo
 
 		public int GetHashCode(ItemEffect obj)
 		{
-			return obj.GetHashCode();
+			return obj.type.GetHashCode();
 		}
 	}
 
