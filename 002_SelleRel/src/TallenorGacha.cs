@@ -289,6 +289,9 @@ public class TallenorGacha : MonoBehaviour
                     if (_showLog)
                         Debug.Log("[TallenorGacha.Update] BuyGachaitemWWW isDone");
 
+                    try
+                    {
+
                     System.Collections.Hashtable table = (System.Collections.Hashtable)MiniJSON.jsonDecode(_encrypt ? _aesCipher.Decrypt(_www.text) : _www.text);
 
                     int resultCode = (int)((double)table["RESULT_CODE"]);
@@ -344,6 +347,18 @@ public class TallenorGacha : MonoBehaviour
                         _ackFailedCallback(TallenorResult.ERROR_CODE.ERR_INTERNAL_SERVER, string.Format("RESULT_CODE={0}", resultCode));
                         _www.Dispose();
                         _www = null;
+                        _curState = State.Standby;
+                    }
+                    }
+                    catch (System.Exception e)
+                    {
+                        Debug.Log("Error");
+                        if (_www != null)
+                        {
+                            _ackFailedCallback(TallenorResult.ERROR_CODE.ERR_INTERNAL_SERVER, string.Format("RESULT_CODE={0}", e.ToString()));
+                            _www.Dispose();
+                            _www = null;
+                        }
                         _curState = State.Standby;
                     }
                 }
