@@ -67,7 +67,7 @@ public class UICustomFace : UIPanel
 		
 		_TM.localRotation = Quaternion.identity;
 		// Restores the saved base rotation plus the user rotation when the panel is shown again.
-		_TM.Rotate(_origin.x, _origin.y, _origin.z - _rotate);
+		_TM.Rotate(_origin.x, _origin.y, _origin.z + _rotate);
 	}
 	
 	public void Rotate(float angle)
