@@ -27,6 +27,7 @@ public class UIEventServicePanel : MonoBehaviour
 	protected Dictionary<int, GameObject> _itemIcons = new Dictionary<int, GameObject>();
 	protected Dictionary<int, string> _itemCodes = new Dictionary<int, string>();
 	protected Dictionary<int, RewardData> _itemDatas = new Dictionary<int, RewardData>();
+	protected Dictionary<int, GameObject> _itemValues = new Dictionary<int, GameObject>();
 
 	protected bool dirty;
 	protected int curAttendCount;
@@ -61,6 +62,10 @@ public class UIEventServicePanel : MonoBehaviour
 		foreach (int slot in slotsFalled) {
 			CommonAction.SafeDestroy(_itemIcons[slot]);
 			_itemIcons.Remove(slot);
+			GameObject oldValue = null;
+			_itemValues.TryGetValue(slot, out oldValue);
+			CommonAction.SafeDestroy(oldValue);
+			_itemValues.Remove(slot);
 			_itemCodes.Remove(slot);
 		}
 		
@@ -88,6 +93,8 @@ public class UIEventServicePanel : MonoBehaviour
 					continue ;
 				}
 				CommonAction.SafeDestroy(icon);
+				_itemValues.TryGetValue(v.Key, out valueObj);
+				CommonAction.SafeDestroy(valueObj);
 			}
 			
 			// A reward code is a type letter followed by a value, such as G1500: gold, shown as
@@ -168,6 +175,7 @@ public class UIEventServicePanel : MonoBehaviour
 						
 			_itemCodes[v.Key] = v.Value;
 			_itemIcons[v.Key] = icon;
+			_itemValues[v.Key] = valueObj;
 			_itemDatas[v.Key] = rewardData;
 						
 			UIDailyItemInfoButton item_info_btn = _slots[v.Key-1].GetComponent<UIDailyItemInfoButton>();
@@ -227,7 +235,7 @@ public class UIEventServicePanel : MonoBehaviour
 			_checkIcons = new GameObject[_slots.Length];
 		
 		int idx = 0;
-		for (idx = 0; idx < count; idx++) {
+		for (idx = 0; idx < Math.Min(count, _checkIcons.Length); idx++) {
 			if (null != _checkIcons[idx]) {
 				continue;
 			}
