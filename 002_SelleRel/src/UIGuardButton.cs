@@ -46,7 +46,9 @@ public class UIGuardButton : UIButton
   protected override void OnDisable()
   {
     // Clears the held state so the guard is not still being repeated when the button is enabled
-    // again.
+    // again, and gives the guard back to the touches, which lower it once no finger is down.
+    if(_pressed)
+      InputManager.instance.usingTouches = true;
     _pressed = false;
   }
 
