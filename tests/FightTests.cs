@@ -49,7 +49,8 @@ public class FightTests
 		int reward = RewardMoney();
 		Assert.Equal(money + reward, SaveData.GetMoney(false));
 		Assert.Equal(Mathf.Min(reward - reward % 10, Constants.instance.GetMaxExp(2) - 1), SaveData.GetExp());
-		Play.Answer(() => Commands.IsShown("Panel_Result"));
+		string result = Play.Answer(() => Commands.IsShown("Panel_Result")) + Play.Do("wait 4");
+		Assert.Single(System.Text.RegularExpressions.Regex.Matches(result, @"\[Sound\] LevelUp")); // the level bar's level-up, once
 		Play.Do("Panel_Result/Next Press", "wait 1", "Panel_AD/Next Press");
 		Assert.True(SaveData.GetBoxerUnlocked("Kenji") && SaveData.GetArcadeCompleteGrade("Rocky") > 0);
 		Assert.Contains("\"Kenji\"", Play.Do("show"));

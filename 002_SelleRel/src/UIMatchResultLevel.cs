@@ -196,10 +196,11 @@ public class UIMatchResultLevel : MonoBehaviour
     {
         _barExp.Value = _curAnim.to;
 
-        // With a level-up, both queued steps call OnLevelUp, so the level text, effect and event
-        // handler run twice.
+        // With a level-up, only the first queued step calls OnLevelUp; the flag is then cleared
+        // so the level text, effect and event handler run once.
         if (isLevelUp)
         {
+            isLevelUp = false;
             OnLevelUp();
         }
 
