@@ -132,6 +132,10 @@ public class LeagueTests
 	{
 		Run(_ =>
 		{
+			SaveData.SetLastleagueChampionLevel(5); // a champion of a league with more levels than this one
+			Assert.Contains("\"Champion\" \"Start\" \"You can enter now.\"", ToEvent("show")); // its top level
+			SaveData.SetLastleagueChampionLevel(-1);
+			Play.Do("back");
 			Assert.Contains("\"Rookie\" \"Start\" \"You can enter now.\"", ToEvent("show"));
 			Assert.Contains("\"Pro\" \"Next\" \"Pro\"", Play.Do("Panel_PopUp_EventLeague/Regulator/Next Press", "show"));
 			Play.Do("Panel_PopUp_EventLeague/Regulator/Before Press");

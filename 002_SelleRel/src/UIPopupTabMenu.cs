@@ -101,7 +101,7 @@ public class UIPopupTabMenu : UIPanel
 			int Lv = mgr.CurrentLeague.LeagueDifficultData.Count-1;
 			if(Lv <= SaveData.GetLastleagueChampionLevel())
 			{
-				_EventLeagueLevel = SaveData.GetLastleagueChampionLevel();
+				_EventLeagueLevel = Lv;
 			}
 			else
 			{
