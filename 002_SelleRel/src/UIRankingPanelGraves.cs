@@ -269,12 +269,14 @@ public class UIRankingPanelGraves : UIPanel {
 
     public void OnTabFriends() {
         curTab = eRankingCategory.RADIO_FRIENDS;
+        _listView.ClearList(true);
         UpdateRankingUI();
         UpdateRanking(curTab);
     }
 
     public void OnTabAll() {
         curTab = eRankingCategory.RADIO_ALL;
+        _listView.ClearList(true);
         UpdateRankingUI();
         UpdateRanking(curTab);
     }
