@@ -35,8 +35,8 @@ public class UIShowShopPanelButton : UIButton
  			break;
  		case POINTER_INFO.INPUT_EVENT.RELEASE:
  		case POINTER_INFO.INPUT_EVENT.RELEASE_OUTSIDE:
- 			// On WIN_RT pointers a release leaves the button in the OVER state instead of NORMAL.
- 			if(UIManager.instance.pointerType == UIManager.POINTER_TYPE.WIN_RT)
+ 			// On non-touchpad pointers a release leaves the button in the OVER state instead of NORMAL.
+ 			if(UIManager.instance.pointerType != UIManager.POINTER_TYPE.TOUCHPAD)
 				SetControlState(CONTROL_STATE.OVER);
 			else
  				SetControlState(CONTROL_STATE.NORMAL);

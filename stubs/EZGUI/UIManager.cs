@@ -6,8 +6,7 @@ public class UIManager : MonoBehaviour
 	public enum POINTER_TYPE
 	{
 		TOUCHPAD,
-		UI,
-		WIN_RT
+		UI
 	}
 
 	public POINTER_TYPE pointerType = POINTER_TYPE.TOUCHPAD;
