@@ -10,7 +10,7 @@ public class UISpriteTextButton : UIButton {
 		base.Start();
 		
 		// Children are only collected in play mode, so in edit mode sprites stays null and Hide
-		// would throw on it.
+		// skips them.
 		if (Application.isPlaying)
 			sprites = GetComponentsInChildren<SpriteText>();
 	}
@@ -18,6 +18,10 @@ public class UISpriteTextButton : UIButton {
 	public override void Hide(bool tf)
 	{
 		base.Hide(tf);
+		if (sprites == null && Application.isPlaying)
+			sprites = GetComponentsInChildren<SpriteText>();
+		if (sprites == null)
+			return;
 		foreach (SpriteText textMesh in sprites) {
 			textMesh.Hide(tf);
 		}
