@@ -298,6 +298,7 @@ public class UIStatusUpdater : MonoBehaviour
         }
 
         m_started = true;
+        OnEnable();
     }
 
     private void Init(Transform parent, int index)
