@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Issue 8: a quick match from the main menu, played through the start's scene with touches and buttons only.
+// A quick match from the main menu, played through the start's scene with touches and buttons only.
 public class FightTests
 {
 	static GameManager Gm { get { return GameManager.instance; } }
@@ -54,10 +54,10 @@ public class FightTests
 		Play.Do("Panel_Result/Next Press", "wait 1", "Panel_AD/Next Press");
 		Assert.True(SaveData.GetBoxerUnlocked("Kenji") && SaveData.GetArcadeCompleteGrade("Rocky") > 0);
 		Assert.Contains("\"Kenji\"", Play.Do("show"));
-		Assert.Matches(@"\[Sound\] Ready_Menu(?![\s\S]*\[Sound\] Fight)", Play.Do("back", "wait 2")); // the menu's music again (issue 21)
+		Assert.Matches(@"\[Sound\] Ready_Menu(?![\s\S]*\[Sound\] Fight)", Play.Do("back", "wait 2")); // the menu's music again
 	}
 
-	// Issue 16: the selector names each stat over its value, and the player; the round opens with the fight music, then
+	// The selector names each stat over its value, and the player; the round opens with the fight music, then
 	// the round number and the fight call while the ROUND state lasts (2 s), and then the fight.
 	[Fact]
 	public void TheSelectorShowsTheStatsAndThePlayerAndTheRoundOpensWithMusicNumberAndFightCall()
@@ -208,7 +208,7 @@ public class FightTests
 		Assert.True(p.isRage && p.rageGauge == 1f && Gm.CheckGameState(GameManager.GameStateID.FIGHTING));
 	}
 
-	// Issues 17 and 21: a mega punch whose opening punch misses (the enemy weaves) ends with it; a tap while it flies
+	// A mega punch whose opening punch misses (the enemy weaves) ends with it; a tap while it flies
 	// queues a punch, a tap in its recovery throws one at once (the rage filled again by the enemy's hits): each lands as
 	// a plain jab, not the start of the combo.
 	[Fact]

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 11: career league, its matches and award, event league and its award, through the start's scene with the
+// Career league, its matches and award, event league and its award, through the start's scene with the
 // server stand-in in-process; the bouts played are won by touch commands.
 public class LeagueTests
 {
@@ -87,7 +87,7 @@ public class LeagueTests
 			Play.Do(Ranking + "/NextMatch Press", "Panel_Main_Play_Career_NextMatch/Start Press", "wait 1", "Panel_AD/Next Press", "wait 1", "back");
 			Assert.Contains("Leaves so far: 0 (at 3 the prize is lost)", Play.Do("show"));
 			Play.Do("UIMessageBox/Yes Press", "wait 2");
-			Assert.Equal(earned, league.earnedMoney); // a bout left earns nothing (issue 17)
+			Assert.Equal(earned, league.earnedMoney); // a bout left earns nothing
 			Assert.Equal(1, SaveData.GetMatchLeaveCount());
 			Assert.Equal(1, league.player.lose);
 			Assert.Equal(2, league.curRound);
@@ -180,7 +180,7 @@ public class LeagueTests
 		});
 	}
 
-	// Issue 17: the event league's final is against the other of the top two; an abandoned league's cooldown outlasts a
+	// The event league's final is against the other of the top two; an abandoned league's cooldown outlasts a
 	// restart.
 	[Fact]
 	public void EventFinalMeetsTheOtherOfTheTopTwoAndAnAbandonedLeaguesCooldownOutlastsARestart()
@@ -200,7 +200,7 @@ public class LeagueTests
 		});
 	}
 
-	// Issue 17: the boxer fought takes the bout's result; a bout left adds nothing to the league's earnings.
+	// The boxer fought takes the bout's result; a bout left adds nothing to the league's earnings.
 	[Fact]
 	public void EventBoutsCreditTheBoxerFoughtAndALeftBoutEarnsNothing()
 	{

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 10: gacha, custom boxer registration, costume shop mode, graveyard mode and rankings, through the start's
+// Gacha, custom boxer registration, costume shop mode, graveyard mode and rankings, through the start's
 // scene with the server stand-in in-process.
 public class ModeTests
 {
@@ -186,7 +186,7 @@ public class ModeTests
 		});
 	});
 
-	// Issue 17: after a graveyard run left with one zombie down, the arcade's enemy fights again.
+	// After a graveyard run left with one zombie down, the arcade's enemy fights again.
 	[Fact]
 	public void AfterAGraveyardRunWithOneDownTheArcadeEnemyAttacks() => OnIos(() =>
 	{

@@ -5,7 +5,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// Issue 12: purchases and receipts, ads and offers, analytics, push, review, memory, banners, platform paths.
+// Purchases and receipts, ads and offers, analytics, push, review, memory, banners, platform paths.
 public class PlatformTests : IDisposable
 {
 	readonly ServerStub Server = Play.StartServer();
@@ -123,11 +123,11 @@ public class PlatformTests : IDisposable
 		Play.Do("Panel_Popup_DailyEvent_Reward/OK Press", "Panel_Main_Village/Option Press");
 		PlayerPrefsX.SetLong("NotificationLeage", DateTime.UtcNow.AddHours(1).ToBinary()); // as an event league's award leaves it
 		Assert.Contains("local push 12341 cancelled", Play.Do("Panel_Main_Option/LocalPush Press"));
-		shown = Play.Do("Panel_Main_Option/LocalPush Press"); // both come back, each under its own id (issue 17)
+		shown = Play.Do("Panel_Main_Option/LocalPush Press"); // both come back, each under its own id
 		Assert.True(shown.Contains("local push 12341 in") && shown.Contains("local push 12342 in"), shown);
 	}
 
-	// Issue 17: the Stats panel's Game Center button shows the leaderboards.
+	// The Stats panel's Game Center button shows the leaderboards.
 	[Fact]
 	public void StatsGameCenterButtonShowsTheLeaderboardsOnIos()
 	{

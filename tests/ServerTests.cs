@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using Xunit;
 
-// The jobs that talk to the game's servers (issue 7), played from the start with the server stand-in running
+// The jobs that talk to the game's servers, played from the start with the server stand-in running
 // in-process, or with none running.
 public class ServerTests
 {
@@ -33,7 +33,7 @@ public class ServerTests
 	}
 
 	// The day's check-in pays once and is confirmed; the same device, on a new save and with the server stand-in
-	// started again from its state file (issue 17), is told when it may check in next and has no Attend button.
+	// started again from its state file, is told when it may check in next and has no Attend button.
 	[Fact]
 	public void DailyAttendanceGivesTheDaysRewardOnceAndConfirmsIt()
 	{

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 9: item shop, item upgrade, training, skills and mega punch, level and stats, hospital, boosters,
+// Item shop, item upgrade, training, skills and mega punch, level and stats, hospital, boosters,
 // achievements and options, from the main menu of the start's scene; then the rules they rest on.
 public class ShopTests
 {

@@ -4,7 +4,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Issue 6: the start (splash, main scene), title, registration, main menu, back/pause/resume/quit, strings, played
+// The start (splash, main scene), title, registration, main menu, back/pause/resume/quit, strings, played
 // through the start's scene.
 public class StartTests : IDisposable
 {
@@ -18,7 +18,7 @@ public class StartTests : IDisposable
 	{
 		string log = Play.Boot();
 		Assert.Contains("[Sound] CI_Logo", log);
-		Assert.Contains("[Sound] Ready_Menu", log); // the title's music (issue 21)
+		Assert.Contains("[Sound] Ready_Menu", log); // the title's music
 		Assert.Equal("Main", Application.loadedLevelName);
 		Assert.True(GameManager.instance.started);
 		Assert.DoesNotContain("[Exception]", log);
@@ -71,7 +71,7 @@ public class StartTests : IDisposable
 		Assert.True(Commands.IsShown("Panel_Popup_LeagueSelect"));
 	}
 
-	// Issue 16: the shop choice and the purchase popups are plain panels, which Back closes.
+	// The shop choice and the purchase popups are plain panels, which Back closes.
 	[Fact]
 	public void BackClosesTheShopChoiceAndThePurchasePopups()
 	{

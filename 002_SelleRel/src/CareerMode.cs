@@ -116,7 +116,7 @@ public class CareerMode : GameMode
 
         ShowGameResult();
 
-        GameManager.instance.matchMission.RandomSelect(); // issue #5939
+        GameManager.instance.matchMission.RandomSelect();
         GUIEventHandler.instance._InGameVS.Reset();
 
 
@@ -140,7 +140,7 @@ public class CareerMode : GameMode
 
         ShowGameResult();
 
-        GameManager.instance.matchMission.RandomSelect(); // issue #5939
+        GameManager.instance.matchMission.RandomSelect();
         GUIEventHandler.instance._InGameVS.Reset();
 
         GameManager.instance.achievementManager.OnGameOver();
@@ -161,7 +161,7 @@ public class CareerMode : GameMode
         GameManager.leagueManager.OnGameOver(false, false);
         SaveData.SetLeagueLosingStreaks(SaveData.GetLeagueLosingStreaks() + 1);
 
-        GameManager.instance.matchMission.RandomSelect(); // issue #5939
+        GameManager.instance.matchMission.RandomSelect();
     }
 
 
