@@ -621,9 +621,9 @@ public class EventLeagueManager
         }
 
 
-        // The initial order uses RankingComparer2, while UpdateRangking later uses
+        // The initial order uses RankingIndexComparer, while UpdateRangking later uses
         // RankingComparer.
-        _Rankings.Sort(new RankingComparer2());
+        _Rankings.Sort(new RankingIndexComparer());
 
     }
 

@@ -454,7 +454,7 @@ public class LeagueManager
         {
 			_Rankings.Add(entry);
         }
-		_Rankings.Sort(new RankingComparer2());
+		_Rankings.Sort(new RankingIndexComparer());
     }
 
     protected void SelectEntries(int maxEntry, int rpMin, int rpMax)

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// <summary>
 /// Sorts by ascending rankingIndex, and equal indexes compare as equal.
 /// </summary>
-public class RankingComparer2 : IComparer<LeagueEntry> {
+public class RankingIndexComparer : IComparer<LeagueEntry> {
 	public int Compare( LeagueEntry a, LeagueEntry b ) {
 		if (a.rankingIndex < b.rankingIndex) {
 			return -1;
