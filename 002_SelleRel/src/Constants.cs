@@ -82,8 +82,8 @@ public class Constants : MonoBehaviour
 	public bool _enableAI = true;
 	public bool _enableCustomControll = true;
 	
-	public EffectPrefabs1 _EffectInGame;
-	public EffectPrefabs2[] _EffectByMode;
+	public InGameEffectPrefabs _EffectInGame;
+	public ModeEffectPrefabs[] _EffectByMode;
 	protected System.Collections.Hashtable _SearchEffectByMode = new System.Collections.Hashtable();
 	public EffectByState[] _EffectByState;
 	protected System.Collections.Hashtable _SearchEffectByState = new System.Collections.Hashtable();
@@ -102,7 +102,7 @@ public class Constants : MonoBehaviour
 	
 	public GameObject _AdOnAppStart;
 	
-	public EventTimeScale1 _EventTimeScale;
+	public EventTimeScale _EventTimeScale;
 	
 	public ExhaustStep[] _ExhaustAnimation;
 	public ExhaustStep[] _ExhaustExpression;
@@ -168,7 +168,7 @@ public class Constants : MonoBehaviour
 		get { return _simulateAI; }
 	}
 	
-	public EffectPrefabs1 effectsInGame
+	public InGameEffectPrefabs effectsInGame
 	{
 		get { return _EffectInGame; }
 	}
@@ -342,7 +342,7 @@ public class Constants : MonoBehaviour
 	
 	private void InitSearchEffectByMode()
 	{
-		foreach(EffectPrefabs2 prefab in _EffectByMode)
+		foreach(ModeEffectPrefabs prefab in _EffectByMode)
 		{
 			_SearchEffectByMode[(System.Object)(prefab.mode)] = prefab;
 		}
@@ -364,11 +364,11 @@ public class Constants : MonoBehaviour
 		}
 	}
 	
-	public EffectPrefabs2 GetEffectByMode(GameMode mode)
+	public ModeEffectPrefabs GetEffectByMode(GameMode mode)
 	{
 		if( _SearchEffectByMode.ContainsKey(mode) )
 		{
-			return (EffectPrefabs2)_SearchEffectByMode[mode];
+			return (ModeEffectPrefabs)_SearchEffectByMode[mode];
 		}
 		
 		return null;

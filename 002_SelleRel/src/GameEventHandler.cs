@@ -936,7 +936,7 @@ public class GameEventHandler
 
 	public void OnGameSelect()
 	{
-		EffectPrefabs2 prefabs = Constants.instance.GetEffectByMode(GameManager.instance.curGameMode);
+		ModeEffectPrefabs prefabs = Constants.instance.GetEffectByMode(GameManager.instance.curGameMode);
 		if (null != prefabs) {
 			CommonAction.CreateGameObject(prefabs.gameSelect);
 		}
@@ -944,7 +944,7 @@ public class GameEventHandler
 
 	public void OnGameStart()
 	{
-		EffectPrefabs2 prefabs = Constants.instance.GetEffectByMode(GameManager.instance.curGameMode);
+		ModeEffectPrefabs prefabs = Constants.instance.GetEffectByMode(GameManager.instance.curGameMode);
 		if (null != prefabs) {
 			CommonAction.CreateGameObject(prefabs.gameStart);
 		}
@@ -952,7 +952,7 @@ public class GameEventHandler
 
 	public void OnGameWin()
 	{
-		EffectPrefabs2 prefabs = Constants.instance.GetEffectByMode(GameManager.instance.curGameMode);
+		ModeEffectPrefabs prefabs = Constants.instance.GetEffectByMode(GameManager.instance.curGameMode);
 		if (null != prefabs) {
 			CommonAction.CreateGameObject(prefabs.gameWin);
 		}
@@ -960,7 +960,7 @@ public class GameEventHandler
 
 	public void OnGameOver()
 	{
-		EffectPrefabs2 prefabs = Constants.instance.GetEffectByMode(GameManager.instance.curGameMode);
+		ModeEffectPrefabs prefabs = Constants.instance.GetEffectByMode(GameManager.instance.curGameMode);
 		if (null != prefabs) {
 			CommonAction.CreateGameObject(prefabs.gameOver);
 		}

@@ -5,7 +5,7 @@ using UnityEngine;
 /// Effect prefabs of one game mode, looked up by the mode object.
 /// </summary>
 [Serializable]
-public class EffectPrefabs2
+public class ModeEffectPrefabs
 {
 	public GameMode mode;
 	public GameObject gameSelect;

@@ -5,7 +5,7 @@ using UnityEngine;
 /// In-game effect prefabs: notices, count-down, knock-down and knock-out texts, punch trails.
 /// </summary>
 [Serializable]
-public class EffectPrefabs1
+public class InGameEffectPrefabs
 {
 	public GameObject roundStart;
 	public GameObject zombieRoundStart;

@@ -4,7 +4,7 @@ using System;
 /// Time scales of in-game events.
 /// </summary>
 [Serializable]
-public class EventTimeScale1
+public class EventTimeScale
 {
 	public float _PerfectDodge = 0.3f;
 }
