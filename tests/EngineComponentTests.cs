@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// The small components of 001_part, driven through the engine stand-in's frame loop.
+// The small components Effect, FramesPerSecond, TextEffect and TextureAnimation, driven through the engine stand-in's frame loop.
 public class EngineComponentTests
 {
 	public EngineComponentTests()
