@@ -481,6 +481,17 @@ public class EventService : MonoBehaviour
 
 #endregion
 	
+	// The error handed to a callback for a reply that is no JSON object.
+	protected const string InvalidReply = "Invalid response.";
+
+	/// <summary>
+	/// The reply's JSON object; null after a network error or for a reply that is no JSON object.
+	/// </summary>
+	protected static Hashtable DecodeReply( WWW2 www )
+	{
+		return www.error == null ? MiniJSON.jsonDecode (www.text) as Hashtable : null;
+	}
+
 	protected void UpdateEventReceiptResult( )
 		{
 		if (_eventReceiptWWW == null )
@@ -539,9 +550,9 @@ public class EventService : MonoBehaviour
 		// The callback reports through validItemCode whether the granted item is valid; only then
 		// is the receipt cached.
 		bool validItemCode;
-		Hashtable jsonObject = _eventAttendWWW.error == null ? MiniJSON.jsonDecode (_eventAttendWWW.text) as Hashtable : null;
+		Hashtable jsonObject = DecodeReply (_eventAttendWWW);
 		if (jsonObject == null) {
-			_eventAttendCallback(null, _eventAttendWWW.error ?? "Invalid response.", out validItemCode);
+			_eventAttendCallback(null, _eventAttendWWW.error ?? InvalidReply, out validItemCode);
 		} else {
 			
 			EventAttendResult result = new EventAttendResult(jsonObject);
@@ -587,9 +598,9 @@ public class EventService : MonoBehaviour
 			}
 		}
 
-		Hashtable jsonObject = _eventHistoryWWW.error == null ? MiniJSON.jsonDecode (_eventHistoryWWW.text) as Hashtable : null;
+		Hashtable jsonObject = DecodeReply (_eventHistoryWWW);
 		if (jsonObject == null) {
-			_eventHistoryCallback(null, _eventHistoryWWW.error ?? "Invalid response.");
+			_eventHistoryCallback(null, _eventHistoryWWW.error ?? InvalidReply);
 		} else {
 			
 			EventHistoryResult result = new EventHistoryResult(jsonObject);
@@ -630,9 +641,9 @@ public class EventService : MonoBehaviour
 			}
 		}
 
-		Hashtable jsonObject = _eventStatusWWW.error == null ? MiniJSON.jsonDecode (_eventStatusWWW.text) as Hashtable : null;
+		Hashtable jsonObject = DecodeReply (_eventStatusWWW);
 		if (jsonObject == null) {
-			_eventStatusCallback(null, _eventStatusWWW.error ?? "Invalid response.");
+			_eventStatusCallback(null, _eventStatusWWW.error ?? InvalidReply);
 		} else {
 			
 			EventStatusResult result = new EventStatusResult(jsonObject);
@@ -670,9 +681,9 @@ public class EventService : MonoBehaviour
 		
 		// parseAvailable is the only callback stored for this request, so a completed check always
 		// reaches it.
-		Hashtable jsonObject = _eventCheckWWW.error == null ? MiniJSON.jsonDecode (_eventCheckWWW.text) as Hashtable : null;
+		Hashtable jsonObject = DecodeReply (_eventCheckWWW);
 		if (jsonObject == null) {
-			_eventCheckCallback(null, _eventCheckWWW.error ?? "Invalid response.");
+			_eventCheckCallback(null, _eventCheckWWW.error ?? InvalidReply);
 		} else {
 			
 			EventCheckResult result = new EventCheckResult( jsonObject );
