@@ -229,11 +229,8 @@ public class GameMode : MonoBehaviour
             return;
         if (CheckPopupNoticeAchievements())
             return;
-        // In EVENT_LEAGUE and CAREER the unlock popup does not stop the chain. The boost check can
-        // then open a second message box during the same call.
         if (CheckPopupNoticeUnlock())
-            if(!(GameManager.instance.curGameMode.modeID == GameModeID.EVENT_LEAGUE || GameManager.instance.curGameMode.modeID == GameModeID.CAREER))
-                return;
+            return;
         if (CheckPopupNoticeBoostEnd())
             return;
 

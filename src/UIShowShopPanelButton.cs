@@ -18,8 +18,7 @@ public class UIShowShopPanelButton : UIButton
 		
 		switch (ptr.evt) 
 		{
-		case POINTER_INFO.INPUT_EVENT.PRESS_OVER:
- 		case POINTER_INFO.INPUT_EVENT.MOVE_OVER:
+		case POINTER_INFO.INPUT_EVENT.MOVE:
 			if(m_ctrlState != CONTROL_STATE.OVER)
 			{
 				SetControlState(CONTROL_STATE.OVER);
@@ -30,7 +29,7 @@ public class UIShowShopPanelButton : UIButton
 			}
  			break;
 		case POINTER_INFO.INPUT_EVENT.PRESS:
-		case POINTER_INFO.INPUT_EVENT.PRESS_FORCE:
+		case POINTER_INFO.INPUT_EVENT.DRAG:
  			SetControlState(CONTROL_STATE.ACTIVE);
  			break;
  		case POINTER_INFO.INPUT_EVENT.RELEASE:

@@ -39,6 +39,7 @@ public class LeagueTests
 		for (int i = 0; i < 60 && !Play.Do("tap 300 320", "swipe 300 300 700 300", "swipe 300 200 400 500").Contains("GameResult"); i++) ;
 		Play.Do("wait 3");
 		Play.Answer(() => Commands.IsShown("Panel_Result"));
+		Assert.False(Commands.IsShown("PopupBg")); // the result's Next comes after the last popup
 		return Play.Do("show", "Panel_Result/Next Press", "wait 1", "Panel_AD/Next Press", "wait 2", "show");
 	}
 
@@ -76,6 +77,7 @@ public class LeagueTests
 			LeagueManager league = StartSilver();
 			string rival = league.enemy.name;
 			Assert.Contains("\"" + rival + "\"", Play.Do(Ranking + "/NextMatch Press", "show"));
+			SaveData.SetNewestLeague("GoldLeague"); // a league unlock pending: its popup stops the chain as the others do
 			string table = Win("wait 0");
 			Assert.Contains("\"Mission complete!\" \"320 Gold\"", table); // its card on the result: the bout's uppercuts met it
 			Assert.Contains("\"1 / 3\"", table);

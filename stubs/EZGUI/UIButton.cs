@@ -56,12 +56,9 @@ public class UIButton : AutoSpriteControlBase
 		switch (ptr.evt)
 		{
 		case POINTER_INFO.INPUT_EVENT.PRESS:
-		case POINTER_INFO.INPUT_EVENT.PRESS_FORCE:
 			SetControlState(CONTROL_STATE.ACTIVE);
 			break;
 		case POINTER_INFO.INPUT_EVENT.MOVE:
-		case POINTER_INFO.INPUT_EVENT.MOVE_OVER:
-		case POINTER_INFO.INPUT_EVENT.PRESS_OVER:
 			if (m_ctrlState != CONTROL_STATE.OVER)
 			{
 				SetControlState(CONTROL_STATE.OVER);
